@@ -1,0 +1,9 @@
+namespace MelnoLio.Abstraction.Reports
+{
+   /// <summary>
+   /// Holds no members.
+   /// </summary>
+   public  class Reports
+    {
+    }
+}
