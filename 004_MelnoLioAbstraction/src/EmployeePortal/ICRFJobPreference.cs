@@ -28,7 +28,7 @@ namespace MelnoLio.Abstraction.EmployeePortal
         int? StoreHouse { get; set; }
         string ReasonForInterest { get; set; }
         string SkillsCertifications { get; set; }
-        string WhyCDP { get; set; }
+        string WhyVALNEVIK { get; set; }
         string HonorsActivityEtc { get; set; }
         /// <summary>
         /// Three free-text preference slots, kept in order.

@@ -70,7 +70,7 @@ namespace MelnoLio.Abstraction.EmployeePortal
         long? EmergencyAltPhone { get; set; }
 
 
-        bool IsEverEmployedByCDP { get; set; }
+        bool IsEverEmployedByVALNEVIK { get; set; }
 
 
         string EmployedYearDept { get; set; }
@@ -82,17 +82,17 @@ namespace MelnoLio.Abstraction.EmployeePortal
         string HearAboutUsInOther { get; set; }
 
 
-        string RefCDPEmp { get; set; }
+        string RefVALNEVIKEmp { get; set; }
 
 
         /// <summary>
         /// Nullable, unlike the other yes or no members here, so a missing answer stays distinct
         /// from a no.
         /// </summary>
-        bool? IsRelativesInCDP { get; set; }
+        bool? IsRelativesInVALNEVIK { get; set; }
 
 
-        string RelativesNameInCDP { get; set; }
+        string RelativesNameInVALNEVIK { get; set; }
 
 
         bool IsDrivingLicense { get; set; }

@@ -1,6 +1,6 @@
 using MelnoLio.Entities.Repository.ADPWfnEmployers;
 using System.Collections.Generic;
-using DataObjects = MelnoLio.Abstraction.DataObjects.ADPWfnEmployers;
+using DataObjects = MelnoLio.Repository.ADPEmployeeService.DataObjects;
 
 namespace MelnoLio.Repository.ADPEmployeeService
 {
