@@ -30,7 +30,7 @@ namespace MelnoLio.Validator
             // ValidateAndThrow cannot take a null instance, so null is caught here with a clear
             // parameter name.
             if (approvalQueue == null) throw new ArgumentNullException(nameof(approvalQueue));
-            ValidateAndThrow(approvalQueue);
+            this.ValidateAndThrow(approvalQueue);
         }
 
     }

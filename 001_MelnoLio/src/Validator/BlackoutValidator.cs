@@ -25,7 +25,7 @@ namespace MelnoLio.Validator
             // There are no rules, so any non-null blackout passes. Only null is rejected.
             if (blackout == null) throw new ArgumentNullException(nameof(blackout));
             // With no rules, this call can never throw a ValidationException.
-            ValidateAndThrow(blackout);
+            this.ValidateAndThrow(blackout);
         }
     }
 }

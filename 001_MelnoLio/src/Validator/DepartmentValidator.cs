@@ -31,7 +31,7 @@ namespace MelnoLio.Validator
         {
             // This checks for null before ValidateAndThrow, as the other validators do.
             if (department == null) throw new ArgumentNullException(nameof(department));
-            ValidateAndThrow(department);
+            this.ValidateAndThrow(department);
         }
 
 	}

@@ -32,7 +32,7 @@ namespace MelnoLio.Validator
             // Null is rejected before validation. UpdateEmailTemplate has already checked for null
             // by this point.
             if (emailTemplate == null) throw new ArgumentNullException(nameof(emailTemplate));
-            ValidateAndThrow(emailTemplate);
+            this.ValidateAndThrow(emailTemplate);
         }
 
     }

@@ -45,7 +45,7 @@ namespace MelnoLio.Validator
         public void IsValid(IEmployee employee)
         {
             if (employee == null) throw new ArgumentNullException(nameof(employee));
-            ValidateAndThrow(employee);
+            this.ValidateAndThrow(employee);
         }
 
     }

@@ -22,7 +22,7 @@ namespace MelnoLio.Validator
             // instance.
             if (equipment == null)
                 throw new ArgumentNullException("equipment");
-            ValidateAndThrow(equipment);
+            this.ValidateAndThrow(equipment);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace MelnoLio.Validator
             // Null throws ArgumentNullException; failed rules throw ValidationException.
             if (note == null)
                 throw new ArgumentNullException("note");
-            ValidateAndThrow(note);
+            this.ValidateAndThrow(note);
         }
     }
 }

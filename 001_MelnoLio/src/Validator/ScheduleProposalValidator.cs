@@ -22,7 +22,7 @@ namespace MelnoLio.Validator
             // Null input throws before validation so no rule evaluates a null entry.
             if (proposedScheduleEntry == null)
                 throw new ArgumentNullException("proposedScheduleEntry");
-            ValidateAndThrow(proposedScheduleEntry);
+            this.ValidateAndThrow(proposedScheduleEntry);
         }
     }
 }

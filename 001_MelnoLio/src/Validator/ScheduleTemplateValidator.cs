@@ -22,7 +22,7 @@ namespace MelnoLio.Validator
             // Null throws ArgumentNullException instead of a ValidationException.
             if (template == null)
                 throw new ArgumentNullException("template");
-            ValidateAndThrow(template);
+            this.ValidateAndThrow(template);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace MelnoLio.Validator
             // Null throws before validation; rule failures throw ValidationException.
             if (shift == null)
                 throw new ArgumentNullException("shift");
-            ValidateAndThrow(shift);
+            this.ValidateAndThrow(shift);
         }
     }
 }

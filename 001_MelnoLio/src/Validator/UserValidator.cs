@@ -24,7 +24,7 @@ namespace MelnoLio.Validator
             // Null throws ArgumentNullException rather than a validation error.
             if (user == null)
                 throw new ArgumentNullException("user");
-            ValidateAndThrow(user);
+            this.ValidateAndThrow(user);
         }
     }
 }

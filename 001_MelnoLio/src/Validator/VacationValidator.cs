@@ -22,7 +22,7 @@ namespace MelnoLio.Validator
             // Null throws before any date rule runs.
             if (vacation == null)
                 throw new ArgumentNullException("vacation");
-            ValidateAndThrow(vacation);
+            this.ValidateAndThrow(vacation);
         }
     }
 }
