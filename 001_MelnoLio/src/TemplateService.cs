@@ -46,6 +46,15 @@ namespace MelnoLio
         }
 
         /// <summary>
+        /// This method is use to add email template
+        /// </summary>
+        /// <param name="template"></param>
+        public void Add(ITemplate template)
+        {
+            _repository.Add(template);
+        }
+
+        /// <summary>
         /// This method is use to process email template
         /// </summary>
         /// <param name="templateId"></param>

@@ -1,5 +1,4 @@
 using MelnoLio.Abstraction.EmailService;
-using MelnoLio.Abstraction.Masters;
 using MelnoLio.Repository.Common;
 using System;
 using System.Collections.Generic;

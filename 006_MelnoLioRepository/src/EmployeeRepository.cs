@@ -1,4 +1,3 @@
-using MelnoLio.Abstraction.Admin.MasterData;
 using MelnoLio.Abstraction.Employee;
 using MelnoLio.Abstraction.EmailService;
 using MelnoLio.Repository.Common;

@@ -691,6 +691,51 @@ namespace MelnoLio.Repository
             return lstEquipment;
         }
 
+        public List<IEquipment> GetCheckedoutEquipmentsByEmployee(string badgeId)
+        {
+            List<IEquipment> lstEquipment = new List<IEquipment>();
+            var employeeBadgeItem = _context.EmployeeBadges.FirstOrDefault(b => b.BadgeID == badgeId);
+            if (employeeBadgeItem == null)
+            {
+                throw new ArgumentNullException("No such badgeid found in a system");
+            }
+
+            var employee = _context.Employees.FirstOrDefault(x => x.ADPFileNo == employeeBadgeItem.ADPFileNo);
+            // One item per transaction the employee has not returned, oldest checkout first, so
+            // the same item checked out twice is listed twice. EquipmentTransactionId is set for
+            // CheckInEquipments, and the borrower fields describe this employee's checkout.
+            var checkedOut = (from et in _context.EquipmentTransactions
+                              join eq in _context.Equipments on et.EquipmentId equals eq.EquipmentId
+                              where et.ADPFileNo == employee.ADPFileNo && et.IsReturned == false
+                              orderby et.CheckoutDate
+                              select new { Transaction = et, Equipment = eq, CategoryName = eq.EquipmentCategory.CategoryName }).ToList();
+
+            foreach (var item in checkedOut)
+            {
+                Abstraction.Equipment.Equipment eq = new Abstraction.Equipment.Equipment()
+                {
+                    EquipmentId = item.Equipment.EquipmentId,
+                    EquipmentTransactionId = item.Transaction.EquipmentTransactionId,
+                    EquipmentName = item.Equipment.EquipmentName,
+                    CategoryId = item.Equipment.CategoryId,
+                    CategoryName = item.CategoryName,
+                    LastBorrower = item.Transaction.ADPFileNo,
+                    LastBorrowerName = employee.FirstName + " " + employee.LastName,
+                    LastCheckoutTime = item.Transaction.CheckoutDate,
+                    IsCheckedOut = item.Equipment.IsCheckedOut,
+                    IsFinite = item.Equipment.IsFinite,
+                    RecOrder = item.Equipment.RecOrder,
+                    StartingInventory = item.Equipment.StartingInventory,
+                    CreatedOn = item.Equipment.CreatedOn,
+                    UpdatedOn = item.Equipment.UpdatedOn,
+                    IsActive = item.Equipment.IsActive
+                };
+                lstEquipment.Add(eq);
+            }
+
+            return lstEquipment;
+        }
+
         public bool CheckInEquipments(string badgeId, string transactionIds, string userName)
         {
             bool success = false;

@@ -8,7 +8,6 @@ using MelnoLio.Abstraction.PunchManager;
 using MelnoLio.Repository.Common;
 using MelnoLio.Abstraction.Employee;
 using MelnoLio.Abstraction.EmailService;
-using MelnoLio.Abstraction.Leave;
 #endregion
 namespace MelnoLio.Repository
 {
@@ -60,7 +59,7 @@ namespace MelnoLio.Repository
 
                 // The department is looked up as of the current time, not the punch time.
                 LaborLawsRepository laborLawsRepository = new LaborLawsRepository(_context, EmailService);
-                int departmentId = laborLawsRepository.GetCurrentDepartmentOfEmployee(new Employee
+                int departmentId = laborLawsRepository.GetCurrentDepartmentOfEmployee(new MelnoLio.Abstraction.Employee.Employee
                 {
                     EmployeeID = punchManager.EmployeeID
                 }, DateTime.Now);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using MelnoLio.Abstraction.Reports;
-using MelnoLio.Abstraction.Utility;
 
 
 namespace MelnoLio.Repository

@@ -1,5 +1,6 @@
 using MelnoLio.Abstraction.Issue;
 using MelnoLio.Abstraction.Reports;
+using ScheduleEntryType = MelnoLio.Abstraction.Reports.ScheduleEntryType;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MelnoLio.Abstraction.Helpers;
-using MelnoLio.Abstraction.Helpers.Constants;
 using MelnoLio.Abstraction.Reports;
 using System.Data.Entity;
 using MelnoLio.Abstraction.Issue;
@@ -269,7 +267,7 @@ namespace MelnoLio.Repository
             // department's ADPCode. An unknown id gives every employee, active or not.
             if (department != null)
             {
-                var EmpIDs = _context.EmployeeDepartments.Where(e => e.DepartmentID == departmentId).ToList().Select(x => x.EmployeeID).ToArray();
+                var EmpIDs = _context.EmployeeDepartments.Where(d => d.DepartmentID == departmentId).ToList().Select(x => x.EmployeeID).ToArray();
                 // filter out only active employees
                 empList = _context.Employees.Where(x => x.HomeDepartment == department.ADPCode && x.IsActive == true).ToList();
             }

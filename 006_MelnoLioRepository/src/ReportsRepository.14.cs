@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using MelnoLio.Abstraction.Issue;
 using MelnoLio.Abstraction.Reports;
+using ScheduleEntryType = MelnoLio.Abstraction.Issue.ScheduleEntryType;
 using MelnoLio.Repository.Common;
 
 namespace MelnoLio.Repository

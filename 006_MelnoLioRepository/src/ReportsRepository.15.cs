@@ -1,22 +1,65 @@
 using MelnoLio.Abstraction.Reports;
 using MelnoLio.Abstraction.Employee;
-using MelnoLio.Abstraction.AppMaster;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using System.Linq;
 using MelnoLio.Abstraction.Issue;
-using MelnoLio.Common;
+using System.Globalization;
 
 namespace MelnoLio.Repository
 {
     public partial class ReportsRepository : IReportsRepository
     {
         #region shift search
-		private sealed partial class EmployeeScheduleBuilder
-		{
-			internal void AddEmployeeSummary(Employee employee)
+        /// <summary>
+        /// One row per active employee of the department for the week that starts on selectedWeek
+        /// (M/d/yyyy, as in the other weekly reports) and runs through the sixth day after it:
+        /// each day's shift times, hours and colour, or Vacation, Unavailable or Off, and for the
+        /// current week the consecutive days worked. Employees with no scheduled hours in the
+        /// week are left out.
+        /// </summary>
+        public List<IDepartmentalScheduleSummary> GetDepartmentalScheduleSummary(int departmentId, string selectedWeek)
+        {
+            return GetDepartmentalScheduleSummary(departmentId, selectedWeek, false);
+        }
+
+        /// <summary>
+        /// The schedule summary with its per-employee step AddEmployeeSummary. With
+        /// callAvailability every active employee of the department keeps a row, so the days
+        /// they are off show who can be called in.
+        /// </summary>
+        private List<IDepartmentalScheduleSummary> GetDepartmentalScheduleSummary(int departmentId, string selectedWeek, bool callAvailability)
+        {
+            if (departmentId <= 0)
+            {
+                throw new KeyNotFoundException("DepartmentId should not be less than equal to 0.");
+            }
+            if (!DateTime.TryParseExact(selectedWeek, "M/d/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime ScheduleStart))
+            {
+                throw new Exception("Working Week is inappropriate");
+            }
+            DateTime ScheduleEnd = ScheduleStart.AddDays(6);
+            DateTime currentDate = DateTime.Now;
+            bool pastWeek = ScheduleEnd.Date < currentDate.Date;
+            bool currentWeek = ScheduleStart.Date <= currentDate.Date && !pastWeek;
+            ReportsRepository repository = this;
+            // Each employee's schedule entries for the week, held per employee; this shadows the
+            // list field that LoadReport uses.
+            Dictionary<Employee, List<MelnoLio.Abstraction.Issue.ScheduleEntry>> _scheduleEntries = new Dictionary<Employee, List<MelnoLio.Abstraction.Issue.ScheduleEntry>>();
+            List<IDepartmentalScheduleSummary> lstAbstractDepartmentalScheduleSummary = new List<IDepartmentalScheduleSummary>();
+            // Which of the day's entries the next addRows call handles.
+            int entryOfDay = 0;
+
+            _context.Employees.Where(e => e.IsActive == true && e.EmployeeDepartments.Any(d => d.DepartmentID == departmentId)).OrderBy(e => e.LastName).ToList().ForEach(AddEmployeeSummary);
+            if (!callAvailability)
+            {
+                lstAbstractDepartmentalScheduleSummary.RemoveAll(s => s.totalWeekHours == 0);
+            }
+            return lstAbstractDepartmentalScheduleSummary;
+
+			void AddEmployeeSummary(Employee employee)
 			{
 				List<PunchIssue> pl = new List<PunchIssue>();
 				pl = repository._context.PunchIssues.Where(i => DbFunctions.TruncateTime(i.CreatedOn)== DbFunctions.TruncateTime(ScheduleEnd)).ToList();
@@ -202,8 +245,25 @@ namespace MelnoLio.Repository
 					TotalConsicutiveDays = pastWeek == false ? (consecutivedaysworked + inccndwd).ToString() : "N/A"
 				};
 				lstAbstractDepartmentalScheduleSummary.Add(depsumm);
+
+                // The entry is not handed in, so addRows takes the day's entries again with the
+                // filter and order of the ForEach that calls it, and entryOfDay tells which one this
+                // call is. After the day's last entry the shift times go into shifttiming1 with the
+                // day's one comma, unless the day's hours come to 0 and the caller writes the day.
+                void addRows(ref string dayColor, ref double hours)
+                {
+                    List<MelnoLio.Abstraction.Issue.ScheduleEntry> dayEntries = empScheduleEntries.Where(x => x.StartTime >= runningDate && x.StartTime <= runningDate).OrderBy(x => x.StartTime).ToList();
+                    MelnoLio.Abstraction.Issue.ScheduleEntry entry = dayEntries[entryOfDay++];
+                    // A deleted shift adds no hours. Any entry other than an original shift colours
+                    // the day as an issue, as in the labour analysis.
+                    if (entry.EntryType != MelnoLio.Abstraction.Issue.ScheduleEntryType.Deletion) hours += (entry.EndTime - entry.StartTime).TotalHours;
+                    if (entryOfDay == 1 || entry.EntryType != MelnoLio.Abstraction.Issue.ScheduleEntryType.Original) dayColor = entry.EntryType == MelnoLio.Abstraction.Issue.ScheduleEntryType.Original ? "Transparent" : "#ffd7d7";
+                    if (entryOfDay < dayEntries.Count) return;
+                    entryOfDay = 0;
+                    if (hours != 0) shifttiming1 = shifttiming1 + string.Join("<br />", dayEntries.Where(x => x.EntryType != MelnoLio.Abstraction.Issue.ScheduleEntryType.Deletion).Select(x => string.Format("{0} - {1}", x.StartTime.ToShortTimeString(), x.EndTime.ToShortTimeString()))) + ',';
+                }
 			}
-		}
+        }
         #endregion
     }
 }

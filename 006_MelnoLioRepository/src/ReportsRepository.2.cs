@@ -7,10 +7,8 @@ namespace MelnoLio.Repository
     using System.Collections.Generic;
     using System.Linq;
 
-    public class ReportsRepository : IReportsRepository
+    public partial class ReportsRepository : IReportsRepository
     {
-        private readonly HRMSEntities _context;
-
         public List<IEmployeesHeadShotsByDepartment> GetEmployeesHeadShotsByDepartment(int? departmentId)
         {
             // A null departmentId passes this check because a lifted comparison with null is

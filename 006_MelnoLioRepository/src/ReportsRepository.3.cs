@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.SqlClient;
 using MelnoLio.Abstraction.Reports;
 using System.Data.Entity.Core.EntityClient;
-using System.Data.EntityClient;
 using System.Data.Entity;
 
 

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using System.Transactions;
-using MelnoLio.Abstraction.Hiring;
-using Mivoto.Logging;
-using OfficeEntities;
 using MelnoLio.Abstraction.Reports;
 
 namespace MelnoLio.Repository

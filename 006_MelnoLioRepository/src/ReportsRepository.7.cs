@@ -1,9 +1,5 @@
 using Newtonsoft.Json.Linq;
 using MelnoLio.Abstraction;
-using MelnoLio.Abstraction.DepartmentDivisions;
-using MelnoLio.Abstraction.ExceptionHandling;
-using MelnoLio.Abstraction.HelperModels;
-using MelnoLio.Abstraction.ProposedScheduleEntries;
 using MelnoLio.Abstraction.Reports;
 using System;
 using System.Collections.Generic;

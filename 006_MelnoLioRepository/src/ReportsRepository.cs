@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using MelnoLio.Abstraction.Constants;
-using MelnoLio.Abstraction.Exceptions;
 using MelnoLio.Abstraction.Reports;
-using MelnoLio.Abstraction.Expenses;
 using MelnoLio.Abstraction.Issue;
 using MelnoLio.Repository;
 

@@ -8,7 +8,6 @@ using System.Text;
 using System.Transactions;
 using MelnoLio.Abstraction.Department;
 using MelnoLio.Abstraction.EmailService;
-using MelnoLio.Abstraction.General;
 using MelnoLio.Abstraction.UserManagement;
 using MelnoLio.Repository.Common;
 
@@ -527,6 +526,42 @@ namespace MelnoLio.Repository
             }
 
             return RoleWiseRights.OrderBy(items => items.RightId).ToList();
+        }
+        public UserRoleRights GetUserRoleRightsPermissions(Int32 userId)
+        {
+            if (userId <= 0)
+            {
+                throw new KeyNotFoundException("UserId should not be less than equal to 0.");
+            }
+            var user = _context.Users.FirstOrDefault(u => u.UserID == userId);
+            if (user == null)
+            {
+                throw new NullReferenceException("No such userid found in a system");
+            }
+
+            var userRoleRights = new UserRoleRights()
+            {
+                UserID = user.UserID,
+                UserName = user.UserName,
+                FirstName = user.FirstName,
+                LastName = user.LastName,
+                Email = user.Email,
+                IsActive = user.IsActive
+            };
+            // One object holds one role and one right: the role is the user's first by RoleId,
+            // RightName lists all of that role's rights in RightId order, and RightId is set only
+            // when the role has exactly one right. A user with no role gets the user fields alone.
+            var role = _context.UserRoles.Where(r => r.UserId == userId).OrderBy(r => r.RoleId).Select(r => r.Role).FirstOrDefault();
+            if (role != null)
+            {
+                var rights = _context.RoleWiseRights.Where(r => r.RoleId == role.RoleId).OrderBy(r => r.RightId).Select(r => r.RightsMaster).ToList();
+                userRoleRights.RoleId = role.RoleId;
+                userRoleRights.RoleName = role.RoleName;
+                userRoleRights.RoleIsActive = role.IsActive;
+                userRoleRights.RightId = rights.Count == 1 ? rights[0].RightId : 0;
+                userRoleRights.RightName = string.Join(", ", rights.Select(r => r.RightName));
+            }
+            return userRoleRights;
         }
         public Boolean UpdateRoleWiseRightsAssociation(string rightIds, Int32 id)
         {

@@ -23,7 +23,32 @@ namespace MelnoLio.Abstraction.AdminConfiguration
         AdultsPrematureCheckIn,
         PrematureCheckOut,
         NotPunchWithin15Minutes,
-        PunchIn15MinWindow
+        PunchIn15MinWindow,
+        OK,
+        Success,
+        PremInShiftProcessed,
+        PremInShift7days,
+
+        // The names the punch checks and the check-in and check-out screens use. Each shares the
+        // number of the kind above that it reports, so a punch issue or notification stores that
+        // kind and its mail uses the template of that kind's name.
+        LaborRuleForBlock = WeeklyHourThreshold,
+        WeeklyTimelimitReached = WeeklyHourMax,
+        MultiSwipNotification = DoubleShiftAttempt,
+        PunchInTooEarly = PrematureCheckIn,
+        PremInShift = PrematureCheckIn,
+        PunchOutTooLate = OverdueCheckOut,
+        LateDeparture = OverdueCheckOut,
+        PunchInNoSchedule = NotScheduled,
+        NoShift = NotScheduled,
+        PunchInTooLate = LateCheckIn,
+        LateArrival = LateCheckIn,
+        PunchOutTooEarly = EarlyCheckOut,
+        PostOutShift = EarlyCheckOut,
+        UnresolvedPunches = ExistingPunchIssues,
+        ExistingIssuesForEmployee = ExistingPunchIssues,
+        AdultCheckinEarly = AdultsPrematureCheckIn,
+        AdultCheckoutEarly = PrematureCheckOut
     }
 
    

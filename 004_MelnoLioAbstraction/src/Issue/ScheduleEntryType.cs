@@ -9,6 +9,11 @@ namespace MelnoLio.Abstraction.Issue
         Original,
         Deviation,
         NewChange,
-        Deletion
+        Deletion,
+        PersonalEvent,
+        /// <summary>
+        /// A work shift of the approved schedule, as the weekly schedule report names it.
+        /// </summary>
+        Work = Original
     }
 }

@@ -12,6 +12,10 @@ namespace MelnoLio.Abstraction.Reports
 		Original = 0,
 		Deviation,
 		NewChange,
-		Deletion
+		Deletion,
+		/// <summary>
+		/// A scheduled row with no change, as the roll call names it.
+		/// </summary>
+		Scheduled
 	}
 }

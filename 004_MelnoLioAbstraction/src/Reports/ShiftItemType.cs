@@ -10,6 +10,12 @@ namespace MelnoLio.Abstraction.Reports
         /// </summary>
         Original = 0,
         Deviation,
-        Override
+        Override,
+
+        // The names the labor analysis report gives its shifts: an approved proposed entry is the
+        // original shift, an issue-desk deviation replaces it, and a weather delay overrides it.
+        Proposed = Original,
+        Issue = Deviation,
+        Weather = Override
     }
 }

@@ -84,7 +84,7 @@ namespace MelnoLio.Web.Controllers
         #region api/employee/
 
         [HttpPut]
-        public IHttpActionResult UpdateEmployeeDetail([FromBody] Employee employee, int id)
+        public IHttpActionResult UpdateEmployeeDetail([FromBody] Abstraction.Employee.Employee employee, int id)
         {
             if (id <= 0)
                 throw new KeyNotFoundException("EmployeeId should not be less than equal to 0.");
@@ -191,7 +191,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPut]
         [Route("api/employee/image/{id}")]
-        public IHttpActionResult UpdateEmployeeImage([FromBody] Image image, int id)
+        public IHttpActionResult UpdateEmployeeImage([FromBody] Abstraction.Employee.Image image, int id)
         {
             if (image == null)
                 throw new KeyNotFoundException("Image object should not be null.");
@@ -217,7 +217,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/employee/notes")]
-        public IHttpActionResult AddEmployeeNote([FromBody] Note note)
+        public IHttpActionResult AddEmployeeNote([FromBody] Abstraction.Employee.Note note)
         {
             if (note == null)
                 throw new KeyNotFoundException("Note should not be null.");
@@ -250,7 +250,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/employee/vacation")]
-        public IHttpActionResult AddVacation([FromBody] Vacation vacation)
+        public IHttpActionResult AddVacation([FromBody] Abstraction.Employee.Vacation vacation)
         {
             if (vacation == null)
                 throw new KeyNotFoundException("Vacation should not be null");
@@ -293,7 +293,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/employee/unavailable/{id}")]
-        public IHttpActionResult AddEmployeeUnavailableTime([FromBody] Blackout blackout, int id)
+        public IHttpActionResult AddEmployeeUnavailableTime([FromBody] Abstraction.Employee.Blackout blackout, int id)
         {
             if (blackout == null)
                 throw new KeyNotFoundException("Unavailable object should not be null");
@@ -310,7 +310,7 @@ namespace MelnoLio.Web.Controllers
         [HttpPost]
         [Route("api/employee/FilterUnavailableEmployees")]
         public IHttpActionResult FilterUnavailableEmployees(int departmentId, string selectedWeekStart, string weekDay,
-            int shiftSpecificationId, [FromBody] ProposedScheduleEntry localProposedScheduleEntry, bool isAssignemp)
+            int shiftSpecificationId, [FromBody] Abstraction.ScheduleProposal.ProposedScheduleEntry localProposedScheduleEntry, bool isAssignemp)
         {
             if (departmentId <= 0)
                 throw new KeyNotFoundException("DepartmentId should not be less than equal to 0.");

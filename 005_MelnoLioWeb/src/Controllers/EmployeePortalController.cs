@@ -62,7 +62,7 @@ namespace MelnoLio.Web.Controllers
         /// <returns></returns>
         [HttpPost]
         [Route("api/EmployeePortal/LoginEmployee")]
-        public  IHttpActionResult LoginEmployee([FromBody] User user)
+        public  IHttpActionResult LoginEmployee([FromBody] Abstraction.UserManagement.User user)
         {
             if (string.IsNullOrEmpty(user.UserName))
             {
@@ -180,7 +180,7 @@ namespace MelnoLio.Web.Controllers
                 throw new KeyNotFoundException("ID object should not be null.");
             }
 
-            List<CRFNote> result = await _CRFService.UpdateStatus(cRFPersonalDetails);
+            List<Abstraction.EmployeePortal.CRFNote> result = await _CRFService.UpdateStatus(cRFPersonalDetails);
             if (result == null) 
                 return this.Content(HttpStatusCode.BadRequest, "Error occured");
             return this.Content(HttpStatusCode.Created, new { message = "Status updated successfully", data = result });
@@ -309,7 +309,7 @@ namespace MelnoLio.Web.Controllers
                     }
                     else
                     {
-                        if (result.GetType().Name == typeof(CRFJobPreference).Name)
+                        if (result.GetType().Name == typeof(Abstraction.EmployeePortal.CRFJobPreference).Name)
                         {
                             if (propertyName == result.Preference1)
                                 propertyValue = "1";

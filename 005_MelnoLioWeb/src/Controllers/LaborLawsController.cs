@@ -26,7 +26,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/LaborLaws/ProcessPuchInMailNotifications")]
-        public IHttpActionResult ProcessPuchInMailNotifications([FromBody]Employee e, int userid, int deptid)
+        public IHttpActionResult ProcessPuchInMailNotifications([FromBody]Abstraction.Employee.Employee e, int userid, int deptid)
         {
             if (e == null)
                 throw new ArgumentNullException("e", "Employee Details should not be null.");
@@ -38,7 +38,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/LaborLaws/ProcessPuchOutMailNotifications")]
-        public IHttpActionResult ProcessPuchOutMailNotifications([FromBody]Employee e)
+        public IHttpActionResult ProcessPuchOutMailNotifications([FromBody]Abstraction.Employee.Employee e)
         {
             if (e == null)
                 throw new ArgumentNullException("e", "Employee Details should not be null.");
@@ -50,7 +50,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/LaborLaws/ValidatePunchIn")]
-        public IHttpActionResult ValidatePunchIn([FromBody]Employee e, int userid, int deptid)
+        public IHttpActionResult ValidatePunchIn([FromBody]Abstraction.Employee.Employee e, int userid, int deptid)
         {
             if (e == null)
                 throw new ArgumentNullException("e", "Employee Details should not be null.");
@@ -62,7 +62,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/LaborLaws/ValidatePunchOut")]
-        public IHttpActionResult ValidatePunchOut([FromBody]Employee e)
+        public IHttpActionResult ValidatePunchOut([FromBody]Abstraction.Employee.Employee e)
         {
             if (e == null)
                 throw new ArgumentNullException("e", "Employee Details should not be null.");
@@ -74,7 +74,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/LaborLaws/IsSalariedEmployee")]
-        public IHttpActionResult IsSalariedEmployee([FromBody]Employee e)
+        public IHttpActionResult IsSalariedEmployee([FromBody]Abstraction.Employee.Employee e)
         {
             if (e == null)
                 throw new ArgumentNullException("e", "Employee Details should not be null.");

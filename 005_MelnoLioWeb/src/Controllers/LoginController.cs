@@ -21,7 +21,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/Login/login")]
-        public IHttpActionResult LoginUser([FromBody]User user)
+        public IHttpActionResult LoginUser([FromBody]Abstraction.UserManagement.User user)
         {
             if (string.IsNullOrEmpty(user.UserName))
                 throw new Exception("Username cannot be null or empty.");

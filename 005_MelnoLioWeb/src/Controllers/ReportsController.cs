@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Web.Http;
 using MelnoLio.Repository;
-using MelnoLio.Abstraction.Enums;
 using System.Net.Http;
 using System.Web;
 using MelnoLio.Repository.Jwt.Filters;

@@ -62,7 +62,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/assignEmployees")]
-        public IHttpActionResult AssignEmployeesToSchedule([FromBody]ProposedScheduleEntry[] scheduleEntryList)
+        public IHttpActionResult AssignEmployeesToSchedule([FromBody]Abstraction.ScheduleProposal.ProposedScheduleEntry[] scheduleEntryList)
         {
             if (scheduleEntryList == null || (scheduleEntryList != null && scheduleEntryList.Length == 0))
             {
@@ -86,7 +86,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/submitSchedule")]
-        public IHttpActionResult SubmitSchedule([FromBody]ApprovalQueue approvalQueue)
+        public IHttpActionResult SubmitSchedule([FromBody]Abstraction.ScheduleProposal.ApprovalQueue approvalQueue)
         {
             if (approvalQueue == null)
             {
@@ -118,7 +118,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/ApproveSchedule")]
-        public IHttpActionResult ApproveProposedSchedule([FromBody]ApprovalScheduleEntry approvalScheduleEntry)
+        public IHttpActionResult ApproveProposedSchedule([FromBody]Abstraction.ScheduleProposal.ApprovalScheduleEntry approvalScheduleEntry)
         {
             if (approvalScheduleEntry == null)
             {
@@ -130,7 +130,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/RejectSchedule")]
-        public IHttpActionResult RejectProposedSchedule([FromBody]ApprovalScheduleEntry approvalScheduleEntry)
+        public IHttpActionResult RejectProposedSchedule([FromBody]Abstraction.ScheduleProposal.ApprovalScheduleEntry approvalScheduleEntry)
         {
             if (approvalScheduleEntry == null)
             {
@@ -172,7 +172,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/SaveScheduleHistory")]
-        public IHttpActionResult SaveScheduleHistory([FromBody]ScheduleHistory[] scheduleHistory)
+        public IHttpActionResult SaveScheduleHistory([FromBody]Abstraction.ScheduleProposal.ScheduleHistory[] scheduleHistory)
         {
             if (scheduleHistory == null)
             {
@@ -183,7 +183,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/VerifyScheduleForEmployees")]
-        public IHttpActionResult VerifyScheduleForEmployees([FromBody]ProposedScheduleEntry[] scheduleEntryList)
+        public IHttpActionResult VerifyScheduleForEmployees([FromBody]Abstraction.ScheduleProposal.ProposedScheduleEntry[] scheduleEntryList)
         {
             if (scheduleEntryList == null || (scheduleEntryList != null && scheduleEntryList.Length == 0))
             {
@@ -201,7 +201,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/RemoveEmployeeScheduled")]
-        public IHttpActionResult RemoveEmployeeScheduled([FromBody]ProposedScheduleEntry[] scheduleEntryList)
+        public IHttpActionResult RemoveEmployeeScheduled([FromBody]Abstraction.ScheduleProposal.ProposedScheduleEntry[] scheduleEntryList)
         {
             if (scheduleEntryList == null || (scheduleEntryList != null && scheduleEntryList.Length == 0))
             {
@@ -223,7 +223,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/SaveScheduleLog")]
-        public IHttpActionResult SaveScheduleLog([FromBody]ScheduleLog[] scheduleLog)
+        public IHttpActionResult SaveScheduleLog([FromBody]Abstraction.ScheduleProposal.ScheduleLog[] scheduleLog)
         {
             if (scheduleLog == null)
             {
@@ -234,7 +234,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/scheduleproposal/ApproveScheduleDirectly")]
-        public IHttpActionResult ApproveScheduleDirectly([FromBody]ProposedScheduleEntry[] scheduleEntryList, string selectedWeekStart, int templateId, int departmentId)
+        public IHttpActionResult ApproveScheduleDirectly([FromBody]Abstraction.ScheduleProposal.ProposedScheduleEntry[] scheduleEntryList, string selectedWeekStart, int templateId, int departmentId)
         {
             if (scheduleEntryList == null || (scheduleEntryList != null && scheduleEntryList.Length == 0))
             {

@@ -32,7 +32,7 @@ namespace MelnoLio.Web.Controllers
         }
 
         [HttpPost]        
-        public IHttpActionResult AddScheduleTemplate([FromBody]ScheduleTemplate template)
+        public IHttpActionResult AddScheduleTemplate([FromBody]Abstraction.ScheduleTemplate.ScheduleTemplate template)
         {
             if (template == null)
             {
@@ -53,7 +53,7 @@ namespace MelnoLio.Web.Controllers
         }
 
         [HttpPut]        
-        public IHttpActionResult UpdateScheduleTemplate(int id, [FromBody] ScheduleTemplate template)
+        public IHttpActionResult UpdateScheduleTemplate(int id, [FromBody] Abstraction.ScheduleTemplate.ScheduleTemplate template)
         {
             if (template == null)
             {

@@ -4,7 +4,6 @@ using MelnoLio.Repository.Jwt.Filters;
 using System;
 using System.Collections.Generic;
 using System.Web.Http;
-using System.Web.Http.Cors;
 using MelnoLio.Abstraction.Issue;
 
 namespace MelnoLio.Web.Controllers
@@ -23,14 +22,14 @@ namespace MelnoLio.Web.Controllers
         }
 
         [HttpPost]
-        public IHttpActionResult AddShift([FromBody] Shift shift)
+        public IHttpActionResult AddShift([FromBody] Abstraction.Shift.Shift shift)
         {
             if (shift == null) { throw new KeyNotFoundException("Shift should not be null."); }
             return Execute(() => Ok<IShift>(_shiftService.AddShift(shift)));
         }
 
         [HttpPut]
-        public IHttpActionResult UpdateShift(int id, [FromBody] Shift shift)
+        public IHttpActionResult UpdateShift(int id, [FromBody] Abstraction.Shift.Shift shift)
         {
             if (shift == null) { throw new KeyNotFoundException("Shift should not be null."); }
             if (id <= 0) { throw new KeyNotFoundException("ShiftId should not be less than equal to 0."); }
@@ -94,14 +93,14 @@ namespace MelnoLio.Web.Controllers
         }
         [HttpPost]
         [Route("api/Shift/AddShiftTimings")]
-        public IHttpActionResult AddShiftTimings([FromBody] ShiftTiming shiftTiming)
+        public IHttpActionResult AddShiftTimings([FromBody] Abstraction.Shift.ShiftTiming shiftTiming)
         {
             if (shiftTiming == null) { throw new KeyNotFoundException("Shift Timing should not be null."); }
             return Execute(() => Ok<IShiftTiming>(_shiftService.AddShiftTimings(shiftTiming)));
         }
         [HttpPost]
         [Route("api/Shift/UpdateShiftTimings")]
-        public IHttpActionResult UpdateShiftTimings([FromBody] ShiftTiming shiftTiming)
+        public IHttpActionResult UpdateShiftTimings([FromBody] Abstraction.Shift.ShiftTiming shiftTiming)
         {
             if (shiftTiming == null) { throw new KeyNotFoundException("Shift Timing should not be null."); }
             if (shiftTiming.ShiftTimingId <= 0) { throw new KeyNotFoundException("ShiftTimingId should not be less than equal to 0."); }
@@ -169,7 +168,7 @@ namespace MelnoLio.Web.Controllers
         [Route("api/Shift/GetPerfectAttendancepunchissuenote")]
         public IHttpActionResult GetPerfectAttendancepunchissuenote(DateTime _startDate, DateTime _endDate, int employeeid)
         {
-            return Execute(() => Ok<List<PunchIssue>>(_shiftService.GetPerfectAttendancepunchissuenote(_startDate, _endDate, employeeid)));
+            return Execute(() => Ok<List<Abstraction.Issue.PunchIssue>>(_shiftService.GetPerfectAttendancepunchissuenote(_startDate, _endDate, employeeid)));
         }
         [HttpGet]
         [Route("api/Shift/EmployeeGetCheckInOutReasonnote")]

@@ -23,7 +23,7 @@ namespace MelnoLio.Web.Controllers
         }
         
         [HttpPost]        
-        public IHttpActionResult AddUser([FromBody] User user)
+        public IHttpActionResult AddUser([FromBody] Abstraction.UserManagement.User user)
         {
             if (user == null)
             {
@@ -34,7 +34,7 @@ namespace MelnoLio.Web.Controllers
         }
                         
         [HttpPut]        
-        public IHttpActionResult EditUser([FromBody] User user)
+        public IHttpActionResult EditUser([FromBody] Abstraction.UserManagement.User user)
         {
             if (user == null)
             {
@@ -82,7 +82,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPost]
         [Route("api/Role")]
-        public IHttpActionResult AddRole([FromBody]Role role)
+        public IHttpActionResult AddRole([FromBody]Abstraction.UserManagement.Role role)
         {
             if (role == null)
             {
@@ -94,7 +94,7 @@ namespace MelnoLio.Web.Controllers
 
         [HttpPut]
         [Route("api/Role")]
-        public IHttpActionResult EditRole([FromBody]Role role)
+        public IHttpActionResult EditRole([FromBody]Abstraction.UserManagement.Role role)
         {
             if (role == null)
             {

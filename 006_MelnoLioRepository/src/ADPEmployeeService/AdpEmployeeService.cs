@@ -8,7 +8,7 @@ using System.Configuration;
 using System.Linq;
 using NLog;
 using System.Web;
-using MelnoLio.Repository.DataObjects;
+using static MelnoLio.Repository.ADPEmployeeService.DataObjects;
 using System.Data.Entity;
 
 namespace MelnoLio.Repository.ADPEmployeeService
@@ -306,11 +306,11 @@ namespace MelnoLio.Repository.ADPEmployeeService
 
                 if (status != Convert.ToInt32(CommonEnums.ProcessStatus.Completed))
                 {
-                    string query = "INSERT INTO [dbo].[ADPSyncHistory]" +
+                    string insertQuery = "INSERT INTO [dbo].[ADPSyncHistory]" +
                                "([ADPSyncTaskDetailId],[StartDateTime],[EndDateTime],[ProcessStatusId],[Remarks]) VALUES (" +
                                Convert.ToInt32(CommonEnums.TaskDescription.CopyAdpStagingEmployeeToEmployee).ToString()
                                + ",GETDATE(),NULL," + Convert.ToInt32(CommonEnums.ProcessStatus.Started).ToString() + ",'')";
-                    _db.Database.ExecuteSqlCommand(query);
+                    _db.Database.ExecuteSqlCommand(insertQuery);
                 }
                 long insertedRecordId = _db.ADPSyncHistories.Where(items => items.ADPSyncTaskDetailId == Convert.ToInt64(CommonEnums.TaskDescription.CopyAdpStagingEmployeeToEmployee)).OrderByDescending(items => items.ADPSyncHistoryId).Select(items => items.ADPSyncHistoryId).FirstOrDefault();
                 if (insertedRecordId != 0)

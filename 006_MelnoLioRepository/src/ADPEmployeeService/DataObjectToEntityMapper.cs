@@ -1,4 +1,3 @@
-using MelnoLio.Entities.Repository.ADPWfnEmployers;
 using System.Collections.Generic;
 using DataObjects = MelnoLio.Repository.ADPEmployeeService.DataObjects;
 
@@ -85,7 +84,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             return worker;
         }
 
-        private static void PopulateCustomFieldGroups(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateCustomFieldGroups(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             // Only code fields and date fields are mapped from the custom field group. Each list
             // is handled independently, so either one may be absent.
@@ -114,7 +113,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulatePhotos(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulatePhotos(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             if (doWorker.photos != null)
             {
@@ -138,7 +137,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
 
         }
 
-        private static void PopulateGovernmentIDs(Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateGovernmentIDs(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             // Government IDs hang off person and are checked for it here, since this call sits
             // outside the person block in GetEntityObject(Worker).
@@ -155,7 +154,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulateSocialInsurancePrograms(Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateSocialInsurancePrograms(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             // As with government IDs, person is checked here because this runs even when person is
             // null.
@@ -172,7 +171,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulateWorkAssignements(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateWorkAssignements(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             // An assignment list that is present but empty still produces an empty
             // TemptblWorkAssignments collection rather than leaving it untouched.
@@ -188,7 +187,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
                 worker.TemptblWorkAssignments = entityLst;
             }
         }
-        private static void PopulateCommunicationLandlines(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateCommunicationLandlines(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             // Reads doWorker.person without a null check, so this and the two calls after it must
             // stay inside the person != null block in GetEntityObject(Worker). Moving them out
@@ -212,7 +211,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulateCommunicationEmails(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateCommunicationEmails(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             if (doWorker.person.communication != null)
             {
@@ -230,7 +229,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulateCommunicationMobiles(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateCommunicationMobiles(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             if (doWorker.person.communication != null)
             {
@@ -249,7 +248,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulateBusinessCommunicationMobiles(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateBusinessCommunicationMobiles(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             if (doWorker.businessCommunication != null)
             {
@@ -268,7 +267,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulateBusinessCommunicationLandlines(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateBusinessCommunicationLandlines(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             if (doWorker.businessCommunication != null)
             {
@@ -287,7 +286,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
             }
         }
 
-        private static void PopulateBusinessCommunicationEmails(MelnoLio.Abstraction.DataObjects.ADPWfnEmployers.Worker doWorker, TemptblWorker worker)
+        private static void PopulateBusinessCommunicationEmails(DataObjects.Worker doWorker, TemptblWorker worker)
         {
             if (doWorker.businessCommunication != null)
             {

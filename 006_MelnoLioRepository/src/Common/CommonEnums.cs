@@ -70,10 +70,20 @@ namespace MelnoLio.Repository.Common
             CounterRep = 6
         }
 
+        public enum ScheduleDeviationTypes
+        {
+            /// <summary>
+            /// A deviation of this type takes the scheduled shift off the day.
+            /// </summary>
+            DeletedSchedule = 3
+        }
+
         public enum ShiftTypes
         {
             StartShift = 1,
-            EndShift = 2
+            EndShift = 2,
+            CheckInType = StartShift,
+            CheckOutType = EndShift
         }
 
         public enum TaskDescription

@@ -58,6 +58,14 @@ namespace MelnoLio.Repository.Common
             }
             return s;
         }
+
+        /// <summary>
+        /// The image cropped to width by height around the anchor, as CommonMethods.Crop gives it.
+        /// </summary>
+        public static System.IO.MemoryStream Crop(this byte[] image, int width, int height, CommonEnums.AnchorPosition anchor)
+        {
+            return CommonMethods.Crop(image, width, height, anchor);
+        }
         
         
     }

@@ -1,8 +1,11 @@
 using MelnoLio.Abstraction.Employee;
 using System.Net.Mail;
-using Account = MelnoLio.Abstraction.Login.Account;
 using Department = MelnoLio.Abstraction.Department.Department;
 using MelnoLio.Abstraction.EmailService;
+using MelnoLio.Abstraction.AdminConfiguration;
+using System;
+using System.Configuration;
+using System.Linq;
 
 namespace MelnoLio.Repository.Common
 {
@@ -12,16 +15,45 @@ namespace MelnoLio.Repository.Common
     /// </summary>
     public class MailHandler
     {
-        public Employee Employee { get; set; }
+        public MelnoLio.Abstraction.Employee.Employee Employee { get; set; }
         public int DepartmentId { get; set; }
         public double CurrentHours { get; set; }
         private readonly IEmailService EmailService;
         private readonly HRMSEntities _context = new HRMSEntities();
-        public MailHandler(Employee employee, int departmentId, IEmailService emailService)
+        public MailHandler(MelnoLio.Abstraction.Employee.Employee employee, int departmentId, IEmailService emailService)
         {
             this.Employee = employee;
             DepartmentId = departmentId;
             EmailService = emailService;
+        }
+
+        /// <summary>
+        /// Records the notification with the employee's file number and CurrentHours, then queues
+        /// its mail to the active directors of DepartmentId and the active HR distribution group.
+        /// The mail is the active template named after the notification's number (any of its
+        /// names, e.g. PrematureCheckIn for PunchInTooEarly), filled from data. Without such a
+        /// template or any recipient address no mail is queued.
+        /// </summary>
+        public void Send(LaborNotificationType notificationType, object data)
+        {
+            _context.LaborNotifications.Add(new LaborNotification
+            {
+                NotificationTypeId = (int)notificationType,
+                ADPFileNo = Employee.ADPFileNo.GetValueOrDefault(),
+                ShiftHours = CurrentHours,
+                CreatedOn = DateTime.Now
+            });
+            _context.SaveChanges();
+
+            var names = Enum.GetNames(typeof(LaborNotificationType)).Where(n => Enum.Parse(typeof(LaborNotificationType), n).Equals(notificationType)).ToList();
+            var template = _context.EmailTemplates.FirstOrDefault(t => names.Contains(t.TemplateName) && t.IsActive == true);
+            var recipients = _context.Users.Where(u => u.IsActive && (u.IsHRDistributionGroup == true
+                    || u.DepartmentDirectorMappings.Any(d => d.DepartmentId == DepartmentId)))
+                .Select(u => u.Email).ToList().Where(m => !string.IsNullOrEmpty(m)).ToList();
+            if (template != null && recipients.Count > 0)
+            {
+                EmailService.AddEmailQueue(string.Join(",", recipients), ConfigurationManager.AppSettings["MailFrom"], template.EmailTemplateId, data, null);
+            }
         }
     }
 }

@@ -1,0 +1,21 @@
+using System.Web.Mvc;
+using System.Web.Routing;
+
+namespace MelnoLio.Web
+{
+    /// <summary>
+    /// MVC routes: {controller}/{action}/{id} with the Home page as the default.
+    /// </summary>
+    public static class RouteConfig
+    {
+        public static void RegisterRoutes(RouteCollection routes)
+        {
+            routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
+
+            routes.MapRoute(
+                name: "Default",
+                url: "{controller}/{action}/{id}",
+                defaults: new { controller = "Home", action = "Index", id = UrlParameter.Optional });
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace MelnoLio.Repository
+{
+    using System;
+
+    /// <summary>
+    /// Row shape returned by SP_GetShiftsByAllDepartment: one shift of a department's current
+    /// template.
+    /// </summary>
+    public class SP_GetShiftsByAllDepartment_Result
+    {
+        public int DepartmentId { get; set; }
+        public string DepartmentName { get; set; }
+        public string TemplateName { get; set; }
+        public int ShiftId { get; set; }
+        public string ShiftName { get; set; }
+        public Nullable<System.TimeSpan> StartTime { get; set; }
+        public Nullable<System.TimeSpan> EndTime { get; set; }
+        public string ShiftSpecificationName { get; set; }
+        public string DaysOfWeek { get; set; }
+    }
+}
