@@ -362,10 +362,15 @@ namespace MelnoLio.Stubs.PgSql
         private string Target(DbExpressionBinding target)
         {
             var set = ((DbScanExpression)target.Expression).Target;
-            var columns = new Rec();
-            columns.AddRange(set.ElementType.Properties.Select(p => new KeyValuePair<string, object>(p.Name, Quote(p.Name))));
-            vars[target.VariableName] = columns;
+            vars[target.VariableName] = Columns(set);
             return Quote(set.Schema ?? "dbo") + "." + Quote(set.Table ?? set.Name);
+        }
+
+        private static Rec Columns(EntitySetBase set)
+        {
+            var columns = new Rec();
+            columns.AddRange(set.ElementType.Members.OfType<EdmProperty>().Select(p => new KeyValuePair<string, object>(p.Name, Quote(p.Name))));
+            return columns;
         }
 
         private string Returning(DbExpression returning)
@@ -388,8 +393,7 @@ namespace MelnoLio.Stubs.PgSql
                 case DbExpressionKind.Scan:
                 {
                     var set = ((DbScanExpression)e).Target;
-                    var columns = new Rec();
-                    columns.AddRange(set.ElementType.Properties.Select(p => new KeyValuePair<string, object>(p.Name, Quote(p.Name))));
+                    var columns = Columns(set);
                     string definingQuery = set.DefiningQuery;
                     return new Sel
                     {
