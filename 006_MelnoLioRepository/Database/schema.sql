@@ -1398,3 +1398,337 @@ GROUP BY e.equipmentname;
 
 -- Routines
 -- (stored procedures and functions the code calls, and the lookup rows, go below this line)
+-- The provider stand-in (stubs/PgSql) calls every routine as SELECT * FROM "dbo"."name"(args): the raw
+-- "exec name {0}, {1}" with untyped arguments, the function imports with the SSDL's types (datetime ->
+-- timestamp, int -> integer, bit -> boolean), OUT parameters read from the returned row. So the stored
+-- procedures are functions; result columns are named as the *_Result properties.
+
+-- GETDATE() for raw SQL that reaches the database unrewritten.
+CREATE FUNCTION dbo.getdate() RETURNS timestamp LANGUAGE sql STABLE AS 'SELECT localtimestamp';
+
+-- Display order of shifts: comma-separated shift ids, each either alone (its order is its place in the
+-- list, from 1) or as id:order.
+CREATE FUNCTION dbo.reordershifts(p_changeorder text) RETURNS void LANGUAGE sql AS $$
+UPDATE dbo.shift s SET displayorder = o.ord, updatedon = localtimestamp
+FROM (SELECT trim(split_part(item, ':', 1))::integer AS id, coalesce(nullif(trim(split_part(item, ':', 2)), '')::integer, n::integer) AS ord
+      FROM regexp_split_to_table(p_changeorder, ',') WITH ORDINALITY AS t(item, n) WHERE trim(item) <> '') o
+WHERE s.shiftid = o.id;
+$$;
+
+-- The same for equipment (RecOrder).
+CREATE FUNCTION dbo.reorderequipments(p_changeorder text) RETURNS void LANGUAGE sql AS $$
+UPDATE dbo.equipment e SET recorder = o.ord, updatedon = localtimestamp
+FROM (SELECT trim(split_part(item, ':', 1))::integer AS id, coalesce(nullif(trim(split_part(item, ':', 2)), '')::integer, n::integer) AS ord
+      FROM regexp_split_to_table(p_changeorder, ',') WITH ORDINALITY AS t(item, n) WHERE trim(item) <> '') o
+WHERE e.equipmentid = o.id;
+$$;
+
+-- Copies the active templates of the listed departments (comma-separated ids) that start in p_year, with
+-- their active shifts, into the current year: the year the copy screen offers departments for
+-- (GetDepartmentsForCopyTemplates leaves out departments that already have a template this year).
+CREATE FUNCTION dbo.copytemplate(p_year integer, p_departmentids text) RETURNS void LANGUAGE plpgsql AS $$
+DECLARE
+    target integer := extract(year FROM localtimestamp)::integer;
+    offs interval := make_interval(years => target - p_year);
+    t record;
+    newid integer;
+BEGIN
+    FOR t IN SELECT * FROM dbo.scheduletemplate WHERE isactive AND extract(year FROM startdate) = p_year
+             AND departmentid IN (SELECT trim(x)::integer FROM regexp_split_to_table(p_departmentids, ',') x WHERE trim(x) <> '')
+             ORDER BY templateid LOOP
+        INSERT INTO dbo.scheduletemplate (templatename, departmentid, startdate, enddate, createdon, updatedon, isactive)
+        VALUES (replace(t.templatename, p_year::text, target::text), t.departmentid, t.startdate + offs, t.enddate + offs,
+                localtimestamp, localtimestamp, true)
+        RETURNING templateid INTO newid;
+        INSERT INTO dbo.shift (shiftname, templateid, shifttimingid, daysofweek, rating, displayorder, childassociationcount,
+                               createdon, updatedon, isactive)
+        SELECT shiftname, newid, shifttimingid, daysofweek, rating, displayorder, 0, localtimestamp, localtimestamp, true
+        FROM dbo.shift WHERE templateid = t.templateid AND isactive ORDER BY displayorder, shiftid;
+    END LOOP;
+END $$;
+
+-- Makes the employee's department rows exactly the listed ones (comma-separated ids; empty removes all).
+CREATE FUNCTION dbo.updateemployeedepartment(p_employeeid integer, p_departmentids text) RETURNS void LANGUAGE plpgsql AS $$
+DECLARE ids integer[] := ARRAY(SELECT DISTINCT trim(x)::integer FROM regexp_split_to_table(p_departmentids, ',') x WHERE trim(x) <> '');
+BEGIN
+    DELETE FROM dbo.employeedepartment WHERE employeeid = p_employeeid AND departmentid <> ALL (ids);
+    INSERT INTO dbo.employeedepartment (employeeid, departmentid)
+    SELECT p_employeeid, d FROM unnest(ids) d
+    WHERE NOT EXISTS (SELECT 1 FROM dbo.employeedepartment WHERE employeeid = p_employeeid AND departmentid = d);
+END $$;
+
+-- Makes the role's rights exactly the listed ones.
+CREATE FUNCTION dbo.updaterolewiserights(p_roleid integer, p_rightids text) RETURNS void LANGUAGE plpgsql AS $$
+DECLARE ids integer[] := ARRAY(SELECT DISTINCT trim(x)::integer FROM regexp_split_to_table(p_rightids, ',') x WHERE trim(x) <> '');
+BEGIN
+    DELETE FROM dbo.rolewiseright WHERE roleid = p_roleid AND rightid <> ALL (ids);
+    INSERT INTO dbo.rolewiseright (roleid, rightid)
+    SELECT p_roleid, r FROM unnest(ids) r
+    WHERE NOT EXISTS (SELECT 1 FROM dbo.rolewiseright WHERE roleid = p_roleid AND rightid = r);
+END $$;
+
+-- Files the listed process documents (comma-separated ids, as "6,7,") for the employee, completed now;
+-- documents already on file stay as they are.
+CREATE FUNCTION dbo.updateemployeefile(p_employeeid integer, p_processdocids text) RETURNS void LANGUAGE sql AS $$
+INSERT INTO dbo.employeefile (employeeid, processdocid, datecompleted)
+SELECT p_employeeid, d, localtimestamp
+FROM (SELECT DISTINCT trim(x)::integer AS d FROM regexp_split_to_table(p_processdocids, ',') x WHERE trim(x) <> '') ids
+WHERE NOT EXISTS (SELECT 1 FROM dbo.employeefile f WHERE f.employeeid = p_employeeid AND f.processdocid = d);
+$$;
+
+-- Decides a submitted week (an ApprovalQueue row). 'A' approves the week's proposed entries on the
+-- template's shifts and records the approval (the row IsScheduleApproved looks for); 'R' leaves them
+-- unapproved. Either way the week leaves the approval queue.
+CREATE FUNCTION dbo.sp_approverejectscheduleproposal(p_approveruserid integer, p_comments text, p_approvalqueueid integer, p_status text)
+RETURNS void LANGUAGE sql AS $$
+UPDATE dbo.proposedscheduleentry e SET isapproved = true
+FROM dbo.approvalqueue q JOIN dbo.shift s ON s.templateid = q.templateid
+WHERE p_status = 'A' AND q.id = p_approvalqueueid AND e.shiftid = s.shiftid
+  AND e.startdate >= q.weekstart AND e.startdate < q.weekstart + interval '7 days';
+INSERT INTO dbo.approvalscheduleentry (approveruserid, approvaldate, comments, proposedweekstart, templateid, departmentid)
+SELECT p_approveruserid, localtimestamp, p_comments, weekstart, templateid, departmentid
+FROM dbo.approvalqueue WHERE p_status = 'A' AND id = p_approvalqueueid;
+DELETE FROM dbo.approvalqueue WHERE id = p_approvalqueueid;
+$$;
+
+-- Function imports.
+
+-- Every employee with punches: the latest IN, the latest OUT and the weekday of the latest punch.
+CREATE FUNCTION dbo.lastemployeepunches()
+RETURNS TABLE (employeename text, lastinpunch timestamp, lastoutpunch timestamp, lastpunchday text) LANGUAGE sql STABLE AS $$
+SELECT concat_ws(' ', e.firstname, e.lastname),
+       max(p.punchdatetime) FILTER (WHERE upper(p.punchdirection) = 'IN'),
+       max(p.punchdatetime) FILTER (WHERE upper(p.punchdirection) = 'OUT'),
+       to_char(max(p.punchdatetime), 'FMDay')
+FROM dbo.employee e JOIN dbo.punch p ON p.employeeid = e.employeeid
+GROUP BY e.employeeid ORDER BY e.lastname, e.firstname
+$$;
+
+-- The approved entries of the department's shifts that start on the given day.
+CREATE FUNCTION dbo.schedule_getbydateoccursanddepartmentid(dateoccurs timestamp, deptid integer)
+RETURNS TABLE (employeeid integer, startdate timestamp, enddate timestamp) LANGUAGE sql STABLE AS $$
+SELECT p.employeeid, p.startdate, p.enddate
+FROM dbo.proposedscheduleentry p JOIN dbo.shift s ON s.shiftid = p.shiftid JOIN dbo.scheduletemplate t ON t.templateid = s.templateid
+WHERE p.isapproved AND t.departmentid = $2 AND p.startdate::date = $1::date
+ORDER BY p.startdate
+$$;
+
+-- Latest end of a completed (ProcessStatus 4) step of the employee sync (task details 4-6); NULL if none.
+CREATE FUNCTION dbo.lastemployeesyncdate(OUT result timestamp) LANGUAGE sql STABLE AS $$
+SELECT max(enddatetime) FROM dbo.adpsynchistory WHERE processstatusid = 4 AND adpsynctaskdetailid IN (4, 5, 6)
+$$;
+
+-- The same for the department sync (task details 1-3).
+CREATE FUNCTION dbo.lastdepartmentsyncdate(OUT result timestamp) LANGUAGE sql STABLE AS $$
+SELECT max(enddatetime) FROM dbo.adpsynchistory WHERE processstatusid = 4 AND adpsynctaskdetailid IN (1, 2, 3)
+$$;
+
+-- Every active department with its employees (all, or only ADP status A unless inactive ones are asked
+-- for) and their approved entries on unsealed shifts of the department's templates from StartDate up to
+-- the day before addedDate. A department without employees gives one row without an employee, an
+-- employee without entries one row without an entry. (StartDate is p_startdate here: a result column
+-- has its name.)
+CREATE FUNCTION dbo.sp_getempshiftsbyalldepartment(p_startdate timestamp, addeddate timestamp, inactive boolean)
+RETURNS TABLE (departmentid integer, departmentname text, employeeid integer, name text, shiftspecificationname text,
+               startdate timestamp, starttime time, endtime time) LANGUAGE sql STABLE AS $$
+SELECT d.departmentid, d.departmentname, e.employeeid, concat_ws(' ', e.firstname, e.lastname), w.shiftspecificationname,
+       w.startdate, w.starttime, w.endtime
+FROM dbo.department d
+LEFT JOIN (dbo.employeedepartment ed JOIN dbo.employee e ON e.employeeid = ed.employeeid AND ($3 OR lower(e.adpstatus) = 'a'))
+       ON ed.departmentid = d.departmentid
+LEFT JOIN LATERAL (
+    SELECT p.startdate, st.starttime, st.endtime, ss.shiftspecificationname
+    FROM dbo.proposedscheduleentry p
+    JOIN dbo.shift s ON s.shiftid = p.shiftid
+    JOIN dbo.scheduletemplate t ON t.templateid = s.templateid
+    JOIN dbo.shifttiming st ON st.shifttimingid = s.shifttimingid
+    JOIN dbo.shiftspecification ss ON ss.shiftspecificationid = st.shiftspecificationid
+    WHERE p.employeeid = e.employeeid AND t.departmentid = d.departmentid AND p.isapproved AND s.datesealed IS NULL
+      AND p.startdate::date >= $1::date AND p.startdate::date < $2::date) w ON true
+WHERE d.isactive
+ORDER BY d.departmentname, e.lastname, e.firstname, w.startdate
+$$;
+
+-- The current shifts (active, unsealed) of every active department's active templates whose dates hold
+-- the selected day.
+CREATE FUNCTION dbo.sp_getshiftsbyalldepartment(selecteddate timestamp)
+RETURNS TABLE (departmentid integer, departmentname text, templatename text, shiftid integer, shiftname text, starttime time,
+               endtime time, shiftspecificationname text, daysofweek text) LANGUAGE sql STABLE AS $$
+SELECT d.departmentid, d.departmentname, t.templatename, s.shiftid, s.shiftname, st.starttime, st.endtime,
+       ss.shiftspecificationname, s.daysofweek
+FROM dbo.shift s
+JOIN dbo.scheduletemplate t ON t.templateid = s.templateid
+JOIN dbo.department d ON d.departmentid = t.departmentid
+JOIN dbo.shifttiming st ON st.shifttimingid = s.shifttimingid
+JOIN dbo.shiftspecification ss ON ss.shiftspecificationid = st.shiftspecificationid
+WHERE s.isactive AND s.datesealed IS NULL AND t.isactive AND d.isactive
+  AND $1::date BETWEEN t.startdate::date AND t.enddate::date
+ORDER BY d.departmentname, s.displayorder, st.starttime
+$$;
+
+-- One row per active department and day from StartDate to EndDate (both included), by department name and
+-- date. Worked hours: each OUT directly after an IN of the same employee (in time order) counts on the
+-- IN's day and department, less half an hour from 6 hours on (as PunchCalculator). Approved hours: the
+-- approved entries of the department's shifts starting that day. Per employee, REG is worked up to
+-- approved, OT worked beyond approved, APPRVD approved and DIFF worked less approved.
+CREATE FUNCTION dbo.sp_departmentaldailyhour(startdate timestamp, enddate timestamp)
+RETURNS TABLE (departmentname text, day text, reghours numeric(18,2), othours numeric(18,2), apprvdhours numeric(18,2),
+               diffhours numeric(18,2)) LANGUAGE sql STABLE AS $$
+WITH pairs AS (
+    SELECT upper(punchdirection) AS dir, employeeid,
+           lag(upper(punchdirection)) OVER w AS indir, lag(departmentid) OVER w AS departmentid,
+           lag(punchdatetime) OVER w AS intime, extract(epoch FROM punchdatetime - lag(punchdatetime) OVER w) / 3600 AS h
+    FROM dbo.punch WHERE punchdatetime >= $1::date AND punchdatetime < $2::date + 2
+    WINDOW w AS (PARTITION BY employeeid ORDER BY punchdatetime)),
+worked AS (
+    SELECT departmentid, employeeid, intime::date AS workday, sum(CASE WHEN h >= 6 THEN h - 0.5 ELSE h END) AS hours
+    FROM pairs WHERE dir = 'OUT' AND indir = 'IN' AND intime::date <= $2::date GROUP BY 1, 2, 3),
+approved AS (
+    SELECT t.departmentid, p.employeeid, p.startdate::date AS workday, sum(extract(epoch FROM p.enddate - p.startdate) / 3600) AS hours
+    FROM dbo.proposedscheduleentry p JOIN dbo.shift s ON s.shiftid = p.shiftid JOIN dbo.scheduletemplate t ON t.templateid = s.templateid
+    WHERE p.isapproved AND p.startdate::date BETWEEN $1::date AND $2::date GROUP BY 1, 2, 3),
+hours AS (
+    SELECT departmentid, workday, coalesce(w.hours, 0) AS wh, coalesce(a.hours, 0) AS ah
+    FROM worked w FULL JOIN approved a USING (departmentid, employeeid, workday))
+SELECT d.departmentname, to_char(g.day, 'FMDay'),
+       round(coalesce(sum(least(h.wh, h.ah)), 0), 2), round(coalesce(sum(greatest(h.wh - h.ah, 0)), 0), 2),
+       round(coalesce(sum(h.ah), 0), 2), round(coalesce(sum(h.wh - h.ah), 0), 2)
+FROM dbo.department d
+CROSS JOIN (SELECT g::date AS day FROM generate_series($1::date::timestamp, $2::date::timestamp, interval '1 day') g) g
+LEFT JOIN hours h ON h.departmentid = d.departmentid AND h.workday = g.day
+WHERE d.isactive
+GROUP BY d.departmentid, d.departmentname, g.day
+ORDER BY d.departmentname, g.day
+$$;
+
+-- Lookup rows the code relies on by id or name.
+
+INSERT INTO dbo.processstatus (processstatusid, processstatus) VALUES
+    (1, 'Started'), (2, 'In Progress'), (3, 'Error'), (4, 'Completed');
+
+INSERT INTO dbo.adpsynctask (adpsynctaskid, taskname, createdon, isactive) VALUES
+    (1, 'Department', localtimestamp, true), (2, 'Employee', localtimestamp, true);
+
+INSERT INTO dbo.adpsynctaskdetail (adpsynctaskdetailid, adpsynctaskid, description, isactive) VALUES
+    (1, 1, 'GetDepartmentDataFromAdpServer', true), (2, 1, 'PushDepartmentIntoAdpStagingDepartment', true),
+    (3, 1, 'CopyAdpStagingDepartmentToDepartment', true), (4, 2, 'GetEmployeesDataFromAdpServer', true),
+    (5, 2, 'PushEmployeeIntoAdpStagingEmployee', true), (6, 2, 'CopyAdpStagingEmployeeToEmployee', true);
+
+-- CommonEnums.Roles; Director (4) is HKUserRoles.Approver.
+INSERT INTO dbo."role" (roleid, rolename, isactive, createdon) VALUES
+    (1, 'Administrator', true, localtimestamp), (2, 'HR', true, localtimestamp), (3, 'Executive', true, localtimestamp),
+    (4, 'Director', true, localtimestamp), (5, 'Team Lead', true, localtimestamp), (6, 'Counter Rep', true, localtimestamp);
+
+-- Rights are matched by name with spaces removed (CheckPermissions), e.g. CandidateReleaseFormList.
+INSERT INTO dbo.rightsmaster (rightid, rightname) VALUES
+    (1, 'Department'), (2, 'Employee'), (3, 'Shift'), (4, 'Schedule Template'), (5, 'Schedule Proposal'),
+    (6, 'Schedule Approval'), (7, 'Reports'), (8, 'Equipment'), (9, 'Issue'), (10, 'Punch Manager'),
+    (11, 'Labor Laws'), (12, 'Admin Configuration'), (13, 'Email Template'), (14, 'User Management'),
+    (15, 'Candidate Release Form List');
+
+-- CommonEnums.ShiftTypes: 1 start of shift (check in), 2 end of shift (check out).
+INSERT INTO dbo.shifttype (shifttypeid, shifttypename) VALUES (1, 'Check In'), (2, 'Check Out');
+
+-- Names read as labor-law column prefixes (AMThresholdCheckInEarly, ...).
+INSERT INTO dbo.shiftspecification (shiftspecificationid, shiftspecificationname) VALUES
+    (1, 'AM'), (2, 'MID'), (3, 'PM'), (4, 'ON');
+
+-- ScheduleEntryType numbers; 3 is ScheduleDeviationTypes.DeletedSchedule.
+INSERT INTO dbo.scheduledeviationtype (scheduledeviationtypeid, name) VALUES (1, 'Deviation'), (2, 'NewChange'), (3, 'Deletion');
+
+-- Categories 11 (late arrival) and 14 (early departure) break perfect attendance (ShiftRepository).
+INSERT INTO dbo.issuecategory (issuecategoryid, shifttypeid, typename, displayname, hasdetail, isactive) VALUES
+    (1, 1, 'ForgotToPunchIn', 'Forgot to punch in', false, true), (2, 1, 'BadgeProblemIn', 'Badge problem', false, true),
+    (3, 1, 'ScheduleChangeIn', 'Schedule changed by supervisor', false, true),
+    (4, 1, 'ApprovedEarlyArrival', 'Early arrival approved', false, true), (5, 1, 'NotScheduled', 'Worked without a schedule', false, true),
+    (6, 2, 'ForgotToPunchOut', 'Forgot to punch out', false, true), (7, 2, 'BadgeProblemOut', 'Badge problem', false, true),
+    (8, 2, 'ScheduleChangeOut', 'Schedule changed by supervisor', false, true),
+    (9, 2, 'ApprovedLateDeparture', 'Late departure approved', false, true), (10, 1, 'CallIn', 'Called in', false, true),
+    (11, 1, 'LateArrival', 'Late arrival', false, true), (12, 1, 'OtherIn', 'Other', true, true),
+    (13, 2, 'OtherOut', 'Other', true, true), (14, 2, 'EarlyDeparture', 'Early departure', false, true);
+
+INSERT INTO dbo.issuereason (issuereasonid, description) VALUES
+    (1, 'transportation problem'), (2, 'name badge'), (3, 'just late'), (4, 'overslept'), (5, 'personal'),
+    (6, 'traffic'), (7, 'other'), (8, 'sick'), (9, 'family emergency'), (10, 'sent home by supervisor');
+
+INSERT INTO dbo.issuecategoryreason (issuecategoryid, issuereasonid)
+SELECT 11, r FROM generate_series(1, 7) r UNION ALL SELECT 14, r FROM unnest(ARRAY[5, 7, 8, 9, 10]) r;
+
+-- Ids are LaborNotificationType values (stored as NotificationTypeId).
+INSERT INTO dbo.notificationtype (notificationtypeid, notificationtypename, notificationdisplayname, isactive) VALUES
+    (0, 'WeeklyHourThreshold', 'Weekly hour threshold', true), (1, 'WeeklyHourMax', 'Weekly hour limit reached', true),
+    (2, 'DoubleShiftAttempt', 'Double shift attempt', true), (3, 'PrematureCheckIn', 'Premature check in', true),
+    (4, 'OverdueCheckOut', 'Overdue check out', true), (5, 'NotScheduled', 'Not scheduled', true),
+    (6, 'LateCheckIn', 'Late check in', true), (7, 'EarlyCheckOut', 'Early check out', true),
+    (8, 'ExistingPunchIssues', 'Existing punch issues', true), (9, 'ScheduleChange', 'Schedule change', true),
+    (10, 'CallIn', 'Call in', true), (11, 'AdultsPrematureCheckIn', 'Adult premature check in', true),
+    (12, 'PrematureCheckOut', 'Premature check out', true), (13, 'NotPunchWithin15Minutes', 'No punch within 15 minutes', true),
+    (14, 'PunchIn15MinWindow', 'Punch in within 15 minutes', true), (15, 'OK', 'OK', false), (16, 'Success', 'Success', false),
+    (17, 'PremInShiftProcessed', 'Premature in-shift punch processed', true), (18, 'PremInShift7days', 'Premature in-shift punch (7 days)', true);
+
+-- Templates looked up by name (CommonEnums.EmailTemplates, and MailHandler's notification names); the
+-- defaults are the reset copies under the same ids.
+INSERT INTO dbo.emailtemplate (emailtemplateid, templatename, emailsubject, emailbody, isactive) VALUES
+    (1, 'ScheduleProposal', 'Schedule proposed: {{DepartmentName}}', '<p>{{ProposedBy}} proposed the {{TemplateName}} schedule of {{DepartmentName}} for the week of {{ProposedWeek}}. Please review it.</p>', true),
+    (2, 'ApproveSchedule', 'Schedule approved: {{DepartmentName}}', '<p>{{ApprovedBy}} approved the {{TemplateName}} schedule of {{DepartmentName}} for the week of {{ProposedWeek}}.</p>', true),
+    (3, 'RejectSchedule', 'Schedule rejected: {{DepartmentName}}', '<p>{{RejectedBy}} rejected the {{TemplateName}} schedule of {{DepartmentName}} for the week of {{ProposedWeek}}.</p>', true),
+    (4, 'ForgotPassword', 'Your MelnoLio password', '<p>Dear {{UserFullName}},</p><p>User name: {{UserName}}<br/>Password: {{Password}}</p>', true),
+    (5, 'SyncServiceError', 'ADP sync failed: {{ServiceName}}', '<p>The {{ServiceName}} sync with ADP failed.</p><pre>{{ErrorMessage}}</pre>', true),
+    (6, 'NotPunchWithin15Minutes', 'No punch within 15 minutes of the shift', '<p>{{Employee}} (ADP file {{ADPFileNo}}) has not punched in for today''s shift.</p>', true),
+    (7, 'WeeklyHourThreshold', 'Weekly hour threshold: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) has worked {{CurrentHours}} hours this week; the threshold is {{ONThreshold}}.</p>', true),
+    (8, 'WeeklyHourMax', 'Weekly hour limit reached: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) has worked {{CurrentHours}} hours this week; the limit is {{WeeklyLimit}}.</p>', true),
+    (9, 'DoubleShiftAttempt', 'Double shift attempt: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) punched in again within a day. Hours this week: {{CurrentHours}}.</p>', true),
+    (10, 'PrematureCheckIn', 'Premature check in: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked in early on {{CheckDate}}. Hours this week: {{CurrentHours}}.</p>', true),
+    (11, 'AdultsPrematureCheckIn', 'Adult premature check in: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked in early on {{CheckDate}}. Hours this week: {{CurrentHours}}.</p>', true),
+    (12, 'LateCheckIn', 'Late check in: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked in late on {{CheckDate}}. Hours this week: {{CurrentHours}}.</p>', true),
+    (13, 'NotScheduled', 'Punch without a schedule: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) punched without a scheduled shift. Hours this week: {{CurrentHours}}.</p>', true),
+    (14, 'OverdueCheckOut', 'Overdue check out: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked out late. Hours this week: {{CurrentHours}}.</p>', true),
+    (15, 'EarlyCheckOut', 'Early check out: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked out early. Hours this week: {{CurrentHours}}.</p>', true),
+    (16, 'PrematureCheckOut', 'Premature check out: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked out before the end of the shift. Hours this week: {{CurrentHours}}.</p>', true);
+INSERT INTO dbo.emailtemplatedefault (emailtemplateid, templatename, emailsubject, emailbody, isactive)
+SELECT emailtemplateid, templatename, emailsubject, emailbody, isactive FROM dbo.emailtemplate;
+
+-- CommonSettings keys.
+INSERT INTO dbo.commonsetting (name, value) VALUES
+    ('AdminEmail', 'admin@melnolio.local'), ('PayPeriodStart', 'Friday'), ('SmtpServer', 'localhost');
+
+-- DefaultFieldValues keys; the dates fall in the current year.
+INSERT INTO dbo.defaultfieldvalue (defaultfieldvalueid, value, lastupdatedon) VALUES
+    ('MaxWorkingHours', '40', localtimestamp), ('MaxWorkingHoursForAmbassador', '28', localtimestamp),
+    ('NewHireRating', '1', localtimestamp), ('ShiftOverlappingMinutes', '15', localtimestamp),
+    ('SeasonStartDate', to_char(date_trunc('year', localtimestamp) + interval '3 months', 'YYYY-MM-DD'), localtimestamp),
+    ('SeasonEndDate', to_char(date_trunc('year', localtimestamp) + interval '9 months - 1 day', 'YYYY-MM-DD'), localtimestamp),
+    ('SchoolVacationStartDate', to_char(date_trunc('year', localtimestamp) + interval '5 months 14 days', 'YYYY-MM-DD'), localtimestamp),
+    ('SchoolVacationEndDate', to_char(date_trunc('year', localtimestamp) + interval '8 months - 1 day', 'YYYY-MM-DD'), localtimestamp);
+
+-- Age bands, matched by name without spaces (AgeGroup.YoungerMinor, OlderMinor); the labor checks treat
+-- AgeMasterId 1 as the adult band.
+INSERT INTO dbo.agemaster (agemasterid, name, startage, endage, isactive, createdon) VALUES
+    (1, 'Adult', 18, 150, true, localtimestamp), (2, 'Younger Minor', 14, 15, true, localtimestamp),
+    (3, 'Older Minor', 16, 17, true, localtimestamp);
+
+-- One rule per band and gender (M/F as ADP's gender codes); thresholds in minutes.
+INSERT INTO dbo.laborlawsmaster (agemasterid, gender, dailyworkinglimithours, weeklyworkinglimithours, workingfromtimelimit,
+    workingtotimelimit, schooldays, dailyworkinglimithoursonschoolday, dailyworkinglimithoursonnonschoolday, isamshiftallowed,
+    ismidshiftallowed, ispmshiftallowed, isonshiftallowed, amthresholdcheckinearly, amthresholdcheckinlate, amthresholdcheckoutearly,
+    amthresholdcheckoutlate, midthresholdcheckinearly, midthresholdcheckinlate, midthresholdcheckoutearly, midthresholdcheckoutlate,
+    pmthresholdcheckinearly, pmthresholdcheckinlate, pmthresholdcheckoutearly, pmthresholdcheckoutlate, onthresholdcheckinearly,
+    onthresholdcheckinlate, onthresholdcheckoutearly, onthresholdcheckoutlate, onthresholdweeklyhours, onthresholdweeklyambassadorhours,
+    isactive, createdon)
+SELECT a.id, g.g, a.daily, a.weekly, a.fromtime, a.totime, a.schooldays, a.school, a.nonschool, true, true, a.pm, a.night,
+       15, 5, 5, 15, 15, 5, 5, 15, 15, 5, 5, 15, 15, 5, 5, 15, 60, 60, true, localtimestamp
+FROM (VALUES (1, NULL::integer, 40, NULL::time, NULL::time, NULL::text, NULL::integer, NULL::integer, true, true),
+             (2, 8, 18, '07:00', '19:00', 'Monday,Tuesday,Wednesday,Thursday,Friday', 3, 8, false, false),
+             (3, 8, 28, '06:00', '23:00', 'Monday,Tuesday,Wednesday,Thursday,Friday', 4, 8, true, false))
+     AS a(id, daily, weekly, fromtime, totime, schooldays, school, nonschool, pm, night)
+CROSS JOIN (VALUES ('M'), ('F')) AS g(g) ORDER BY a.id, g.g;
+
+-- Identity sequences continue after the explicit ids.
+DO $$
+DECLARE r record;
+BEGIN
+    FOR r IN SELECT table_name AS t, column_name AS c FROM information_schema.columns WHERE table_schema = 'dbo' AND is_identity = 'YES' LOOP
+        EXECUTE format('SELECT setval(pg_get_serial_sequence(%L, %L), coalesce(max(%I), 0) + 1, false) FROM dbo.%I',
+                       'dbo.' || quote_ident(r.t), r.c, r.c, r.t);
+    END LOOP;
+END $$;

@@ -85,6 +85,11 @@ namespace MelnoLio.Stubs.PgSql
                 {
                     parameter.Direction = declared.Mode == ParameterMode.Out ? ParameterDirection.Output
                         : declared.Mode == ParameterMode.InOut ? ParameterDirection.InputOutput : ParameterDirection.Input;
+                    if (declared.Mode == ParameterMode.In)
+                    {
+                        // Routine arguments go untyped, as with exec (see TSqlCommandInterceptor).
+                        parameter.NpgsqlDbType = NpgsqlDbType.Unknown;
+                    }
                 }
                 parameters.Add(parameter);
             }
@@ -128,8 +133,12 @@ namespace MelnoLio.Stubs.PgSql
 
         protected override void SetDbParameterValue(DbParameter parameter, TypeUsage parameterType, object value)
         {
-            // A char reaches a text parameter as a one-letter string.
-            parameter.Value = value is char ? value.ToString() : value;
+            var p = (NpgsqlParameter)parameter;
+            p.Value = value;
+            if (p.NpgsqlDbType == NpgsqlDbType.Unknown)
+            {
+                TSqlCommandInterceptor.Untype(p);
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 // A stand-in for SQL Server's EF6 provider over PostgreSQL: turns the T-SQL that the code sends as raw
-// SQL (Database.ExecuteSqlCommand) into PostgreSQL, so that the given SQL stays as written.
+// SQL (Database.ExecuteSqlCommand) into PostgreSQL, so that the given SQL stays as written, and reads
+// results whole, as SQL Server's MultipleActiveResultSets allows more than one open reader.
 namespace MelnoLio.Stubs.PgSql
 {
     using System;
@@ -45,6 +46,18 @@ namespace MelnoLio.Stubs.PgSql
             Rewrite(command);
         }
 
+        /// <summary>
+        /// Reads the result whole (see <see cref="BufferedDataReader"/>), as SQL Server's
+        /// MultipleActiveResultSets lets the code start another command while it reads.
+        /// </summary>
+        public override void ReaderExecuted(DbCommand command, DbCommandInterceptionContext<DbDataReader> interceptionContext)
+        {
+            if (command is NpgsqlCommand && interceptionContext.Result != null && !(interceptionContext.Result is BufferedDataReader))
+            {
+                interceptionContext.Result = new BufferedDataReader(interceptionContext.Result);
+            }
+        }
+
         public override void ScalarExecuting(DbCommand command, DbCommandInterceptionContext<object> interceptionContext)
         {
             Rewrite(command);
@@ -83,7 +96,7 @@ namespace MelnoLio.Stubs.PgSql
         /// <summary>
         /// Sends a parameter as text of unknown type, for PostgreSQL to read as the routine's parameter type.
         /// </summary>
-        private static void Untype(NpgsqlParameter p)
+        internal static void Untype(NpgsqlParameter p)
         {
             object v = p.Value;
             if (v is byte[])
