@@ -50,11 +50,6 @@ namespace MelnoLio.Stubs.PgSql
     /// </summary>
     public sealed class PgSqlProviderServices : DbProviderServices
     {
-        /// <summary>
-        /// The invariant name that the SSDL, the EF providers section and DbProviderFactories name.
-        /// </summary>
-        public const string ProviderInvariantName = "MelnoLio.Stubs.PgSql";
-
         private static readonly PgSqlProviderServices instance = new PgSqlProviderServices();
 
         private PgSqlProviderServices()

@@ -23,7 +23,7 @@ namespace MelnoLio.Stubs.PgSql
     /// PostgreSQL converts them to the function's declared types as SQL Server converts procedure arguments.</item>
     /// </list>
     /// </summary>
-    public sealed class TSqlCommandInterceptor : DbCommandInterceptor
+    internal sealed class TSqlCommandInterceptor : DbCommandInterceptor
     {
         private static readonly ConditionalWeakTable<DbCommand, object> generated = new ConditionalWeakTable<DbCommand, object>();
 
