@@ -89,8 +89,9 @@ NGINX
   nohup nginx -c "$RUN/nginx.conf" >"$RUN/log/nginx.out" 2>&1 &
   echo $! >"$RUN/nginx.pid"
   for _ in $(seq 1 120); do
-    if curl -s -o /dev/null "http://127.0.0.1:$WEB_PORT/api/Department"; then break; fi
-    sleep 1
+    case "$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$WEB_PORT/api/Department")" in
+      000|502|503|504) sleep 1 ;; *) break ;;
+    esac
   done
   echo "MelnoLio is running at http://127.0.0.1:$WEB_PORT/  (stop: ./build.sh stop)"
 }
