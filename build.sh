@@ -8,10 +8,11 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 ROOT="$(pwd)"
-RUN=/tmp/melnolio                      # logs, pid files, mail pickup folder, exports
+RUN=${RUN:-/tmp/melnolio}              # logs, pid files, mail pickup folder, exports
 WEB_PORT=${WEB_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 DB=${DB:-melnolio}
+TEST_DB=${TEST_DB:-melnolio_test}
 export MONO_IOMAP=all
 
 install_deps() {
@@ -100,7 +101,7 @@ case "${1:-test}" in
   test)
     install_deps
     build
-    database melnolio_test fresh
+    database "$TEST_DB" fresh
     dotnet test MelnoLio.sln --no-build -nologo
     ;;
   start) start ;;
