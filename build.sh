@@ -20,6 +20,7 @@ install_deps() {
   command -v mono >/dev/null || missing+=(mono-complete)
   command -v fastcgi-mono-server4 >/dev/null || missing+=(mono-fastcgi-server4)
   command -v nginx >/dev/null || missing+=(nginx-light)
+  /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null || missing+=(python3-aiosmtpd)
   if ((${#missing[@]})); then
     if [ "$(id -u)" = 0 ]; then SUDO=; else SUDO=sudo; fi
     $SUDO apt-get update -qq
@@ -50,8 +51,20 @@ database() {
   fi
 }
 
+# A local SMTP server (Debian's aiosmtpd) for EmailSchedular: each message is filed in
+# /tmp/melnolio/mail/new (a Maildir). Mono's SmtpClient ignores a pickup-folder setting in the config.
+smtp() {
+  mkdir -p /tmp/melnolio/mail/{tmp,new,cur}
+  if ! (exec 3<>/dev/tcp/127.0.0.1/2525) 2>/dev/null; then
+    nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox /tmp/melnolio/mail \
+      >"$RUN/log/smtp.log" 2>&1 &
+    echo $! >"$RUN/smtp.pid"
+    sleep 1
+  fi
+}
+
 stop() {
-  for p in nginx fastcgi; do
+  for p in nginx fastcgi smtp; do
     if [ -f "$RUN/$p.pid" ]; then kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; fi
   done
 }
@@ -102,12 +115,13 @@ case "${1:-test}" in
     install_deps
     build
     database "$TEST_DB" fresh
+    smtp
     dotnet test MelnoLio.sln --no-build -nologo
     ;;
   start) start ;;
   stop) stop ;;
   email)
-    install_deps; build; database "$DB"
+    install_deps; build; database "$DB"; smtp
     (cd 002_EmailSchedular/bin/Debug/net48 && mono EmailSchedular.exe) ;;
   labor)
     install_deps; build; database "$DB"
