@@ -63,8 +63,17 @@ smtp() {
   fi
 }
 
+# The stand-in for ADP's web service (stubs/AdpServer) on 127.0.0.1:8091, serving its sample data.
+adp() {
+  if ! (exec 3<>/dev/tcp/127.0.0.1/8091) 2>/dev/null; then
+    nohup python3 stubs/AdpServer/adp_server.py stubs/AdpServer/sample-data.json 8091 >"$RUN/log/adp.log" 2>&1 &
+    echo $! >"$RUN/adp.pid"
+    sleep 1
+  fi
+}
+
 stop() {
-  for p in nginx fastcgi smtp; do
+  for p in nginx fastcgi smtp adp; do
     if [ -f "$RUN/$p.pid" ]; then kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; fi
   done
 }
@@ -74,6 +83,7 @@ start() {
   build
   database "$DB"
   stop
+  adp
   local web="$ROOT/005_MelnoLioWeb"
   nohup fastcgi-mono-server4 /applications=/:"$web" /socket=tcp:127.0.0.1:$FCGI_PORT \
     >"$RUN/log/fastcgi.log" 2>&1 &
@@ -116,6 +126,7 @@ case "${1:-test}" in
     build
     database "$TEST_DB" fresh
     smtp
+    adp
     dotnet test MelnoLio.sln --no-build -nologo
     ;;
   start) start ;;

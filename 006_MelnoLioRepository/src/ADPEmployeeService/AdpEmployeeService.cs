@@ -103,7 +103,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
                 _db.Database.ExecuteSqlCommand(query);
                 // The id of the row just inserted is recovered as the highest id for this task
                 // detail. This relies on that row being the latest one for the task.
-                long insertedRecordId = _db.ADPSyncHistories.Where(items => items.ADPSyncTaskDetailId == Convert.ToInt64(CommonEnums.TaskDescription.GetEmployeesDataFromAdpServer)).OrderByDescending(items => items.ADPSyncHistoryId).Select(items => items.ADPSyncHistoryId).FirstOrDefault();
+                long insertedRecordId = _db.ADPSyncHistories.Where(items => items.ADPSyncTaskDetailId == (long)CommonEnums.TaskDescription.GetEmployeesDataFromAdpServer).OrderByDescending(items => items.ADPSyncHistoryId).Select(items => items.ADPSyncHistoryId).FirstOrDefault();
                 // When no row is found, AdPsynchistoryid keeps the value from an earlier step. The
                 // closing update also filters on task detail, so it then matches no row.
                 if (insertedRecordId != 0)
@@ -312,7 +312,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
                                + ",GETDATE(),NULL," + Convert.ToInt32(CommonEnums.ProcessStatus.Started).ToString() + ",'')";
                     _db.Database.ExecuteSqlCommand(insertQuery);
                 }
-                long insertedRecordId = _db.ADPSyncHistories.Where(items => items.ADPSyncTaskDetailId == Convert.ToInt64(CommonEnums.TaskDescription.CopyAdpStagingEmployeeToEmployee)).OrderByDescending(items => items.ADPSyncHistoryId).Select(items => items.ADPSyncHistoryId).FirstOrDefault();
+                long insertedRecordId = _db.ADPSyncHistories.Where(items => items.ADPSyncTaskDetailId == (long)CommonEnums.TaskDescription.CopyAdpStagingEmployeeToEmployee).OrderByDescending(items => items.ADPSyncHistoryId).Select(items => items.ADPSyncHistoryId).FirstOrDefault();
                 if (insertedRecordId != 0)
                 {
                     AdPsynchistoryid = (int)insertedRecordId;
@@ -501,7 +501,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
                            Convert.ToInt32(CommonEnums.TaskDescription.PushEmployeeIntoAdpStagingEmployee).ToString()
                            + ",GETDATE(),NULL," + Convert.ToInt32(CommonEnums.ProcessStatus.Started).ToString() + ",'')";
                 _db.Database.ExecuteSqlCommand(query);
-                long insertedRecordId = _db.ADPSyncHistories.Where(items => items.ADPSyncTaskDetailId == Convert.ToInt64(CommonEnums.TaskDescription.PushEmployeeIntoAdpStagingEmployee)).OrderByDescending(items => items.ADPSyncHistoryId).Select(items => items.ADPSyncHistoryId).FirstOrDefault();
+                long insertedRecordId = _db.ADPSyncHistories.Where(items => items.ADPSyncTaskDetailId == (long)CommonEnums.TaskDescription.PushEmployeeIntoAdpStagingEmployee).OrderByDescending(items => items.ADPSyncHistoryId).Select(items => items.ADPSyncHistoryId).FirstOrDefault();
                 if (insertedRecordId != 0)
                 {
                     AdPsynchistoryid = (int)insertedRecordId;
