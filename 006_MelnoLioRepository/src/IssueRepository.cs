@@ -74,7 +74,8 @@ namespace MelnoLio.Repository
         /// an open one has neither. Each entry of the week (M/d/yyyy, seven days) other than an
         /// Original is stored as a deviation: one that carries the id of a deviation of the
         /// employee in that week updates it when changed, any other becomes a new deviation of this
-        /// issue, naming the approved shift its id belongs to. userId is kept as the last editor.
+        /// issue, naming the approved shift its id belongs to unless it is a NewChange (a shift of
+        /// its own). userId is kept as the last editor.
         /// </summary>
         public bool SaveIssue(IPunchIssue punchIssue, List<ScheduleEntry> scheduleEntries, int userId, string weekStart)
         {
@@ -125,7 +126,7 @@ namespace MelnoLio.Repository
                     var deviation = weekDeviations.FirstOrDefault(d => d.ScheduleDeviationId == entry.ID);
                     if (deviation == null)
                     {
-                        bool isShift = _context.ProposedScheduleEntries.Any(p => p.ProposedScheduleEntryID == entry.ID && p.EmployeeID == issue.EmployeeId && p.IsApproved == true);
+                        bool isShift = entry.EntryType != ScheduleEntryType.NewChange && _context.ProposedScheduleEntries.Any(p => p.ProposedScheduleEntryID == entry.ID && p.EmployeeID == issue.EmployeeId && p.IsApproved == true);
                         deviation = new ScheduleDeviation { PunchIssue = issue, ScheduleId = isShift ? entry.ID : (int?)null };
                         _context.ScheduleDeviations.Add(deviation);
                     }
