@@ -1423,9 +1423,9 @@ FROM (SELECT trim(split_part(item, ':', 1))::integer AS id, coalesce(nullif(trim
 WHERE e.equipmentid = o.id;
 $$;
 
--- Copies the active templates of the listed departments (comma-separated ids) that start in p_year, with
--- their active shifts, into the current year: the year the copy screen offers departments for
--- (GetDepartmentsForCopyTemplates leaves out departments that already have a template this year).
+-- Copies the active templates of the listed departments (comma-separated ids) that start or end in p_year
+-- (as GetDepartmentsForCopyTemplates offers the departments), with their active shifts, into the current
+-- year: the year the copy screen offers departments for (it leaves out those with a template this year).
 CREATE FUNCTION dbo.copytemplate(p_year integer, p_departmentids text) RETURNS void LANGUAGE plpgsql AS $$
 DECLARE
     target integer := extract(year FROM localtimestamp)::integer;
@@ -1433,7 +1433,7 @@ DECLARE
     t record;
     newid integer;
 BEGIN
-    FOR t IN SELECT * FROM dbo.scheduletemplate WHERE isactive AND extract(year FROM startdate) = p_year
+    FOR t IN SELECT * FROM dbo.scheduletemplate WHERE isactive AND p_year IN (extract(year FROM startdate), extract(year FROM enddate))
              AND departmentid IN (SELECT trim(x)::integer FROM regexp_split_to_table(p_departmentids, ',') x WHERE trim(x) <> '')
              ORDER BY templateid LOOP
         INSERT INTO dbo.scheduletemplate (templatename, departmentid, startdate, enddate, createdon, updatedon, isactive)
