@@ -237,6 +237,7 @@ namespace MelnoLio.Repository
                 DateSealed = null,
                 DisplayOrder = shift.DisplayOrder,
                 ChildAssociationCount = shift.ChildAssociationCount,
+                CreatedOn = DateTime.Now,
                 UpdatedOn = DateTime.Now,
                 IsActive = true
             };

@@ -53,6 +53,9 @@ namespace MelnoLio.Tests
             var all = Ids(Api.Get("api/Shift").Ok(), "ShiftId");
             Assert.Contains(n, all);
             Assert.DoesNotContain(a, all);
+            int c = Shift(t, "Later");
+            Assert.Equal(new[] { n, c }, Ids(new JArray(Shifts(t)), "ShiftId"));
+            Assert.Equal(2, (int)Shifts(t)[1]["DisplayOrder"]);
         }
 
         [Fact]
