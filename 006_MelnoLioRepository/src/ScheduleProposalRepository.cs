@@ -37,7 +37,7 @@ namespace MelnoLio.Repository
             if (templateId <= 0)
                 throw new KeyNotFoundException("TemplateId should not be less than equal to 0.");
 
-            var template = _context.ScheduleTemplates.First(x => x.TemplateId == templateId);
+            var template = _context.ScheduleTemplates.FirstOrDefault(x => x.TemplateId == templateId);
             if (template == null)
                 throw new KeyNotFoundException("No such template exist in a system");
             if (string.IsNullOrEmpty(selectedWeekStart))
@@ -96,7 +96,7 @@ namespace MelnoLio.Repository
             if (templateId <= 0)
                 throw new KeyNotFoundException("TemplateId should not be less than equal to 0.");
 
-            var template = _context.ScheduleTemplates.First(x => x.TemplateId == templateId);
+            var template = _context.ScheduleTemplates.FirstOrDefault(x => x.TemplateId == templateId);
             if (template == null)
                 throw new KeyNotFoundException("No such template exist in a system");
 
@@ -400,7 +400,7 @@ namespace MelnoLio.Repository
             if (departmentId <= 0)
                 throw new KeyNotFoundException("DepartmentId should not be less than equal to 0.");
 
-            var departments = _context.Departments.First(x => x.DepartmentId == departmentId && x.IsActive == true);
+            var departments = _context.Departments.FirstOrDefault(x => x.DepartmentId == departmentId && x.IsActive == true);
             if (departments == null)
                 throw new ArgumentNullException("No such department found");
 
@@ -583,12 +583,11 @@ namespace MelnoLio.Repository
             try
             {
                 // The queue row must match the week start exactly, including the time of day. With
-                // no match, FirstOrDefault returns null and reading ID throws
-                // NullReferenceException.
+                // no match the id is 0, which answers KeyNotFoundException.
                 var approvalQueueId = _context.ApprovalQueues
                     .FirstOrDefault(x => x.WeekStart == approvalScheduleEntry.ProposedWeekStart
                     && x.TemplateId == approvalScheduleEntry.TemplateID
-                    && x.DepartmentId == approvalScheduleEntry.DepartmentId).ID;
+                    && x.DepartmentId == approvalScheduleEntry.DepartmentId)?.ID ?? 0;
                 if (approvalQueueId <= 0)
                     throw new KeyNotFoundException("ApprovalQueueId should not be less than equal to 0.");
 
@@ -631,7 +630,7 @@ namespace MelnoLio.Repository
                 var approvalQueueId = _context.ApprovalQueues
                     .FirstOrDefault(x => x.WeekStart == approvalScheduleEntry.ProposedWeekStart
                     && x.TemplateId == approvalScheduleEntry.TemplateID
-                    && x.DepartmentId == approvalScheduleEntry.DepartmentId).ID;
+                    && x.DepartmentId == approvalScheduleEntry.DepartmentId)?.ID ?? 0;
                 if (approvalQueueId <= 0)
                     throw new KeyNotFoundException("ApprovalQueueId should not be less than equal to 0.");
 
