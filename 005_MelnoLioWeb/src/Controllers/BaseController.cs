@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Threading;
 using System.Web.Http;
+using System.Web.Http.Filters;
 using FluentValidation;
 using NLog;
 
@@ -12,6 +14,7 @@ namespace MelnoLio.Web.Controllers
     /// Base of the Web API controllers: runs an action's body and answers the exceptions that the
     /// services and repositories throw with the HTTP status they stand for.
     /// </summary>
+    [MapExceptions]
     public abstract class BaseController : ApiController
     {
         protected Logger Log { get; private set; }
@@ -50,6 +53,20 @@ namespace MelnoLio.Web.Controllers
             {
                 Log.Error(ex.ToString());
                 return InternalServerError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Answers an exception that an action throws outside Execute (its own argument checks) as
+        /// Execute answers it.
+        /// </summary>
+        private sealed class MapExceptionsAttribute : ExceptionFilterAttribute
+        {
+            public override void OnException(HttpActionExecutedContext context)
+            {
+                var controller = (BaseController)context.ActionContext.ControllerContext.Controller;
+                var exception = context.Exception;
+                context.Response = controller.Execute(() => throw exception).ExecuteAsync(CancellationToken.None).Result;
             }
         }
     }
