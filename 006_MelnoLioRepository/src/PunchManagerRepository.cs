@@ -295,8 +295,8 @@ namespace MelnoLio.Repository
             // Schedule rows are keyed by ADPFileNo, not EmployeeID.
             SchedulePunch lastSchedulePunch =
                 _context.SchedulePunches.Where(p => p.ADPFileNo == emp.ADPFileNo)
-                    .OrderByDescending(p => p.ATime)
                     .OrderByDescending(p => p.ADate)
+                    .ThenByDescending(p => p.ATime)
                     .FirstOrDefault();
 
             var allPunches = _context.Punches.Where(p => p.EmployeeID == emp.EmployeeID).AsQueryable();
@@ -309,7 +309,7 @@ namespace MelnoLio.Repository
                     // Only punches later than the last processed schedule row are processed. On
                     // the same date, a punch needs to be at least one minute after that row's
                     // ATime.
-                    if (punch.PunchDateTime > lastSchedulePunch.ADate.Value ||
+                    if (punch.PunchDateTime.Date > lastSchedulePunch.ADate.Value ||
                         ((punch.PunchDateTime.Date == lastSchedulePunch.ADate.Value) && punch.PunchDateTime.TimeOfDay.TotalMinutes > lastSchedulePunch.ATime.Value &&
                          (punch.PunchDateTime.TimeOfDay.TotalMinutes - lastSchedulePunch.ATime.Value >= 1)))
                     {
@@ -329,7 +329,7 @@ namespace MelnoLio.Repository
             SchedulePunch previousSchedulePunch = null;
             foreach (Punch punch in punchesToProcess)
             {
-                Punch currentPunch = _context.Punches.Find(punchId);
+                Punch currentPunch = _context.Punches.Find(punch.PunchId);
                 if (currentPunch == null)
                 {
                     throw new KeyNotFoundException("No such punch entry found in a system");
@@ -449,6 +449,7 @@ namespace MelnoLio.Repository
                 // stay.
                 _context.SchedulePunches.Add(schedulePunch);
                 _context.SaveChanges();
+                previousSchedulePunch = schedulePunch;
             }
 
             return returnResult;
