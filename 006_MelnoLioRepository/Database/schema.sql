@@ -1668,8 +1668,8 @@ INSERT INTO dbo.notificationtype (notificationtypeid, notificationtypename, noti
 
 -- Templates looked up by name (CommonEnums.EmailTemplates, and MailHandler's notification names); the
 -- defaults are the reset copies under the same ids.
--- The check-in templates' subjects are stored as they are on reason notes; the reason-note lists match
--- 'HR Premature Check-In' (ShiftRepository).
+-- The check-in templates' subjects are stored on reason notes as they are; the reason-note lists know an
+-- early check-in (before its shift) by the subject 'HR Premature Check-In' (ShiftRepository).
 INSERT INTO dbo.emailtemplate (emailtemplateid, templatename, emailsubject, emailbody, isactive) VALUES
     (1, 'ScheduleProposal', 'Schedule proposed: {{DepartmentName}}', '<p>{{ProposedBy}} proposed the {{TemplateName}} schedule of {{DepartmentName}} for the week of {{ProposedWeek}}. Please review it.</p>', true),
     (2, 'ApproveSchedule', 'Schedule approved: {{DepartmentName}}', '<p>{{ApprovedBy}} approved the {{TemplateName}} schedule of {{DepartmentName}} for the week of {{ProposedWeek}}.</p>', true),
@@ -1681,7 +1681,7 @@ INSERT INTO dbo.emailtemplate (emailtemplateid, templatename, emailsubject, emai
     (8, 'WeeklyHourMax', 'Weekly hour limit reached: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) has worked {{CurrentHours}} hours this week; the limit is {{WeeklyLimit}}.</p>', true),
     (9, 'DoubleShiftAttempt', 'Double shift attempt: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) punched in again within a day. Hours this week: {{CurrentHours}}.</p>', true),
     (10, 'PrematureCheckIn', 'HR Premature Check-In', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked in early on {{CheckDate}}. Hours this week: {{CurrentHours}}.</p>', true),
-    (11, 'AdultsPrematureCheckIn', 'HR Adults Premature Check-In', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked in early on {{CheckDate}}. Hours this week: {{CurrentHours}}.</p>', true),
+    (11, 'AdultsPrematureCheckIn', 'HR Premature Check-In', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked in early on {{CheckDate}}. Hours this week: {{CurrentHours}}.</p>', true),
     (12, 'LateCheckIn', 'HR Late Check-In', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked in late on {{CheckDate}}. Hours this week: {{CurrentHours}}.</p>', true),
     (13, 'NotScheduled', 'Punch without a schedule: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) punched without a scheduled shift. Hours this week: {{CurrentHours}}.</p>', true),
     (14, 'OverdueCheckOut', 'Overdue check out: {{EmployeeName}}', '<p>{{EmployeeName}} (ADP file {{EmployeeADPID}}) checked out late. Hours this week: {{CurrentHours}}.</p>', true),
