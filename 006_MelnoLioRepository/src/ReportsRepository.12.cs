@@ -138,7 +138,8 @@ namespace MelnoLio.Repository
             var scheduleDeviations = ed.Where(d => DbFunctions.TruncateTime(d.ActualStart) == DbFunctions.TruncateTime(reportTime))
                                        .ToList();
 
-            var punches = _context.Punches.Where(p => p.PunchDateTime >= reportTime.AddDays(-1).Date).OrderBy(p=>p.PunchDateTime)
+            var dayBefore = reportTime.AddDays(-1).Date;
+            var punches = _context.Punches.Where(p => p.PunchDateTime >= dayBefore).OrderBy(p=>p.PunchDateTime)
                                           .ToList();
             var employeeIds = proposedSchedules
                               .Select(s => s.EmployeeID)

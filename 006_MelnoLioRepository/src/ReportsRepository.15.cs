@@ -93,10 +93,7 @@ namespace MelnoLio.Repository
 				for (int i = 0; i < 7; i++)
 				{
 	                runningDate = beginningOfWeek.AddDays(i);
-	                // Both bounds equal runningDate, so an entry counts for the day only when its
-	                // StartTime is exactly that instant, normally midnight when ScheduleStart
-	                // carries no time part.
-	                List<MelnoLio.Abstraction.Issue.ScheduleEntry> lstscheduleentry = empScheduleEntries.Where(e => e.StartTime >= runningDate && e.StartTime <= runningDate).OrderBy(e => e.StartTime).ToList();
+	                List<MelnoLio.Abstraction.Issue.ScheduleEntry> lstscheduleentry = empScheduleEntries.Where(e => e.StartTime >= runningDate && e.StartTime.Date <= runningDate).OrderBy(e => e.StartTime).ToList();
 					double totalHours = 0; double dcount = lstscheduleentry.Count;
 					// addRows runs once per entry and ignores the entry itself; it adds to
 					// totalHours and sets backgroundcolorss through the refs.
@@ -217,6 +214,7 @@ namespace MelnoLio.Repository
 				}
 				MelnoLio.Abstraction.Reports.DepartmentalScheduleSummary depsumm = new DepartmentalScheduleSummary
 				{
+					DepartmentID = departmentId,
 					EmployeeID = employee.EmployeeID,
 					EmployeeFullName = employeefullname,
 					Backgroundcolor = backgroundcolor[0],
@@ -252,7 +250,7 @@ namespace MelnoLio.Repository
                 // day's one comma, unless the day's hours come to 0 and the caller writes the day.
                 void addRows(ref string dayColor, ref double hours)
                 {
-                    List<MelnoLio.Abstraction.Issue.ScheduleEntry> dayEntries = empScheduleEntries.Where(x => x.StartTime >= runningDate && x.StartTime <= runningDate).OrderBy(x => x.StartTime).ToList();
+                    List<MelnoLio.Abstraction.Issue.ScheduleEntry> dayEntries = empScheduleEntries.Where(x => x.StartTime >= runningDate && x.StartTime.Date <= runningDate).OrderBy(x => x.StartTime).ToList();
                     MelnoLio.Abstraction.Issue.ScheduleEntry entry = dayEntries[entryOfDay++];
                     // A deleted shift adds no hours. Any entry other than an original shift colours
                     // the day as an issue, as in the labour analysis.
