@@ -19,11 +19,11 @@ INSERT INTO dbo.userdepartment (userid, departmentid) VALUES (1, 1), (1, 2), (1,
 INSERT INTO dbo.employee (employeeid, firstname, lastname, address1, city, state, postalcode, rating, phone, ssn, dob, dateofhire,
                           maxhoursperweek, gender, adpfileno, adpstatus, isactive, iscollegestudent, homedepartment, createdon, updatedon)
 VALUES
-    (1, 'Ana', 'Berg', '1 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0101', '000-00-1001', current_date - interval '34 years', current_date - interval '3 years', 40, 'F', 1001, 'A', true, false, '000101', localtimestamp, localtimestamp),
-    (2, 'Ben', 'Cole', '2 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0102', '000-00-1002', current_date - interval '27 years', current_date - interval '2 years', 40, 'M', 1002, 'A', true, false, '000101', localtimestamp, localtimestamp),
-    (3, 'Cara', 'Dunn', '3 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0103', '000-00-1003', current_date - interval '20 years', current_date - interval '1 year', 28, 'F', 1003, 'A', true, true, '000102', localtimestamp, localtimestamp),
-    (4, 'Dan', 'Egan', '4 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0104', '000-00-1004', current_date - interval '15 years 2 months', current_date - interval '30 days', 18, 'M', 1004, 'A', true, false, '000103', localtimestamp, localtimestamp),
-    (5, 'Eve', 'Frost', '5 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0105', '000-00-1005', current_date - interval '45 years', current_date - interval '8 years', 40, 'F', 1005, 'A', true, false, '000103', localtimestamp, localtimestamp);
+    (1, 'Ana', 'Berg', '1 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0101', '000001001', current_date - interval '34 years', current_date - interval '3 years', 40, 'F', 1001, 'A', true, false, '000101', localtimestamp, localtimestamp),
+    (2, 'Ben', 'Cole', '2 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0102', '000001002', current_date - interval '27 years', current_date - interval '2 years', 40, 'M', 1002, 'A', true, false, '000101', localtimestamp, localtimestamp),
+    (3, 'Cara', 'Dunn', '3 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0103', '000001003', current_date - interval '20 years', current_date - interval '1 year', 28, 'F', 1003, 'A', true, true, '000102', localtimestamp, localtimestamp),
+    (4, 'Dan', 'Egan', '4 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0104', '000001004', current_date - interval '15 years 2 months', current_date - interval '30 days', 18, 'M', 1004, 'A', true, false, '000103', localtimestamp, localtimestamp),
+    (5, 'Eve', 'Frost', '5 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0105', '000001005', current_date - interval '45 years', current_date - interval '8 years', 40, 'F', 1005, 'A', true, false, '000103', localtimestamp, localtimestamp);
 INSERT INTO dbo.employeedepartment (employeeid, departmentid) VALUES (1, 1), (2, 1), (3, 2), (4, 3), (5, 3), (5, 1);
 INSERT INTO dbo.employeebadge (badgeid, adpfileno) SELECT 'B' || adpfileno, adpfileno FROM dbo.employee ORDER BY employeeid;
 -- The punch checks read the ADP work assignment of the file number (standard weekly hours).

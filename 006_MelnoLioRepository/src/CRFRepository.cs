@@ -321,7 +321,7 @@ namespace MelnoLio.Repository
         /// <returns></returns>
         private async Task<List<CRFPersonalDetails>> GetCRFs(int? id)
         {
-            List<CRFPersonalDetail> crfs = await _context.CRFPersonalDetails.Where(x => id == null || x.Id == id).ToListAsync();
+            List<CRFPersonalDetail> crfs = await _context.CRFPersonalDetails.Where(x => id == null || x.Id == id).OrderBy(x => x.Id).ToListAsync();
             List<CRFAuthorization> authorizations = await _context.CRFAuthorizations.Where(x => id == null || x.CRFId == id).ToListAsync();
             List<CRFAvailability> availabilities = await _context.CRFAvailabilities.Where(x => id == null || x.CRFId == id).ToListAsync();
             List<CRFEducation> educations = await _context.CRFEducations.Where(x => id == null || x.CRFId == id).ToListAsync();

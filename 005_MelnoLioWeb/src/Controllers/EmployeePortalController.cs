@@ -231,7 +231,7 @@ namespace MelnoLio.Web.Controllers
             {
                 string htmlString = string.Empty;
                 var file = "Employment_Application.html";
-                string templateDir = "\\CRFFiles\\Employment_Application";
+                string templateDir = "/CRFFiles/Employment_Application";
                 var path = HostingEnvironment.MapPath(templateDir);
                 string Domain = HttpContext.Current.Request.Url.GetLeftPart(UriPartial.Authority);
                 var response = new HttpResponseMessage(HttpStatusCode.OK);
@@ -301,7 +301,9 @@ namespace MelnoLio.Web.Controllers
                     dynamic propertyValue;
                     var propertyName = value.Split('.')[1].Replace("}", "");
                     string[] aPropertName = propertyName.Split('|');
-                    if (aPropertName.Length > 1)
+                    if (result == null || aPropertName.Length > 1 && int.Parse(aPropertName[1]) >= result.Count)
+                        propertyValue = null;
+                    else if (aPropertName.Length > 1)
                     {
                         var index = int.Parse(aPropertName[1]);
                         dynamic property = result[index].GetType().GetProperty(aPropertName[0]);
