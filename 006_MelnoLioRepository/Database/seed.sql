@@ -26,9 +26,12 @@ VALUES
     (5, 'Eve', 'Frost', '5 Lake Rd', 'Springfield', 'VA', '22150', '1', '555-0105', '000-00-1005', current_date - interval '45 years', current_date - interval '8 years', 40, 'F', 1005, 'A', true, false, '000103', localtimestamp, localtimestamp);
 INSERT INTO dbo.employeedepartment (employeeid, departmentid) VALUES (1, 1), (2, 1), (3, 2), (4, 3), (5, 3), (5, 1);
 INSERT INTO dbo.employeebadge (badgeid, adpfileno) SELECT 'B' || adpfileno, adpfileno FROM dbo.employee ORDER BY employeeid;
--- The punch checks read the ADP work assignment of the file number (standard weekly hours).
-INSERT INTO dbo.temptblworkassignments (itemid, primaryindicator, payrollfilenumber, standardhoursunitquantity)
-SELECT 'A' || adpfileno, true, adpfileno::text, 40 FROM dbo.employee ORDER BY employeeid;
+-- The punch checks read the ADP work assignment of the file number (standard weekly hours); the labor analysis
+-- report and the payroll export also need its active worker, hourly base pay and company code.
+INSERT INTO dbo.temptblworkers (id, workerstatus, givenname, familyname1) SELECT 'W' || adpfileno, 'Active', firstname, lastname FROM dbo.employee ORDER BY employeeid;
+INSERT INTO dbo.temptblbaseremunerations (id, amountvalue, currencycode, payperiodcodevalue) SELECT employeeid, 15, 'USD', 'H' FROM dbo.employee ORDER BY employeeid;
+INSERT INTO dbo.temptblworkassignments (itemid, primaryindicator, payrollfilenumber, payrollgroupcode, standardhoursunitquantity, temptblworker_id, baseremuneration_id)
+SELECT 'A' || adpfileno, true, adpfileno::text, 'ABC', 40, 'W' || adpfileno, employeeid FROM dbo.employee ORDER BY employeeid;
 INSERT INTO dbo.season (seasonid, startdate) VALUES (1, date_trunc('year', localtimestamp) + interval '3 months');
 
 INSERT INTO dbo.shifttiming (shifttimingid, shiftspecificationid, starttime, endtime, isactive, createdby, createdon) VALUES
