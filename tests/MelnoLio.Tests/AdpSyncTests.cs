@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using MelnoLio.Repository;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -7,9 +10,32 @@ namespace MelnoLio.Tests
     /// <summary>
     /// The ADP pulls against the stand-in server (stubs/AdpServer, started by ./build.sh test with its
     /// sample data): departments D100/D200 and three active workers, file numbers 260101-260103.
+    /// The employee pull ends every employee that ADP doesn't list; the employees the other tests
+    /// use are put back as they were after each test.
     /// </summary>
-    public class AdpSyncTests
+    public class AdpSyncTests : IDisposable
     {
+        private readonly Dictionary<int, Tuple<bool?, string>> before;
+
+        public AdpSyncTests()
+        {
+            using (var db = new HRMSEntities())
+                before = db.Employees.ToDictionary(e => e.EmployeeID, e => Tuple.Create(e.IsActive, e.ADPStatus));
+        }
+
+        public void Dispose()
+        {
+            using (var db = new HRMSEntities())
+            {
+                foreach (var e in db.Employees.ToList().Where(e => before.ContainsKey(e.EmployeeID)))
+                {
+                    e.IsActive = before[e.EmployeeID].Item1;
+                    e.ADPStatus = before[e.EmployeeID].Item2;
+                }
+                db.SaveChanges();
+            }
+        }
+
         [Fact]
         public void DepartmentPullLoadsTheDepartmentsAndReportsTheSync()
         {

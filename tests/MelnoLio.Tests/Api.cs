@@ -1,8 +1,10 @@
 using System;
+using System.Configuration;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Reflection;
 using System.Text;
 using System.Web.Http;
 using MelnoLio.Web;
@@ -29,9 +31,13 @@ namespace MelnoLio.Tests
 
         private Api()
         {
-            // EF is started on the test thread first: started inside the in-memory pipeline under
-            // Mono, it leaves the test domain's appSettings empty for the rest of the run.
-            using (var db = new MelnoLio.Repository.HRMSEntities()) db.Users.Any();
+            // Under Mono, the first use of System.Web (HttpUtility, reached by EF and by some
+            // actions) makes ConfigurationManager read the web configuration, which has none of the
+            // tests' settings: that happens here once, and the tests' configuration is put back.
+            var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            var client = system.GetValue(null);
+            System.Web.HttpUtility.HtmlEncode("<");
+            system.SetValue(null, client);
             var config = new HttpConfiguration();
             WebApiConfig.Register(config);
             config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;

@@ -143,7 +143,7 @@ namespace MelnoLio.Tests
             var image = Api.Get("api/EmployeePortal/GetEmployeeImage/4").Ok();
             Assert.Equal(name, (string)image["FileName"]);
             Assert.NotEmpty(Convert.FromBase64String((string)image["ConvertedImage"]));
-            Api.Get("api/EmployeePortal/GetEmployeeImage/0").Is(HttpStatusCode.InternalServerError);
+            Api.Get("api/EmployeePortal/GetEmployeeImage/0").Is(HttpStatusCode.NotFound);
             Api.Get("api/EmployeePortal/GetEmployeeImage/99999").Is(HttpStatusCode.NotFound);
         }
 

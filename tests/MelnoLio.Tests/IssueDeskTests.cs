@@ -39,7 +39,7 @@ namespace MelnoLio.Tests
             using (var db = new HRMSEntities())
             {
                 var shift = new Shift { ShiftName = name, ShiftTimingId = 1, DisplayOrder = 1, IsActive = true,
-                    ScheduleTemplate = new ScheduleTemplate { TemplateName = name, IsActive = true,
+                    ScheduleTemplate = new ScheduleTemplate { TemplateName = name, IsActive = true, StartDate = week, EndDate = week.AddDays(6),
                         Department = new Department { DepartmentName = name, ADPCode = name, IsActive = true } } };
                 var entries = Enumerable.Range(0, 3).Select(d => db.ProposedScheduleEntries.Add(new ProposedScheduleEntry { Shift = shift, UserID = Admin,
                     EmployeeID = employeeId, StartDate = week.AddDays(d).AddHours(7), EndDate = week.AddDays(d).AddHours(15), IsApproved = d < 2, CreateDate = DateTime.Now })).ToList();

@@ -1,9 +1,7 @@
 using System;
-using System.Configuration;
 using System.Globalization;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using MelnoLio.Repository;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -263,18 +261,13 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
         [Fact]
         public void HtmlTestPageGreetsTheEncodedName()
         {
-            // Mono's System.Web, first reached here (HtmlEncode), hands ConfigurationManager its web
-            // configuration, which has no appSettings; the client one is put back for the tests after.
-            var system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
-            var client = system?.GetValue(null);
             var html = Api.Get("api/reports/ReturnTypeHTMLTest?name=%3CAnn%3E");
-            system?.SetValue(null, client);
             Assert.Equal("text/html", html.Is(HttpStatusCode.OK).Response.Content.Headers.ContentType.MediaType);
             Assert.Contains("<h2>Welcome &lt;Ann&gt;</h2>", html.Text);
         }
 
         [Theory]
-        [InlineData("departmentwiseemployees/0", HttpStatusCode.InternalServerError)]
+        [InlineData("departmentwiseemployees/0", HttpStatusCode.NotFound)]
         [InlineData("departmentwiseemployees/999999", HttpStatusCode.NotFound)]
         [InlineData("departmentwiseemployeesheadshots/999999", HttpStatusCode.NotFound)]
         [InlineData("shiftsbydepartment/?departmentId=0&selectedDate=2026-01-02&employeeDetail=true&inActive=false", HttpStatusCode.NotFound)]

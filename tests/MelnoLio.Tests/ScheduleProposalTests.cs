@@ -245,7 +245,7 @@ namespace MelnoLio.Tests
         [InlineData("api/scheduleproposal/templatewise?templateId={T}&selectedWeekStart=2047-01-04&isApproved=false", 500, "Working Week is inappropriate")]
         [InlineData("api/scheduleproposal/templatewise?templateId=999999&selectedWeekStart=1/4/2047&isApproved=false", 404, "No such template exist in a system")]
         [InlineData("api/scheduleproposal/approved/999999", 404, "No such template exist in a system")]
-        [InlineData("api/scheduleproposal/approved/0", 500, "TemplateId should not be less than equal to 0.")]
+        [InlineData("api/scheduleproposal/approved/0", 404, "TemplateId should not be less than equal to 0.")]
         [InlineData("api/approveproposal/workingweeks?departmentId=999999", 400, "No such department found")]
         [InlineData("api/scheduleproposal/IsScheduleApproved?selectedWeekStart=4.1.2047&departmentId=2&templateId={T}", 500, "Working Week is inappropriate")]
         [InlineData("api/scheduleproposal/IsScheduleProposed?selectedWeekStart=1/4/2047&departmentId=0&templateId={T}", 500, "Invalid Department Id")]

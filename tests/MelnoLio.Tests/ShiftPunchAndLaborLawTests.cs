@@ -233,17 +233,17 @@ namespace MelnoLio.Tests
                 Assert.Contains("admin@melnolio.local", db.EmailQueues.Single(q => q.Subject == "Double shift attempt: " + hourly.FirstName + " Shift").Recipients);
 
             var none = Api.Post("api/LaborLaws/ValidatePunchOut", null);
-            Assert.Contains("Employee Details should not be null.", none.Is(HttpStatusCode.InternalServerError).Text);
+            Assert.Contains("Employee Details should not be null.", none.Is(HttpStatusCode.BadRequest).Text);
         }
 
         [Theory]
-        [InlineData("api/Shift/StartShift/0/1", HttpStatusCode.InternalServerError, "Employee Id should not be less than equal to 0.")]
-        [InlineData("api/Shift/EndShift/1/0", HttpStatusCode.InternalServerError, "User Id should not be less than equal to 0.")]
+        [InlineData("api/Shift/StartShift/0/1", HttpStatusCode.NotFound, "Employee Id should not be less than equal to 0.")]
+        [InlineData("api/Shift/EndShift/1/0", HttpStatusCode.NotFound, "User Id should not be less than equal to 0.")]
         [InlineData("api/Shift/StartShift/99999/1", HttpStatusCode.NotFound, "Employee not available.")]
-        [InlineData("api/Shift/VerifyEmployeeEndShift?employeeId=1&userId=1&badgeNumber=&punchTime=2026-01-01", HttpStatusCode.InternalServerError, "Badge Number should not be null.")]
-        [InlineData("api/Shift/GetCheckInOutReasonnote?departmentId=0&selectedWeek=2026-01-01&isWeek=true", HttpStatusCode.InternalServerError, "DepartmentId should not be less than equal to 0.")]
+        [InlineData("api/Shift/VerifyEmployeeEndShift?employeeId=1&userId=1&badgeNumber=&punchTime=2026-01-01", HttpStatusCode.NotFound, "Badge Number should not be null.")]
+        [InlineData("api/Shift/GetCheckInOutReasonnote?departmentId=0&selectedWeek=2026-01-01&isWeek=true", HttpStatusCode.NotFound, "DepartmentId should not be less than equal to 0.")]
         [InlineData("api/Shift/GetPerfectAttendancepunchissuenote?_startDate=2026-01-01&_endDate=2026-01-02&employeeid=0", HttpStatusCode.NotFound, "Employee Id should not be less than equal to 0.")]
-        [InlineData("api/PunchManager/PunchDataProcessing?punchId=1&employeeId=0", HttpStatusCode.InternalServerError, "EmployeeId should not be null or less than equal to 0.")]
+        [InlineData("api/PunchManager/PunchDataProcessing?punchId=1&employeeId=0", HttpStatusCode.NotFound, "EmployeeId should not be null or less than equal to 0.")]
         public void MistakesAreRefused(string url, HttpStatusCode status, string message)
         {
             Assert.Contains(message, Api.Get(url).Is(status).Text);
