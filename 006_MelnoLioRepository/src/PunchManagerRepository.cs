@@ -425,7 +425,7 @@ namespace MelnoLio.Repository
                     Schtr = false,
                     ExpID = 42,
                     PnCnt = 2,
-                    Dept1 = Convert.ToString(currentPunch.DepartmentId).PadLeft(6, '0'),
+                    Dept1 = _context.Departments.Find(currentPunch.DepartmentId)?.ADPCode,
                     Dept2 = "00",
                     Origin = "No Data",
                     ADate = currentPunch.PunchDateTime.Date,

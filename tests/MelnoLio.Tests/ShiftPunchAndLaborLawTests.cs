@@ -199,6 +199,9 @@ namespace MelnoLio.Tests
             // Minutes worked, 30 off a shift of six hours or more, on the IN row and its OUT row.
             using (var db = new HRMSEntities())
                 Assert.Equal(new int?[] { 390, 390, 120, 120 }, db.SchedulePunches.Where(p => p.ADPFileNo == e.ADPFileNo).OrderBy(p => p.ATime).Select(p => p.ShHrs));
+            // Issue 25: the rows carry the department's ADP code, so the department's overtime report finds them.
+            var ot = Api.Get("api/reports/EmployeesOverTimeTracking?departmentId=3&selectedWeek=" + day.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture)).Ok();
+            Assert.Equal(8.5, (double)ot.Single(x => (int)x["EmployeeID"] == e.EmployeeID)["HoursToDate"]);
 
             int id = (int)punches[0]["ID"];
             Api.Put("api/PunchManager", new { PunchId = id, EmployeeID = e.EmployeeID, PunchDirection = "OUT", PunchDateTime = day.AddHours(18.5) }).Ok();
