@@ -1120,7 +1120,7 @@ namespace MelnoLio.Repository
             Difference = dat1 - dat2;
             var Minutes = Difference.Minutes;
             // The span since the IN uses the same hours.minutes form as elsewhere. IN 16:00 and
-            // OUT 20:45 gives 4.45.
+            // OUT 20:45 gives 4.45. The threshold in minutes is added in that form too: 15 is .15.
             double finalHours = Convert.ToDouble(Hours.ToString() + "." + (Minutes < 10 ? "0" + Minutes.ToString() : Minutes.ToString()));
 
             int age = objCommon.GetAge(DateTime.Today, (DateTime)employee.DOB);
@@ -1144,7 +1144,7 @@ namespace MelnoLio.Repository
 
                     if (AgeMaster.Name.Replace(" ", "") == (Enum.GetName(typeof(AgeGroup), AgeGroup.YoungerMinor)).ToString())
                     {
-                        if (punch.PunchDateTime.TimeOfDay.Format24Hours() > laborLawMaster1.WorkingToTimeLimit.Format24Hours() || finalHours > (WorkingHours + LateCheckOutThreshold))
+                        if (punch.PunchDateTime.TimeOfDay.Format24Hours() > laborLawMaster1.WorkingToTimeLimit.Format24Hours() || finalHours > (WorkingHours + LateCheckOutThreshold / 60 + LateCheckOutThreshold % 60 / 100.0))
                         {
                             return true;
                         }
@@ -1158,7 +1158,7 @@ namespace MelnoLio.Repository
                         if (punch.PunchDateTime.Hour != 0
                             || punch.PunchDateTime.DayOfWeek == previousPunch.PunchDateTime.DayOfWeek)
                         {
-                            if (finalHours > (WorkingHours + LateCheckOutThreshold))
+                            if (finalHours > (WorkingHours + LateCheckOutThreshold / 60 + LateCheckOutThreshold % 60 / 100.0))
                                 return true;
                         }
                         else

@@ -33,7 +33,7 @@ namespace MelnoLio.Tests
             }
         }
 
-        private static Employee Hire(int age, string payPeriod = null)
+        private static Employee Hire(int age, string payPeriod = null, string gender = "X")
         {
             using (var db = new HRMSEntities())
             {
@@ -42,7 +42,7 @@ namespace MelnoLio.Tests
                 int no = ++lastFileNo;
                 var e = db.Employees.Add(new Employee
                 {
-                    FirstName = "Pat" + no, LastName = "Shift", DOB = DateTime.Today.AddYears(-age).AddDays(-30), Gender = "X",
+                    FirstName = "Pat" + no, LastName = "Shift", DOB = DateTime.Today.AddYears(-age).AddDays(-30), Gender = gender,
                     ADPFileNo = no, IsActive = true, IsCollegeStudent = false, HomeDepartment = "000103"
                 });
                 db.EmployeeBadges.Add(new EmployeeBadge { BadgeID = "T" + no, ADPFileNo = no });
@@ -146,6 +146,30 @@ namespace MelnoLio.Tests
             Assert.Equal(expected, Texts(Verify(e, "T" + e.ADPFileNo, day + TimeSpan.Parse(at))));
             Assert.Equal(reason == null ? new string[0] : new[] { reason }, Reasons(e));
             Assert.Equal(expected.Length > 2 ? 1 : 2, Api.Get($"api/PunchManager/GetPunchManagerByEmployeeID/{e.EmployeeID}").Ok().Count());
+        }
+
+        /// <summary>
+        /// Issue 26: a younger minor under the seed's rules (limit 3 hours a school day, else 8; late
+        /// check-out threshold 15 minutes) is let out within the limit and its threshold, and refused
+        /// after nine hours.
+        /// </summary>
+        [Theory]
+        [InlineData(false, "{0} is late checking out.|Scheduled check-out time was {1}.|Employee was not successfully checked out.|Please refer them to the issue desk.", "Overdue check out")]
+        [InlineData(true, "", null)]
+        public void AYoungerMinorIsHeldToTheDailyLimitPlusTheThreshold(bool withinLimit, string messages, string reason)
+        {
+            var e = Hire(15, null, "M");
+            var day = DateTime.Today.AddDays(-1);
+            var end = day.AddHours(8).AddMinutes(withinLimit ? (new MelnoLio.Repository.Common.CommonMethods().IsSchoolInSession() ? 3 : 8) * 60 + 10 : 540);
+            Schedule(e.EmployeeID, day.AddHours(8), end);
+            Punch(e.EmployeeID, "IN", day.AddHours(8));
+
+            var expected = messages == "" ? new string[0] : string.Format(messages, e.FirstName + " " + e.LastName, end).Split('|');
+            Assert.Equal(expected, Texts(Verify(e, "T" + e.ADPFileNo, end)));
+            Assert.Equal(reason == null ? new string[0] : new[] { reason }, Reasons(e));
+            Assert.Equal(withinLimit ? 2 : 1, Api.Get($"api/PunchManager/GetPunchManagerByEmployeeID/{e.EmployeeID}").Ok().Count());
+            using (var db = new HRMSEntities())
+                Assert.Equal(withinLimit ? 0 : 1, db.PunchIssues.Count(i => i.EmployeeId == e.EmployeeID && i.ShiftTypeId == 2 && i.NotificationTypeId == 4));
         }
 
         [Fact]
