@@ -117,7 +117,7 @@ namespace MelnoLio.Repository
                     {
                         foreach (var emp in lstempdept)
                         {
-                            var punches = _context.SchedulePunches.Where(items => items.ADPFileNo == emp.ADPFileNo && items.Dept1 == dept.ADPCode && DbFunctions.TruncateTime(items.SDate) >= DbFunctions.TruncateTime(dtStart) && DbFunctions.TruncateTime(items.Edate) <= DbFunctions.TruncateTime(dtend)).ToList();
+                            var punches = _context.SchedulePunches.Where(items => items.ADPFileNo == emp.ADPFileNo && items.PType == "OP" && items.Dept1 == dept.ADPCode && DbFunctions.TruncateTime(items.SDate) >= DbFunctions.TruncateTime(dtStart) && DbFunctions.TruncateTime(items.Edate) <= DbFunctions.TruncateTime(dtend)).ToList();
                             if (punches.Count > 0)
                             {
                                 // Only punches with ShID from 1 to 14 are summed. Punches with any

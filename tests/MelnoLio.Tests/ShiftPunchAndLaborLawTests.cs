@@ -212,6 +212,14 @@ namespace MelnoLio.Tests
         {
             var e = Hire(30);
             var day = DateTime.Today.AddDays(-2);
+            string week = day.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture);
+            double deptHours() => (double)Api.Get("api/reports/DepartmentWeeklyHoursAnalysis?selectedWeek=" + week).Ok().Single(x => (int)x["DepartmentID"] == 3)["workedMinutes"];
+            using (var db = new HRMSEntities())
+            {
+                db.EmployeeDepartments.Add(new EmployeeDepartment { EmployeeID = e.EmployeeID, DepartmentID = 3 });
+                db.SaveChanges();
+            }
+            double before = deptHours();
             Punch(e.EmployeeID, "IN", day.AddHours(8));
             Punch(e.EmployeeID, "OUT", day.AddHours(15));
             Punch(e.EmployeeID, "IN", day.AddHours(16));
@@ -224,8 +232,10 @@ namespace MelnoLio.Tests
             using (var db = new HRMSEntities())
                 Assert.Equal(new int?[] { 390, 390, 120, 120 }, db.SchedulePunches.Where(p => p.ADPFileNo == e.ADPFileNo).OrderBy(p => p.ATime).Select(p => p.ShHrs));
             // Issue 25: the rows carry the department's ADP code, so the department's overtime report finds them.
-            var ot = Api.Get("api/reports/EmployeesOverTimeTracking?departmentId=3&selectedWeek=" + day.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture)).Ok();
+            var ot = Api.Get("api/reports/EmployeesOverTimeTracking?departmentId=3&selectedWeek=" + week).Ok();
             Assert.Equal(8.5, (double)ot.Single(x => (int)x["EmployeeID"] == e.EmployeeID)["HoursToDate"]);
+            // Issue 29: the department's weekly hours count each shift once, from its OUT row.
+            Assert.Equal(8.5, deptHours() - before, 2);
 
             int id = (int)punches[0]["ID"];
             Api.Put("api/PunchManager", new { PunchId = id, EmployeeID = e.EmployeeID, PunchDirection = "OUT", PunchDateTime = day.AddHours(18.5) }).Ok();
