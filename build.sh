@@ -74,7 +74,10 @@ adp() {
 
 stop() {
   for p in nginx fastcgi smtp adp; do
-    if [ -f "$RUN/$p.pid" ]; then kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; fi
+    if [ -f "$RUN/$p.pid" ]; then
+      pid="$(cat "$RUN/$p.pid")"; kill "$pid" 2>/dev/null || true; rm -f "$RUN/$p.pid"
+      while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
+    fi
   done
 }
 
