@@ -290,9 +290,9 @@ namespace EmployeeLaborAnalysisSchedular
             {
                 Logger.Info("Generatelaboranalysisreportexcel started");
                 // The week runs Friday to Thursday and always ends before today. On a Friday it
-                // goes back a full week. Any other day walks back to the latest Friday. For
-                // example, Wednesday the 10th gives Friday the 5th, and Friday the 12th also gives
-                // Friday the 5th.
+                // goes back a full week. Any other day walks back to the latest Friday and then one
+                // more week. For example, Wednesday the 17th gives Friday the 5th, and Friday the
+                // 12th also gives Friday the 5th.
                 DateTime currdt = DateTime.Now;
                 if (currdt.DayOfWeek.ToString() == "Friday")
                 {
@@ -304,6 +304,7 @@ namespace EmployeeLaborAnalysisSchedular
                     {
                         currdt = currdt.AddDays(-1);
                     }
+                    currdt = currdt.AddDays(-7);
                 }
                 // -1 is passed together with the "Select All" label. The label also becomes the
                 // file-name prefix.

@@ -41,7 +41,7 @@ namespace MelnoLio.Tests
         [Fact]
         public void LaborAnalysisSchedularWritesLastFridayToThursdayWeeksHours()
         {
-            var friday = DateTime.Today.AddDays(-1);
+            var friday = DateTime.Today.AddDays(-7);
             while (friday.DayOfWeek != DayOfWeek.Friday) friday = friday.AddDays(-1);
             ExportTests.Employees("000101", 19021, "Hal", "Pike", 1902101);
             ExportTests.Assignment(19021, 1902101, 10, "H", 40);
