@@ -243,7 +243,7 @@ namespace MelnoLio.Web.Controllers
                     htmlString = FeedHTML(result, htmlString);
                 }
 
-                string filename = HostingEnvironment.MapPath("~") + "/File1.pdf";
+                string filename = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pdf");
                 HtmlToPdf Renderer = new HtmlToPdf();
                 Renderer.PrintOptions.MarginBottom = 15;
                 Renderer.PrintOptions.MarginTop = 15;
@@ -252,7 +252,7 @@ namespace MelnoLio.Web.Controllers
                 var PDF = Renderer.RenderHtmlAsPdf(htmlString);
                 PDF.SaveAs(filename);
 
-                FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read);
+                FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read, 4096, FileOptions.DeleteOnClose);
                 response.Content = new StreamContent(stream);
                 response.Content.Headers.ContentType = new MediaTypeHeaderValue("application/pdf");
                 response.Content.Headers.ContentDisposition = new ContentDispositionHeaderValue("attachment")
