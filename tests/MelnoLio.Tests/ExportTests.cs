@@ -141,7 +141,7 @@ namespace MelnoLio.Tests
         [Theory]
         [InlineData("api/ExportPDF?selectedWeek=", HttpStatusCode.BadRequest, "Select a Working Week")]
         [InlineData("api/ExportPDF?selectedWeek=2030-01-04", HttpStatusCode.BadRequest, "Working Week is inappropriate")]
-        [InlineData("api/ExportPDF?departmentId=19001&selectedWeek=2030-01-04&deptname=X", HttpStatusCode.OK, "")]
+        [InlineData("api/ExportPDF?departmentId=19001&selectedWeek=2030-01-04&deptname=X", HttpStatusCode.BadRequest, "Working Week is inappropriate")]
         public void AWeekNotInMonthDayYearFormGivesNoExport(string url, HttpStatusCode status, string message)
         {
             var answer = Api.Get(url).Is(status);

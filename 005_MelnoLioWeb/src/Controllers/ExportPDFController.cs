@@ -399,6 +399,7 @@ namespace MelnoLio.Web.Controllers
                 catch (Exception ex)
                 {
                     Log.Error(ex.Message);
+                    return BadRequest(ex.Message);
                 }
                 return ResponseMessage(response);
             }
