@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MelnoLio.Repository;
+using MelnoLio.Repository.Common;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -48,7 +49,14 @@ namespace MelnoLio.Tests
         public void EmployeePullLoadsTheActiveWorkersWithTheirHomeDepartment()
         {
             Api.Get("api/department/service").Ok();
+            int copies()
+            {
+                using (var db = new HRMSEntities())
+                    return db.ADPSyncHistories.Count(h => h.ADPSyncTaskDetailId == (long)CommonEnums.TaskDescription.CopyAdpStagingEmployeeToEmployee && h.ProcessStatusId == (int)CommonEnums.ProcessStatus.Completed);
+            }
+            var runs = copies();
             Assert.True((bool)Api.Get("api/employee/service").Ok());
+            Assert.Equal(runs + 1, copies());
             var employee = Api.Get("api/Employee").Ok().Single(e => (int)e["ADPFileNo"] == 260103);
             Assert.Equal("Moreno", (string)employee["LastName"]);
             Assert.Equal("D200", (string)employee["HomeDepartment"]);

@@ -298,13 +298,12 @@ namespace MelnoLio.Repository.ADPEmployeeService
             {
                 #region Push Data into ADPSyncHistory
                 Log.Info("Started pushing data into Employee table");
-                // This reads the status of whichever history row the database returns first, not a
-                // row for this task. A new Started row is inserted only when that status is not
-                // Completed; otherwise the lookup below picks up the latest existing row for this
-                // task detail, and that row is the one updated at the end.
-                int? status = _db.ADPSyncHistories.Select(x => x.ProcessStatusId).FirstOrDefault();
+                // This reads the status of the latest history row for this task. A new Started row
+                // is inserted unless that row is still Started; the lookup below then picks up the
+                // latest row for this task detail, and that row is the one updated at the end.
+                int? status = _db.ADPSyncHistories.Where(x => x.ADPSyncTaskDetailId == (long)CommonEnums.TaskDescription.CopyAdpStagingEmployeeToEmployee).OrderByDescending(x => x.ADPSyncHistoryId).Select(x => x.ProcessStatusId).FirstOrDefault();
 
-                if (status != Convert.ToInt32(CommonEnums.ProcessStatus.Completed))
+                if (status != Convert.ToInt32(CommonEnums.ProcessStatus.Started))
                 {
                     string insertQuery = "INSERT INTO [dbo].[ADPSyncHistory]" +
                                "([ADPSyncTaskDetailId],[StartDateTime],[EndDateTime],[ProcessStatusId],[Remarks]) VALUES (" +
