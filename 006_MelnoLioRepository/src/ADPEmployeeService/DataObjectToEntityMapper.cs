@@ -750,7 +750,7 @@ namespace MelnoLio.Repository.ADPEmployeeService
                 dialNumber = doMobile.dialNumber,
                 formattedNumber = doMobile.formattedNumber,
                 itemID = doMobile.itemID,
-                shortName = doMobile.itemID
+                shortName = doMobile.nameCode.shortName
             };
 
         }
