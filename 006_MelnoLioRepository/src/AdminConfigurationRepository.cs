@@ -185,6 +185,7 @@ namespace MelnoLio.Repository
                 }
             }
             _context.SaveChanges();
+            result = true;
             return result;
         }
 
