@@ -32,7 +32,7 @@ namespace MelnoLio.Repository.Common
             decimal t = Convert.ToDecimal(ts.Hours);
             if (t == 0)
                 t = 24;
-            decimal s = Convert.ToDecimal(t + "." + ts.Minutes);//for minutes
+            decimal s = Convert.ToDecimal(t + "." + ts.Minutes.ToString("00"));//for minutes
             return s;
         }
 
@@ -54,7 +54,7 @@ namespace MelnoLio.Repository.Common
                         m = 59;
                     }
                 }
-                s = Convert.ToDecimal(h + "." + m);
+                s = Convert.ToDecimal(h + "." + m.ToString("00"));
             }
             return s;
         }
