@@ -335,6 +335,10 @@ namespace MelnoLio.Repository
             using (TransactionScope transaction = new TransactionScope(TransactionScopeOption.Required))
             {
                 var dep = this._context.Departments.Find(id);
+                if (dep == null)
+                {
+                    throw new KeyNotFoundException();
+                }
                     
                 if (dep != null)
                 {
