@@ -1407,7 +1407,7 @@ namespace MelnoLio.Repository
                             {
                                 // get schedule week details for selected shift spec date
                                 var scheduleItem = _context.ScheduleTemplates.Where(x => x.TemplateId == sh.TemplateId && x.IsActive == true).FirstOrDefault();
-                                if (scheduleItem != null && scheduleItem.EndDate.Value.Date >= sch.StartDate.Date)
+                                if (scheduleItem != null && scheduleItem.EndDate.HasValue && scheduleItem.EndDate.Value.Date >= sch.StartDate.Date)
                                 {
 
                                     // calculate working hours on selceted week days
