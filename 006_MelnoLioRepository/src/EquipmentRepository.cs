@@ -328,13 +328,12 @@ namespace MelnoLio.Repository
 
         public List<IEquipment> GetCheckedOutEquipments()
         {
-            // Distinct compares every projected field, ADPFileNumber included. So one equipment
-            // appears once per distinct employee found in its transactions, whether or not those
-            // transactions were returned. ADPFileNumber is not copied to the result, so such rows
-            // can look identical.
+            // Only transactions that are not yet returned are considered, and rows are grouped by
+            // EquipmentId so each equipment appears once, whichever employee holds it.
+            // ADPFileNumber is not copied to the result.
             var equipments = (from et in _context.EquipmentTransactions
                               join eq in _context.Equipments on et.EquipmentId equals eq.EquipmentId
-                              where eq.IsFinite == false
+                              where eq.IsFinite == false && et.IsReturned == false
                               select new
                               {
                                   EquipmentId = eq.EquipmentId,
@@ -350,7 +349,7 @@ namespace MelnoLio.Repository
                                   UpdatedOn = eq.UpdatedOn,
                                   IsActive = eq.IsActive,
                                   ADPFileNumber = et.ADPFileNo
-                              }).ToList().Distinct();
+                              }).ToList().Distinct().GroupBy(x => x.EquipmentId).Select(g => g.First());
 
             if (equipments == null)
                 throw new NullReferenceException("lstRepositoryEquipment");

@@ -125,6 +125,7 @@ namespace MelnoLio.Tests
             Assert.Null(Open("B1004", radio));
             Assert.NotNull(Open("B1004", kept));
             Assert.False((bool)Item(radio)["IsCheckedOut"]);
+            Assert.Null(Row("api/Equipment/CheckedOut", radio));
             Assert.NotNull(Row("api/Equipment/PreviouslyCheckedoutByEmployee/B1004", radio));
         }
 
