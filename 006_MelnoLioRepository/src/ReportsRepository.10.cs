@@ -83,12 +83,12 @@ namespace MelnoLio.Repository
                             {
                                 shiftByDepartment.DaysOfWeekEmployees.Add(daysOfWeekValue);
                             }
-                            else
+                            else if (employee.StartTime != null)
                             {
                                 // A second shift on the same weekday is appended to the text, and
                                 // its hours add to the total, so two 4-hour shifts show 8. The
-                                // start and end values here come from this row, or from the last
-                                // row that had a start time when this one has none.
+                                // start and end values here come from this row; a row without a
+                                // start time adds nothing.
                                 existingDaysofWeek.DayValue = existingDaysofWeek.DayValue + ", " + startDate.ToString(@"h:mm tt") + " - " + endDate.ToString(@"h:mm tt");
                                 existingDaysofWeek.schedhours += ts.TotalHours;
                             }
