@@ -136,7 +136,7 @@ namespace MelnoLio.Repository
                     {
                         EmployeeID = employee.EmployeeID,
                         EmployeeName = employee.Name,
-                        Age = DateTime.Now.DayOfYear >= employee.DOB.Value.DayOfYear ? DateTime.Now.Year - employee.DOB.Value.Year : DateTime.Now.Year - employee.DOB.Value.Year - 1,
+                        Age = employee.DOB.HasValue ? (DateTime.Now.DayOfYear >= employee.DOB.Value.DayOfYear ? DateTime.Now.Year - employee.DOB.Value.Year : DateTime.Now.Year - employee.DOB.Value.Year - 1) : 0,
                         Shifts = list,
                         DepartmentName = departmentNames,
                         HomeDepartmentName = homeDepartmentName,
