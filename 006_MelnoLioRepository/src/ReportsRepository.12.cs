@@ -193,7 +193,7 @@ namespace MelnoLio.Repository
 
 
                         var startDt = item.ActualStart.Value.AddMinutes(-15);
-                        var endDt = item.ActualEnd.Value.AddMinutes(15);
+                        var endDt = item.ActualEnd.GetValueOrDefault().AddMinutes(15);
                         // Only this employee's punches on the report date, up to the report time,
                         // are used.
                         var punchesList = new LinkedList<Punch>(punches.Where(p => p.EmployeeID == employee.EmployeeID &&
