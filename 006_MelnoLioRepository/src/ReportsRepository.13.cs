@@ -29,9 +29,9 @@ namespace MelnoLio.Repository
                     var EmployeeName = empName.Split(' ');
                     var fname = EmployeeName[1];
                     var lname = EmployeeName[2];
-                    // This matches any employee with the same first name, or an active employee
-                    // with the same last name, and uses the first hit.
-                    var emp1 = _context.Employees.Where(e => e.FirstName == fname || ( e.LastName == lname && e.IsActive==true)).FirstOrDefault();
+                    // This matches an active employee with the same first name and the same last
+                    // name, and uses the first hit.
+                    var emp1 = _context.Employees.Where(e => e.FirstName == fname && ( e.LastName == lname && e.IsActive==true)).FirstOrDefault();
                     if (emp1 != null)
                     {
                         DateTime registrationDate = new DateTime(1900, 01, 01);
