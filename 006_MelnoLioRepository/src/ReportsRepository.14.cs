@@ -157,6 +157,7 @@ namespace MelnoLio.Repository
                 if (_scheduleEntries.Count > 0 && _punches.Count > 0)
                 {
                     _workAssignment = assignments.Where(a => a.payrollFileNumber == employee.ADPFileNo.ToString()).FirstOrDefault();
+                    if (_workAssignment == null) return;
                     string adpCode = _workAssignment.TemptblHomeOrganizationalUnits.Where(u => u.typeCodeValue == "Department").Select(u => u.nameCodeValue).FirstOrDefault();
                     // Employees whose "Department" code matches no department get no rows at all.
                     _homeDepartment = _context.Departments.Where(d => d.ADPCode == adpCode).FirstOrDefault();
