@@ -77,7 +77,7 @@ namespace MelnoLio.Repository
                 {
                     EmployeeID = employee.EmployeeID,
                     EmployeeName = employee.Name,
-                    Age = DateTime.Now.DayOfYear >= employee.DOB.Value.DayOfYear ? DateTime.Now.Year - employee.DOB.Value.Year : DateTime.Now.Year - employee.DOB.Value.Year - 1,
+                    Age = !employee.DOB.HasValue ? 0 : DateTime.Now.DayOfYear >= employee.DOB.Value.DayOfYear ? DateTime.Now.Year - employee.DOB.Value.Year : DateTime.Now.Year - employee.DOB.Value.Year - 1,
                     Shifts = daysOfWeeklst,
                 });
             }
