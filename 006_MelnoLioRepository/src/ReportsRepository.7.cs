@@ -15,6 +15,13 @@ namespace MelnoLio.Repository
 {
     public partial class ReportsRepository : IReportsRepository
     {
+        private static bool IsWithinMonthDayRange(DateTime date, DateTime start, DateTime end)
+        {
+            int d = date.Month * 100 + date.Day;
+            int s = start.Month * 100 + start.Day;
+            int e = end.Month * 100 + end.Day;
+            return s <= e ? (d >= s && d <= e) : (d >= s || d <= e);
+        }
         /// <summary>
         /// Builds one row per department that has an ADP code and at least one schedule template,
         /// compares approved scheduled hours with punched hours for the week, and throws if the
@@ -52,10 +59,10 @@ namespace MelnoLio.Repository
                     schedhours = 0;
                     foreach (ScheduleTemplate st in templates)
                     {
-                        // Template ranges are compared by month and day in the current year, so
+                        // Template ranges are compared by month and day only, so
                         // the year stored on StartDate and EndDate is ignored. Both dates must
                         // have values or .Value throws.
-                        if (dtStart >= new DateTime(DateTime.Now.Year, st.StartDate.Value.Month, st.StartDate.Value.Day) && dtStart <= new DateTime(DateTime.Now.Year, st.EndDate.Value.Month, st.EndDate.Value.Day))
+                        if (IsWithinMonthDayRange(dtStart, st.StartDate.Value, st.EndDate.Value))
                         {
                             var lstShift = (from e in _context.Shifts
                                             join p in _context.ShiftTimings
