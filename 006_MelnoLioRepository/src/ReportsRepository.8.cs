@@ -79,7 +79,7 @@ namespace MelnoLio.Repository
                     var workAssignment = workAssignmentQuery.FirstOrDefault(a => a.payrollFileNumber == employeees.ADPFileNo.ToString());
                     // Employees without an assignment, base remuneration or pay period code are
                     // left out of the report entirely.
-                    if (workAssignment?.TemptblBaseRemuneration.payPeriodCodeValue != null)
+                    if (workAssignment?.TemptblBaseRemuneration?.payPeriodCodeValue != null)
                     {
                         var item = new LaborAnalysisItem();
                         item.EmployeeName = employeees.LastName + ", " + employeees.FirstName + " " +
@@ -442,12 +442,12 @@ namespace MelnoLio.Repository
                 DbFunctions.TruncateTime(s.StartDate) >= DbFunctions.TruncateTime(shstartdate) &&
                 DbFunctions.TruncateTime(s.StartDate) < DbFunctions.TruncateTime(shendDate) && s.IsApproved);
 
-            // Only deviations whose start year equals the server's current year are considered.
+            // Only deviations starting within the selected week are considered.
             // Unlike the report queries, no department filter applies here.
             var issueEntry = _context.ScheduleDeviations.FirstOrDefault(d =>
                 d.PunchIssue.EmployeeId == employee.EmployeeID &&
                 SqlFunctions.DateName("weekday", d.ActualStart) == dayOfWeek.ToString() &&
-                SqlFunctions.DatePart("Year", d.ActualStart) == DateTime.Now.Year &&
+                SqlFunctions.DatePart("Year", d.ActualStart) >= shstartdate.Year &&
                 DbFunctions.TruncateTime(d.ActualStart) >= DbFunctions.TruncateTime(shstartdate) &&
                 DbFunctions.TruncateTime(d.ActualStart) < DbFunctions.TruncateTime(shendDate));
 
