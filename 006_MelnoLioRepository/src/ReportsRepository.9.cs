@@ -52,7 +52,7 @@ namespace MelnoLio.Repository
                     // Only the first punch on the day after endDate is looked at, and it is added
                     // only if it is an OUT, so an overnight shift ending after the range still
                     // counts.
-                    var possiblePunchOut = _context.Punches.Where(p => p.EmployeeID == EmployeeID && DbFunctions.TruncateTime(p.PunchDateTime) == DbFunctions.AddDays(endDate, 1))
+                    var possiblePunchOut = _context.Punches.Where(p => p.EmployeeID == EmployeeID && DbFunctions.TruncateTime(p.PunchDateTime) == DbFunctions.AddDays(DbFunctions.TruncateTime(endDate), 1))
                         .OrderBy(p => p.PunchDateTime)
                         .FirstOrDefault();
 
