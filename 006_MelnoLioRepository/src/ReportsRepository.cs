@@ -118,7 +118,7 @@ namespace MelnoLio.Repository
                     FirstName = employee.FirstName ?? string.Empty,
                     MiddleName = employee.MiddleName ?? string.Empty,
                     LastName = employee.LastName ?? string.Empty,
-                    Age = (DateTime.Now.DayOfYear >= employee.DOB.Value.DayOfYear ? DateTime.Now.Year - employee.DOB.Value.Year : DateTime.Now.Year - employee.DOB.Value.Year - 1),
+                    Age = !employee.DOB.HasValue ? 0 : (DateTime.Now.DayOfYear >= employee.DOB.Value.DayOfYear ? DateTime.Now.Year - employee.DOB.Value.Year : DateTime.Now.Year - employee.DOB.Value.Year - 1),
                     Rating = employee.Rating ?? string.Empty,
                     Phone = employee.Phone ?? string.Empty,
                     CellPhone = employee.CellPhone ?? string.Empty,

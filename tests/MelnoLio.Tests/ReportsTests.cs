@@ -10,9 +10,10 @@ namespace MelnoLio.Tests
 {
     /// <summary>
     /// The reports (api/reports/...) over a department of their own: Ivy (30, hourly), Max (15,
-    /// salaried) and Zoe (no approved shift) in a Friday-to-Thursday week W of this year, months away
-    /// from today. The rows go in by SQL (the API writes no ADP staging, processed punches or sent
-    /// alerts); the issue desk, the photo and the equipment checkouts go through the API.
+    /// salaried) and Zoe (no approved shift, no birth date) in a Friday-to-Thursday week W of this
+    /// year, months away from today. The rows go in by SQL (the API writes no ADP staging, processed
+    /// punches or sent alerts); the issue desk, the photo and the equipment checkouts go through the
+    /// API.
     /// </summary>
     public class ReportsTests
     {
@@ -40,7 +41,7 @@ INSERT INTO dbo.department (departmentid, departmentname, adpcode, createdon, up
 INSERT INTO dbo.employee (employeeid, firstname, lastname, rating, ssn, dob, dateofhire, maxhoursperweek, gender, adpfileno, adpstatus, isactive, iscollegestudent, homedepartment, createdon, updatedon) VALUES
  (18001, 'Ivy', 'Adams', '1', '1', current_date - interval '30 years 10 days', current_date, 40, 'F', 1800101, 'A', true, false, 'R18001', localtimestamp, localtimestamp),
  (18002, 'Max', 'Brook', '1', '2', current_date - interval '15 years 60 days', current_date, 18, 'M', 1800102, 'A', true, false, 'R18001', localtimestamp, localtimestamp),
- (18003, 'Zoe', 'Crane', '1', '3', current_date - interval '40 years', current_date, 40, 'F', 1800103, 'A', true, false, 'R18001', localtimestamp, localtimestamp);
+ (18003, 'Zoe', 'Crane', '1', '3', NULL, current_date, 40, 'F', 1800103, 'A', true, false, 'R18001', localtimestamp, localtimestamp);
 INSERT INTO dbo.employeedepartment (employeeid, departmentid) VALUES (18001, 18001), (18002, 18001), (18003, 18001);
 INSERT INTO dbo.employeebadge (badgeid, adpfileno) VALUES ('B1800101', 1800101), ('B1800102', 1800102);
 INSERT INTO dbo.scheduletemplate (templateid, templatename, departmentid, startdate, enddate, createdon, updatedon, isactive)
