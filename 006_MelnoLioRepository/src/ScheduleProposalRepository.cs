@@ -1511,8 +1511,8 @@ namespace MelnoLio.Repository
                 DateTime weekEnd = weekStart.AddDays(7);
                 DateTime duplicateWeekEnd = duplicateWeekStart.AddDays(7);
 
-                var selectedDuplicateWeekSchedule = _context.ProposedScheduleEntries.Where(e => e.StartDate >= duplicateWeekStart && e.EndDate < duplicateWeekEnd).ToList();
-                var selectedWeekSchedule = _context.ProposedScheduleEntries.Where(e => e.StartDate >= weekStart && e.EndDate < weekEnd).ToList();
+                var selectedDuplicateWeekSchedule = _context.ProposedScheduleEntries.Where(e => e.StartDate >= duplicateWeekStart && e.EndDate < duplicateWeekEnd && e.Shift.TemplateId == templateId).ToList();
+                var selectedWeekSchedule = _context.ProposedScheduleEntries.Where(e => e.StartDate >= weekStart && e.EndDate < weekEnd && e.Shift.TemplateId == templateId).ToList();
 
                 if (selectedWeekSchedule.Count > 0 && selectedDuplicateWeekSchedule.Count > 0)
                 {

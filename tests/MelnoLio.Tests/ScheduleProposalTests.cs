@@ -202,10 +202,27 @@ namespace MelnoLio.Tests
         public void DuplicatingAnApprovedWeekCopiesItApproved()
         {
             ApproveDirectly(Week(17), Slot(AM, Week(17).AddDays(1), 2));
+            var other = new ProposedScheduleEntry
+            {
+                UserID = 1, EmployeeID = 3, StartDate = Week(19).AddDays(2).AddHours(7), EndDate = Week(19).AddDays(2).AddHours(15), IsApproved = true, CreateDate = DateTime.Now,
+                Shift = new Shift
+                {
+                    ShiftName = name + " other", DisplayOrder = 1, ChildAssociationCount = 0, IsActive = true, DaysOfWeek = "Mon",
+                    ShiftTiming = new ShiftTiming { ShiftSpecificationId = 1, StartTime = TimeSpan.FromHours(7), EndTime = TimeSpan.FromHours(15), IsActive = true },
+                    ScheduleTemplate = new ScheduleTemplate { TemplateName = name + " other", DepartmentId = 1, StartDate = new DateTime(2047, 1, 1), EndDate = new DateTime(2047, 12, 31), IsActive = true }
+                }
+            };
+            using (var db = new HRMSEntities())
+            {
+                db.ProposedScheduleEntries.Add(other);
+                db.SaveChanges();
+            }
             Assert.True((bool)Api.Get($"api/scheduleproposal/DuplicateApprovedSchedule?selectedWeekStart={W(Week(19))}&selectedDuplicateWeekStart={W(Week(17))}&templateId={T}&departmentId={Department}&userID=1").Ok());
             var copy = Entries(Week(19), true).Single();
             Assert.Equal(Week(19).AddDays(1).AddHours(7), (DateTime)copy["StartDate"]);
             Assert.True(Is("IsScheduleApproved", Week(19)));
+            using (var db = new HRMSEntities())
+                Assert.NotNull(db.ProposedScheduleEntries.Find(other.ProposedScheduleEntryID));
         }
 
         [Fact]
