@@ -113,7 +113,7 @@ namespace MelnoLio.Repository
                 // A template matches when either its start or its end falls in the year. A
                 // template running from 12/15/2023 to 1/10/2024 is therefore returned for both
                 // 2023 and 2024.
-                if ((System.DateTime.Parse(each.StartDate.ToString()).Year == year) || (System.DateTime.Parse(each.EndDate.ToString()).Year == year))
+                if ((each.StartDate.HasValue && each.StartDate.Value.Year == year) || (each.EndDate.HasValue && each.EndDate.Value.Year == year))
                 {
                     var scheduleTemplate = new Abstraction.ScheduleTemplate.ScheduleTemplate()
                     {
@@ -210,7 +210,7 @@ namespace MelnoLio.Repository
                 // Only the start year is tested here, so the 12/15/2023–1/10/2024 template is
                 // listed under 2023 alone. The active shift count runs one extra query per
                 // matching template.
-                if (System.DateTime.Parse(template.StartDate.ToString()).Year == year)
+                if (template.StartDate.HasValue && template.StartDate.Value.Year == year)
                 {
                     var scheduleTemplate = new Abstraction.ScheduleTemplate.ScheduleTemplate()
                     {
@@ -236,8 +236,8 @@ namespace MelnoLio.Repository
             // Start and end years are merged without any IsActive filter, de-duplicated and
             // sorted. The current and next year are appended after sorting. For templates only in
             // 2019–2020 with the clock in 2024, the result is [2019, 2020, 2024, 2025].
-            var years = _context.ScheduleTemplates.Select(x => x.StartDate.Value.Year).Distinct().ToList();
-            var yearList = _context.ScheduleTemplates.Select(x => x.EndDate.Value.Year).Distinct().ToList();
+            var years = _context.ScheduleTemplates.Where(x => x.StartDate.HasValue).Select(x => x.StartDate.Value.Year).Distinct().ToList();
+            var yearList = _context.ScheduleTemplates.Where(x => x.EndDate.HasValue).Select(x => x.EndDate.Value.Year).Distinct().ToList();
             years.AddRange(yearList);
             years = years.Distinct().OrderBy(x => x).ToList();
             if (!years.Any(x => x == System.DateTime.Now.Year))
