@@ -1316,9 +1316,9 @@ namespace MelnoLio.Repository
 
             if (isWeek)
             {
-                // The end is exclusive, so a week covers six days. Example: a selectedWeek on the
-                // 1st gives notes from the 1st through the 6th, and the 7th is left out.
-                var endDate = selectedWeek.AddDays(6);
+                // The end is exclusive, so a week covers seven days. Example: a selectedWeek on the
+                // 1st gives notes from the 1st through the 7th, and the 8th is left out.
+                var endDate = selectedWeek.AddDays(7);
                 checkInOutReasonnotes = _context.CheckInOutReasonnotes.Where(c => c.DepartmentId == departmentId && DbFunctions.TruncateTime(c.CheckinTime) >= DbFunctions.TruncateTime(selectedWeek) && DbFunctions.TruncateTime(c.CheckinTime) < DbFunctions.TruncateTime(endDate)).OrderBy(x => x.EmployeeName).Distinct().ToList();
             }
             else
@@ -1348,7 +1348,7 @@ namespace MelnoLio.Repository
                     ReasonId = Chkinout.ReasonId,
                     Reasonnote = Chkinout.Reasonnote,
                     UserId = Chkinout.UserId,
-                    ShiftTimes = string.Format("{0} - {1}", shift.StartDate.ToString("hh:mm tt"), shift.EndDate.ToString("hh:mm tt"))
+                    ShiftTimes = shift == null ? string.Empty : string.Format("{0} - {1}", shift.StartDate.ToString("hh:mm tt"), shift.EndDate.ToString("hh:mm tt"))
                 };
 
                 empChkinOutReasonnoteList.Add(empChkinOutReasonnoteObj);
@@ -1384,7 +1384,7 @@ namespace MelnoLio.Repository
             {
                 var employee = _context.Employees.Where(e => e.ADPFileNo == Chkinout.ADPFileNo).FirstOrDefault();
 
-                if (employee.EmployeeID == EmployeeId)
+                if (employee != null && employee.EmployeeID == EmployeeId)
                 {
                     var shift = _context.ProposedScheduleEntries.Where(p => p.EmployeeID == employee.EmployeeID && ((p.StartDate <= Chkinout.CheckinTime && p.EndDate > Chkinout.CheckinTime) || Chkinout.Emailsubject == "HR Premature Check-In")).OrderBy(ps => ps.StartDate).FirstOrDefault();
 
@@ -1400,7 +1400,7 @@ namespace MelnoLio.Repository
                         ReasonId = Chkinout.ReasonId,
                         Reasonnote = Chkinout.Reasonnote,
                         UserId = Chkinout.UserId,
-                        ShiftTimes = string.Format("{0} - {1}", shift.StartDate.ToString("hh:mm tt"), shift.EndDate.ToString("hh:mm tt"))
+                        ShiftTimes = shift == null ? string.Empty : string.Format("{0} - {1}", shift.StartDate.ToString("hh:mm tt"), shift.EndDate.ToString("hh:mm tt"))
                     };
                     empChkinOutReasonnoteList.Add(empChkinOutReasonnoteObj);
                 }
