@@ -143,6 +143,7 @@ namespace MelnoLio.Repository
             template.UpdatedOn = DateTime.Now;
 
             _context.SaveChanges();
+            result = true;
 
             return result;
         }
