@@ -457,13 +457,13 @@ namespace MelnoLio.Repository
             }
             var lstEmployeeFiles = _context.EmployeeFiles.Where(x => x.EmployeeID == id).ToList();
             List<Abstraction.Employee.IProcessDoc> lstProcessDocs = new List<Abstraction.Employee.IProcessDoc>();
-            // The employee must exist and have a DOB, or the age check below throws.
+            // The employee must exist; without a DOB the employee counts as an adult below.
             var employee = _context.Employees.FirstOrDefault(x => x.EmployeeID == id);
             foreach (var doc in _context.ProcessDocs)
             {
                 // Documents whose title contains "14-17" are shown only to employees under 18;
                 // every other document is shown to everyone.
-                if (objCommon.GetAge(DateTime.Today, employee.DOB.Value) < 18 || !doc.Title.Contains("14-17"))
+                if ((employee.DOB.HasValue && objCommon.GetAge(DateTime.Today, employee.DOB.Value) < 18) || !doc.Title.Contains("14-17"))
                 {
                     var cr = lstEmployeeFiles.Where(x => x.ProcessDocID == doc.ProcessDocID);
                     // A document counts as submitted when any file row references it.
@@ -1379,8 +1379,8 @@ namespace MelnoLio.Repository
             List<IEmployee> lstWeeklyWorkingHoursEmployees = new List<IEmployee>();
             foreach (var emp in lstAllEmployees)
             {
-                // Age is taken at today's date, not at the shift date, and DOB must be set.
-                var age = objCommon.GetAge(DateTime.Today, emp.DOB.Value);
+                // Age is taken at today's date, not at the shift date; without a DOB it is 0.
+                var age = emp.DOB.HasValue ? objCommon.GetAge(DateTime.Today, emp.DOB.Value) : 0;
                 // The first active age band containing the age decides the group. Ages outside
                 // every band, or bands with other names, skip all minor rules, and the employee
                 // stays.
@@ -1616,11 +1616,11 @@ namespace MelnoLio.Repository
             var now = DateTime.Now;
             var lstEmployeeData = new List<Employee>(_context.Employees.Where(x => lstEmployeeIds.Contains(x.EmployeeID) && x.IsActive == true));
             // This returns up to 12 active employees whose birthday has already passed this
-            // calendar year, earliest in the year first, and DOB must be set. Ties on month and
-            // day keep the order in which the rows were read.
+            // calendar year, earliest in the year first; those without a DOB are left out. Ties
+            // on month and day keep the order in which the rows were read.
             var empData = lstEmployeeData
                 .Where(e => lstEmployeeIds.Contains(e.EmployeeID) && e.IsActive == true)
-            .Where(e => IsBeforeNow(now, e.DOB.Value))
+            .Where(e => e.DOB.HasValue && IsBeforeNow(now, e.DOB.Value))
             .OrderBy(e => e.DOB.Value.Month)
             .ThenBy(e => e.DOB.Value.Day)
             .Take(12)
