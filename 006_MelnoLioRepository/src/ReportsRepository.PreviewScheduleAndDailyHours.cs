@@ -129,7 +129,7 @@ namespace MelnoLio.Repository
 
         /// <summary>
         /// The schedule summary grid for every active employee of the department, scheduled or
-        /// not (see GetDepartmentalScheduleSummary in ReportsRepository.15.cs).
+        /// not (see GetDepartmentalScheduleSummary in ReportsRepository.DepartmentalScheduleSummary.cs).
         /// </summary>
         public List<IDepartmentalScheduleSummary> GetCallAvailability(int departmentId, string selectedWeek)
         {
