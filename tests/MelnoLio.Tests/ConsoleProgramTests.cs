@@ -10,7 +10,7 @@ using Xunit;
 namespace MelnoLio.Tests
 {
     /// <summary>
-    /// The two console programs (issue 8) run through their own Main with the tests' configuration:
+    /// The two console programs run through their own Main with the tests' configuration:
     /// EmailSchedular sends to the SMTP server that ./build.sh test starts (mail filed in
     /// /tmp/melnolio/mail/new), EmployeeLaborAnalysisSchedular writes into Reportexcelpath.
     /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace MelnoLio.Tests
 {
     /// <summary>
-    /// Departments and employees (issue 11). Each test makes its own users, departments and
+    /// Departments and employees. Each test makes its own users, departments and
     /// employees; employees and process documents have no API of their own, so they go in directly.
     /// </summary>
     public class DepartmentAndEmployeeTests

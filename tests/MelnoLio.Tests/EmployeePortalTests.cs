@@ -10,7 +10,7 @@ using Xunit;
 namespace MelnoLio.Tests
 {
     /// <summary>
-    /// Issue 12: the employee portal and the employment application (EmployeePortalController).
+    /// The employee portal and the employment application (EmployeePortalController).
     /// Seeded employees sign in with their first initial and last name (aberg, bcole, ...) and the
     /// last four digits of their SSN (1001..1005). The file upload, the file fetch and the PDF
     /// export need the ASP.NET host (HttpContext), so they are tried on the running program only.

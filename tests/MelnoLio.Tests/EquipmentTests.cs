@@ -7,7 +7,7 @@ using Xunit;
 namespace MelnoLio.Tests
 {
     /// <summary>
-    /// Issue 17: the equipment catalogue, checkout and check-in (EquipmentController). Seeded
+    /// The equipment catalogue, checkout and check-in (EquipmentController). Seeded
     /// categories: 1 Radios (not finite), 2 Uniform shirts (finite); badges B1001..B1005 belong to
     /// the employees with ADP file numbers 1001..1005. Every test makes its own items.
     /// </summary>

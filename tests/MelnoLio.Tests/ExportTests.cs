@@ -11,7 +11,7 @@ using Xunit;
 namespace MelnoLio.Tests
 {
     /// <summary>
-    /// The exports of api/ExportPDF (issue 19) over a department of their own in a Friday-to-Thursday
+    /// The exports of api/ExportPDF over a department of their own in a Friday-to-Thursday
     /// week W months away from today: Ada Quill (hourly 20, 10 standard hours), Bo Reed (salaried 800),
     /// Cy Stone (punches, no ADP work assignment) and Dee Trent (a lone IN punch).
     /// </summary>

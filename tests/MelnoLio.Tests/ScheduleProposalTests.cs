@@ -21,7 +21,7 @@ namespace MelnoLio.Tests
         private static int AM => ids.Value[1];
         private static int MID => ids.Value[2];
         private static int PM => ids.Value[3];
-        private static readonly string name = "i15 " + Guid.NewGuid().ToString("N");
+        private static readonly string name = "Proposal " + Guid.NewGuid().ToString("N");
 
         private static int[] CreateTemplate()
         {
@@ -238,7 +238,7 @@ namespace MelnoLio.Tests
         [Fact]
         public void SavedHistoryShowsForTheTemplateAndAsLaborViolations()
         {
-            string mine = "i15 history " + Guid.NewGuid(), loose = "i15 no shift " + Guid.NewGuid();
+            string mine = "Proposal history " + Guid.NewGuid(), loose = "Proposal no shift " + Guid.NewGuid();
             Assert.True((bool)Api.Post("api/scheduleproposal/SaveScheduleHistory", new[] {
                 new { ShiftId = AM, UserId = 1, EmployeeId = 3, WeekStart = Week(2), Description = mine },
                 new { ShiftId = 0, UserId = 1, EmployeeId = 4, WeekStart = Week(2), Description = loose } }).Ok());
@@ -253,7 +253,7 @@ namespace MelnoLio.Tests
         [Fact]
         public void SavedLogShowsForTheTemplate()
         {
-            string text = "i15 log " + Guid.NewGuid();
+            string text = "Proposal log " + Guid.NewGuid();
             Assert.True((bool)Api.Post("api/scheduleproposal/SaveScheduleLog", new[] { new { UserId = 1, ShiftId = MID, Description = text } }).Ok());
             Assert.Contains(Api.Get($"api/scheduleproposal/GetScheduleLog/{T}").Ok(), l => (string)l["Description"] == text && (int)l["ShiftId"] == MID);
         }

@@ -9,7 +9,7 @@ using Xunit;
 namespace MelnoLio.Tests
 {
     /// <summary>
-    /// Issue 14: starting and ending shifts, punches and the labor-law checks. The employees made here
+    /// Starting and ending shifts, punches and the labor-law checks. The employees made here
     /// have the gender "X", whose labor rules (adult and younger-minor band) give every MID threshold
     /// one minute and no time-of-day limits, so a check depends only on the entries made here. Their
     /// entries are on the Retail day shift (MID).
@@ -149,7 +149,7 @@ namespace MelnoLio.Tests
         }
 
         /// <summary>
-        /// Issue 26: a younger minor under the seed's rules (limit 3 hours a school day, else 8; late
+        /// A younger minor under the seed's rules (limit 3 hours a school day, else 8; late
         /// check-out threshold 15 minutes) is let out within the limit and its threshold, and refused
         /// after nine hours.
         /// </summary>
@@ -231,10 +231,10 @@ namespace MelnoLio.Tests
             // Minutes worked, 30 off a shift of six hours or more, on the IN row and its OUT row.
             using (var db = new HRMSEntities())
                 Assert.Equal(new int?[] { 390, 390, 120, 120 }, db.SchedulePunches.Where(p => p.ADPFileNo == e.ADPFileNo).OrderBy(p => p.ATime).Select(p => p.ShHrs));
-            // Issue 25: the rows carry the department's ADP code, so the department's overtime report finds them.
+            // The rows carry the department's ADP code, so the department's overtime report finds them.
             var ot = Api.Get("api/reports/EmployeesOverTimeTracking?departmentId=3&selectedWeek=" + week).Ok();
             Assert.Equal(8.5, (double)ot.Single(x => (int)x["EmployeeID"] == e.EmployeeID)["HoursToDate"]);
-            // Issue 29: the department's weekly hours count each shift once, from its OUT row.
+            // The department's weekly hours count each shift once, from its OUT row.
             Assert.Equal(8.5, deptHours() - before, 2);
 
             int id = (int)punches[0]["ID"];
