@@ -177,7 +177,7 @@ namespace MelnoLio.Repository
 
 					foreach (var item in lstvacationsqueries)
 					{
-						if (jointest.Where(x => x.ActualStart == item.StartDate && x.ScheduleDeviationTypeId == 3).FirstOrDefault() == null)
+						if (jointest.Where(x => x.ActualStart == item.StartDate && x.ScheduleDeviationTypeId == (int)MelnoLio.Abstraction.Issue.ScheduleEntryType.Deletion).FirstOrDefault() == null)
 						{
 							lstvacationsstartsdatetime.Add(item.StartDate);
 						}
@@ -185,7 +185,7 @@ namespace MelnoLio.Repository
 					// Deviations after today of any type other than 3 also count as time off.
 					foreach (var item in jointest)
 					{
-						if (item.ScheduleDeviationTypeId != 3)
+						if (item.ScheduleDeviationTypeId != (int)MelnoLio.Abstraction.Issue.ScheduleEntryType.Deletion)
 						{
 							if (item.ActualStart != null)
 							{

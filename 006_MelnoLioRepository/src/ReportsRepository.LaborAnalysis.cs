@@ -455,7 +455,7 @@ namespace MelnoLio.Repository
             {
                 // Deviation type 3 suppresses the whole day. The caller then shows "Off" with no
                 // scheduled or original hours, even when an approved proposed entry exists.
-                if (issueEntry.ScheduleDeviationTypeId == 3)
+                if (issueEntry.ScheduleDeviationTypeId == (int)ScheduleEntryType.Deletion)
                     return
                         null;
                 // The deviation's times take precedence over the proposed entry for the current
