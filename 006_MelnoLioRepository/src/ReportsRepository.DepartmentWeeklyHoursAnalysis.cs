@@ -15,6 +15,10 @@ namespace MelnoLio.Repository
 {
     public partial class ReportsRepository : IReportsRepository
     {
+        /// <summary>
+        /// Whether the month and day of date fall from those of start through those of end, across
+        /// the new year when end comes first in the year.
+        /// </summary>
         private static bool IsWithinMonthDayRange(DateTime date, DateTime start, DateTime end)
         {
             int d = date.Month * 100 + date.Day;
@@ -22,6 +26,7 @@ namespace MelnoLio.Repository
             int e = end.Month * 100 + end.Day;
             return s <= e ? (d >= s && d <= e) : (d >= s || d <= e);
         }
+
         /// <summary>
         /// Builds one row per department that has an ADP code and at least one schedule template,
         /// compares approved scheduled hours with punched hours for the week, and throws if the
