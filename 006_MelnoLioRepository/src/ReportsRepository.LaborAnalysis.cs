@@ -447,7 +447,6 @@ namespace MelnoLio.Repository
             var issueEntry = _context.ScheduleDeviations.FirstOrDefault(d =>
                 d.PunchIssue.EmployeeId == employee.EmployeeID &&
                 SqlFunctions.DateName("weekday", d.ActualStart) == dayOfWeek.ToString() &&
-                SqlFunctions.DatePart("Year", d.ActualStart) >= shstartdate.Year &&
                 DbFunctions.TruncateTime(d.ActualStart) >= DbFunctions.TruncateTime(shstartdate) &&
                 DbFunctions.TruncateTime(d.ActualStart) < DbFunctions.TruncateTime(shendDate));
 
