@@ -690,13 +690,12 @@ namespace MelnoLio.Repository
             {
                 throw new KeyNotFoundException("EmployeeId should not be less than equal to 0.");
             }
-            // This returns every active vacation whose EndDate is at or after now, including ones
-            // already under way, with the latest end first; the query sets no upper date bound.
-            // Because now includes the time of day, an EndDate held at midnight drops out as soon
-            // as that day begins.
-            var xDate = DateTime.Now;
+            // This returns every active vacation that ends today or later, including ones already
+            // under way, and starts within six months, with the latest end first.
+            var xDate = DateTime.Today;
+            var xSixMonths = xDate.AddMonths(6);
             var lstEmployeeAddedVacationList =
-                _context.Vacations.Where(x => x.EmployeeId == id && x.IsActive == true && x.EndDate >= xDate).OrderByDescending(x => x.EndDate).ToList();
+                _context.Vacations.Where(x => x.EmployeeId == id && x.IsActive == true && x.EndDate >= xDate && x.StartDate <= xSixMonths).OrderByDescending(x => x.EndDate).ToList();
             IEnumerable<Vacation> lstEmployeeAddedVacation = lstEmployeeAddedVacationList;
             List<IVacation> lstEmployeeVacation = new List<IVacation>();
 
@@ -1364,15 +1363,14 @@ namespace MelnoLio.Repository
             {
                 // Vacation and blackout findings take effect only when isAssignemp is true.
                 // Otherwise both lists are ignored, and only the minor rules below can remove
-                // anyone. After the vacation removals, the Where keeps only employees found in
-                // lstEmployeesToRemove, so the list then holds just those whose blackout covers
-                // the shift.
+                // anyone. After the vacation removals, the Where drops the employees found in
+                // lstEmployeesToRemove, those whose blackout covers the shift.
                 foreach (var vacationEmployee in lstEmployeesToRemoveVacation)
                 {
                     lstAllEmployees.Remove(vacationEmployee);
                 }
                 //Select unavailable employee for the week start
-                lstAllEmployees = lstAllEmployees.Where(c => lstEmployeesToRemove.Exists(cr => cr.EmployeeID == c.EmployeeID)).ToList();
+                lstAllEmployees = lstAllEmployees.Where(c => !lstEmployeesToRemove.Exists(cr => cr.EmployeeID == c.EmployeeID)).ToList();
             }
 
             //Fetch number of hours for the selected week start date for Minor employee Hours
@@ -1453,9 +1451,8 @@ namespace MelnoLio.Repository
                         // under 14
                         if (ageMasterItem.Name.Replace(" ", "") == Enum.GetName(typeof(CommonEnums.AgeGroup), CommonEnums.AgeGroup.YoungerMinor).ToString())
                         {
-                            // Exactly six stored entries in the window remove the employee. The
-                            // test is equality, so any other count passes this rule.
-                            if (empItems.Count() == 6)
+                            // Six or more stored entries in the window remove the employee.
+                            if (empItems.Count() >= 6)
                                 lstWeeklyWorkingHoursEmployees.Add(emp);
                             // While school is in session, a school day uses the school-day daily
                             // limit and any other day uses the non-school-day limit. Outside the
@@ -1523,7 +1520,7 @@ namespace MelnoLio.Repository
                             // limits from its own labour-law row. Only the order of the daily and
                             // time-window checks differs, which does not change the outcome
                             // because each check only adds to the removal list.
-                            if (empItems.Count() == 6)
+                            if (empItems.Count() >= 6)
                                 lstWeeklyWorkingHoursEmployees.Add(emp);
                             if (localScheduleProposalRepository.IsSchoolInSession(localProposedScheduleEntry))
                             {

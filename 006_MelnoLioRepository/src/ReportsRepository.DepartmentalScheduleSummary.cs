@@ -83,7 +83,7 @@ namespace MelnoLio.Repository
 				List<MelnoLio.Abstraction.Issue.ScheduleEntry> empScheduleEntries = _scheduleEntries[employee];
 
 				List<Blackout> blackouts = repository._context.Blackouts.Where(b => b.EmployeeID == employee.EmployeeID).ToList();
-				List<Vacation> vacations = repository._context.Vacations.Where(v => v.EmployeeId==employee.EmployeeID && (v.StartDate >= beginningOfWeek || v.EndDate >= beginningOfWeek)).ToList();
+				List<Vacation> vacations = repository._context.Vacations.Where(v => v.EmployeeId==employee.EmployeeID && v.IsActive == true && (v.StartDate >= beginningOfWeek || v.EndDate >= beginningOfWeek)).ToList();
 				double totalWeekHours = 0;
 				double Forecast = 0; double empForecasth = 0;
 				string backgroundcolorss = "";
@@ -102,9 +102,8 @@ namespace MelnoLio.Repository
 					// off, and its hours column reads XX with an empty colour.
 					if (totalHours == 0)
 					{
-						// A vacation matches only when its StartDate equals the day exactly, so a
-						// vacation running over several days marks its first day only.
-						List<Vacation> vex = vacations.Where(v => v.StartDate >= runningDate && v.StartDate <= runningDate).ToList();
+						// A vacation matches every day from its StartDate through its EndDate.
+						List<Vacation> vex = vacations.Where(v => v.StartDate.Date <= runningDate && v.EndDate >= runningDate).ToList();
 						List<Blackout> blx = blackouts.Where(b => b.UnAvilableDate >= runningDate && b.UnAvilableDate <= runningDate).ToList();
 						if (vex.Count > 0)
 						{

@@ -100,12 +100,12 @@ namespace MelnoLio.Repository
                 }
 
 
-                //Get employee's vacation dates ending within the past 6 months or later.
+                //Get employee's active vacation dates ending within the past 6 months or later.
                 var now = DateTime.Now.AddMonths(-6).Date;
                 // A vacation is kept when its end date falls on or after midnight of the day six
                 // months ago. Vacations that started earlier but ended within that window are
                 // still listed.
-                var vacationDates = _context.Vacations.Where(x => x.EmployeeId == employee.EmployeeID && x.EndDate >= now).Select(x => new { x.StartDate, x.EndDate });
+                var vacationDates = _context.Vacations.Where(x => x.EmployeeId == employee.EmployeeID && x.IsActive == true && x.EndDate >= now).Select(x => new { x.StartDate, x.EndDate });
 
                 string vacationDatesString = string.Empty;
                 foreach (var vacationDate in vacationDates)

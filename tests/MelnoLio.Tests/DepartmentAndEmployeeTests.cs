@@ -265,14 +265,16 @@ namespace MelnoLio.Tests
             int id = NewEmployee(DateTime.Today.AddYears(-30));
             Func<int, int, int> add = (from, to) => (int)Api.Post("api/employee/vacation", new
             { EmployeeId = id, UserId = 1, StartDate = DateTime.Today.AddDays(from), EndDate = DateTime.Today.AddDays(to), IsActive = true }).Ok()["VacationId"];
-            int kept = add(2, 5), dropped = add(10, 12);
+            int kept = add(2, 5), dropped = add(10, 12), endsToday = add(0, 0);
+            add(270, 275);
 
             Assert.True((bool)Api.Delete($"api/employee/vacation/{dropped}").Ok());
             var history = Api.Get($"api/employee/vacation/{id}").Ok();
-            Assert.Equal(3, history.Count());
+            Assert.Equal(5, history.Count());
             Assert.Equal(new[] { "Added", "Deleted" }, history.Where(v => (int)v["VacationId"] == dropped)
                 .Select(v => ((string)v["Description"]).Split(' ')[0]).OrderBy(x => x));
-            Assert.Equal(new[] { kept }, Ids(Api.Get($"api/employee/vacation/six/{id}").Ok(), "VacationId"));
+            // Ends today or later and starts within six months.
+            Assert.Equal(new[] { kept, endsToday }, Ids(Api.Get($"api/employee/vacation/six/{id}").Ok(), "VacationId"));
             Api.Delete("api/employee/vacation/999999").Is(HttpStatusCode.NotFound);
         }
 
@@ -284,6 +286,28 @@ namespace MelnoLio.Tests
             Api.Post("api/employee/vacation", new
             { EmployeeId = 1, UserId = 1, StartDate = DateTime.Today.AddDays(from), EndDate = DateTime.Today.AddDays(to), IsActive = true })
                 .Is(HttpStatusCode.BadRequest);
+        }
+
+        [Fact]
+        public void VacationValidatorReadsTodayOnEachCheck()
+        {
+            // The day turns between building the validator and checking (from UTC-12 to UTC+14).
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT+12");
+                TimeZoneInfo.ClearCachedData();
+                var validator = new MelnoLio.Validator.VacationValidator();
+                var builtOn = DateTime.Today;
+                Environment.SetEnvironmentVariable("TZ", "Etc/GMT-14");
+                TimeZoneInfo.ClearCachedData();
+                Assert.Throws<FluentValidation.ValidationException>(() => validator.IsValid(new MelnoLio.Abstraction.Employee.Vacation { StartDate = builtOn, EndDate = DateTime.Today }));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]
@@ -331,10 +355,22 @@ namespace MelnoLio.Tests
                 timing = t.ShiftTimingId;
             }
             Api.Post($"api/employee/unavailable/{adult}", new { EmployeeID = adult, DayOfWeek = "Monday", ShiftTimingId = timing }).Ok();
-            // Blackouts count only with isAssignemp; the list then holds those whose blackout covers the shift.
+            // Blackouts count only with isAssignemp; those whose blackout covers the shift are left out.
             Assert.Equal(new[] { adult, other, minor }.OrderBy(x => x), filter(9, 11, false));
-            Assert.Equal(new[] { adult }, filter(9, 11, true));
-            Assert.Empty(filter(13, 15, true));
+            Assert.Equal(new[] { other, minor }.OrderBy(x => x), filter(9, 11, true));
+            Assert.Equal(new[] { adult, other, minor }.OrderBy(x => x), filter(13, 15, true));
+
+            // Six or more stored entries in the week leave a minor out (an inactive shift adds no hours).
+            using (var db = new HRMSEntities())
+            {
+                var shift = new Shift { ShiftName = Unique("Seven"), ShiftTimingId = 1, DisplayOrder = 1, IsActive = false,
+                    ScheduleTemplate = new ScheduleTemplate { TemplateName = Unique("Seven"), DepartmentId = dept, StartDate = monday, EndDate = monday.AddDays(6), IsActive = true } };
+                for (int d = 0; d < 7; d++)
+                    db.ProposedScheduleEntries.Add(new ProposedScheduleEntry { Shift = shift, UserID = 1, EmployeeID = minor,
+                        StartDate = monday.AddDays(d).AddHours(7), EndDate = monday.AddDays(d).AddHours(8), CreateDate = DateTime.Now });
+                db.SaveChanges();
+            }
+            Assert.DoesNotContain(minor, filter(16, 18, false));
         }
 
         [Fact]

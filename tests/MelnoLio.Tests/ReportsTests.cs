@@ -57,7 +57,9 @@ INSERT INTO dbo.punch (employeeid, punchdirection, punchdatetime, departmentid, 
  (18001, 'IN', {0} + interval '7 hours', 18001, 'admin'), (18001, 'OUT', {0} + interval '15 hours 10 minutes', 18001, 'admin'),
  (18002, 'IN', {0} + interval '35 hours', 18001, 'admin'), (18002, 'OUT', {0} + interval '41 hours', 18001, 'admin'),
  (18003, 'IN', {0} + interval '55 hours', 18001, 'admin');
-INSERT INTO dbo.vacation (employeeid, startdate, enddate, notes, userid, createdon, isactive) VALUES (18003, {0} + interval '4 days', {0} + interval '4 days', 'Rpt trip', 1, localtimestamp, true);
+INSERT INTO dbo.vacation (employeeid, startdate, enddate, notes, userid, createdon, isactive) VALUES (18003, {0} + interval '4 days', {0} + interval '5 days', 'Rpt trip', 1, localtimestamp, true),
+ (18003, {0} + interval '1 day', {0} + interval '1 day', 'Rpt gone', 1, localtimestamp, false),
+ (18003, current_date + 10, current_date + 10, 'Rpt gone', 1, localtimestamp, false);
 INSERT INTO dbo.schedulepunch (adpfileno, shid, punchorder, ptype, shhrs, sdate, edate, dept1, total1, total2) VALUES (1800101, 1, 2, 'OP', 2550, {0}, {0}, 'R18001', 2400, 150);
 INSERT INTO dbo.emailqueuelog (subject, body, fromemail, recipients, sendon, status, adpfileno) VALUES ('Rpt alert', '<p>Ivy <b>late</b></p>', 'hr@x', 'lead@x', {0} + interval '9 hours', 'Send', 1800101);
 INSERT INTO dbo.labornotification (notificationtypeid, adpfileno, shifthours, createdon) VALUES (6, 1800102, 5.556, {0});
@@ -93,6 +95,7 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
             var staff = Get("departmentwiseemployees/" + Dept);
             Assert.Equal(new[] { "Adams", "Brook", "Crane" }, staff.Select(x => (string)x["LastName"]));
             Assert.Equal(new[] { 30, 15 }, new[] { Ivy, Max }.Select(id => (int)Row(staff, "EmployeeID", id)["Age"]));
+            Assert.DoesNotContain(DateTime.Today.AddDays(10).ToShortDateString(), (string)Row(staff, "EmployeeID", Zoe)["Vacation"]);
             var shots = Get("departmentwiseemployeesheadshots/" + Dept);
             Assert.Equal("N/A", (string)Row(shots, "EmployeeID", Max)["Image"]);
             var png = Convert.FromBase64String((string)Row(shots, "EmployeeID", Ivy)["Image"]);
@@ -168,7 +171,7 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
 
             var call = Get($"GetCallAvailability?departmentId={Dept}&selectedWeek={Wk}");
             Assert.Equal(new[] { Ivy, Max, Zoe }, call.Select(x => (int)x["EmployeeID"]));
-            Assert.Equal(new[] { "Off", "Vacation - Rpt trip" }, new[] { "Friday", "Tuesday" }.Select(d => (string)call[2][d + "shift"]));
+            Assert.Equal(new[] { "Off", "Off", "Vacation - Rpt trip", "Vacation - Rpt trip" }, new[] { "Friday", "Satuarday", "Tuesday", "Wednesday" }.Select(d => (string)call[2][d + "shift"]));
             Assert.Equal(0.0, (double)call[2]["totalWeekHours"]);
         }
 

@@ -9,12 +9,11 @@ namespace MelnoLio.Validator
     {
         public VacationValidator()
         {
-            // Today's date is read when the validator is constructed, not when each request is
-            // checked.
-            RuleFor(p => p.StartDate).NotEmpty().GreaterThanOrEqualTo(DateTime.Now.Date);
+            // Today's date is read when each request is checked.
+            RuleFor(p => p.StartDate).NotEmpty().GreaterThanOrEqualTo(p => DateTime.Now.Date);
             // Comparing against StartDate.Date lets a same-day vacation pass even if the start
             // carries a time.
-            RuleFor(p => p.EndDate).NotEmpty().GreaterThanOrEqualTo(DateTime.Now.Date).GreaterThanOrEqualTo(p => p.StartDate.Date);
+            RuleFor(p => p.EndDate).NotEmpty().GreaterThanOrEqualTo(p => DateTime.Now.Date).GreaterThanOrEqualTo(p => p.StartDate.Date);
         }
 
         public void IsValid(IVacation vacation)
