@@ -135,9 +135,9 @@ namespace MelnoLio.Repository
                     lastpunch = new DateTime(lastpunch.Year, lastpunch.Month, lastpunch.Day, lastpunch.Hour, lastpunch.Minute, 0);
 
                     TimeSpan Difference = punchintime - lastpunch;
-                    // TimeSpan.Hours is only the hours part below a full day. A gap of 1 day 2
-                    // hours 10 minutes gives Hours 2 and Minutes 10.
-                    var Hoursdf = Difference.Hours;
+                    // The whole hours of the gap, days included: 1 day 2 hours 10 minutes gives
+                    // Hours 26 and Minutes 10.
+                    var Hoursdf = (int)Difference.TotalHours;
                     Difference = punchintime - lastpunch;
                     var Minutesdf = Difference.Minutes;
                     // The gap is written as hours.minutes text and parsed, not turned into a
@@ -205,14 +205,10 @@ namespace MelnoLio.Repository
                     lastpunch = new DateTime(lastpunch.Year, lastpunch.Month, lastpunch.Day, lastpunch.Hour, lastpunch.Minute, 0);
 
                     TimeSpan Difference = punchouttime - lastpunch;
-                    var Hoursdf = Difference.Hours;
-                    Difference = punchouttime - lastpunch;
-                    var Minutesdf = Difference.Minutes;
-                    double finalhoursdf = Convert.ToDouble(Hoursdf.ToString() + "." + (Minutesdf < 10 ? "0" + Minutesdf.ToString() : Minutesdf.ToString()));
 
-                    // The open span since the last IN is added to the week total in hours.minutes
-                    // form, so 7 h 30 min adds 7.30, not 7.5.
-                    _currentWeekHoursPunchOut = _currentWeekHoursPunchOut + finalhoursdf;
+                    // The open span since the last IN is added to the week total in hours, so
+                    // 7 h 30 min adds 7.5.
+                    _currentWeekHoursPunchOut = _currentWeekHoursPunchOut + Difference.TotalHours;
                 }
 
                 var mailHandler = new MailHandler(e, GetCurrentDepartmentOfEmployee(e, PunchTime), this.EmailService);
@@ -446,8 +442,8 @@ namespace MelnoLio.Repository
 
                 // Adults, age group 1, are never blocked in this block; every branch only mails
                 // and returns valid. Each return also skips the early and late checks further
-                // down.
-                if (Convert.ToInt32(ageid) == 1) //adult group is 1
+                // down. Without a labor rule neither age-group branch runs.
+                if (ageid != "" && Convert.ToInt32(ageid) == 1) //adult group is 1
                 {
                     if (e.IsCollegeStudent == true ? true : false)
                     {
@@ -483,7 +479,7 @@ namespace MelnoLio.Repository
                         }
                     }
                 }
-                else if (word.standardHoursUnitQuantity > 0 && _currentWeekHoursPunchIn >= word.standardHoursUnitQuantity)
+                else if (ageid != "" && word.standardHoursUnitQuantity > 0 && _currentWeekHoursPunchIn >= word.standardHoursUnitQuantity)
                 {
                     result.IsValid = false;
                     result.PunchResult = LaborNotificationType.LaborRuleForBlock;
@@ -854,7 +850,7 @@ namespace MelnoLio.Repository
                     }
                 }
 
-                if (Convert.ToInt32(ageGroupid) == 1) //adult group is 1
+                if (ageGroupid != "" && Convert.ToInt32(ageGroupid) == 1) //adult group is 1
                 {
                     if (e.IsCollegeStudent == true ? true : false)
                     {
@@ -888,7 +884,7 @@ namespace MelnoLio.Repository
                         }
                     }
                 }
-                else if (word.standardHoursUnitQuantity > 0 && _currentWeekHoursPunchOut >= word.standardHoursUnitQuantity)
+                else if (ageGroupid != "" && word.standardHoursUnitQuantity > 0 && _currentWeekHoursPunchOut >= word.standardHoursUnitQuantity)
                 {
                     result.IsValid = false;
                     result.PunchResult = LaborNotificationType.LaborRuleForBlock;

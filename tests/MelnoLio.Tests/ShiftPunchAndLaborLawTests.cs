@@ -269,6 +269,24 @@ namespace MelnoLio.Tests
             using (var db = new HRMSEntities())
                 Assert.Contains("admin@melnolio.local", db.EmailQueues.Single(q => q.Subject == "Double shift attempt: " + hourly.FirstName + " Shift").Recipients);
 
+            // A gap of two days since the last punch is no double shift.
+            var rested = Hire(30);
+            Punch(rested.EmployeeID, "OUT", DateTime.Now.AddHours(-49.5));
+            Api.Post("api/LaborLaws/ProcessPuchInMailNotifications?userid=1&deptid=3", body(rested)).Ok();
+            Assert.Empty(Reasons(rested));
+            // Punching out, the open span since the last IN is added to the week in hours.
+            var minor = Hire(15, null, "M");
+            Punch(minor.EmployeeID, "IN", DateTime.Now.AddHours(-47.75));
+            Api.Post("api/LaborLaws/ProcessPuchOutMailNotifications", body(minor)).Ok();
+            Assert.InRange((double)Api.Get("api/reports/GetLaborNotificationItems").Ok().First(r => (int)r["ADPFileNumber"] == minor.ADPFileNo)["HoursWorked"], 47.7, 47.8);
+            // Without a labor rule (no date of birth) a punch on time is valid.
+            var unruled = Hire(30);
+            Schedule(unruled.EmployeeID, DateTime.Today, DateTime.Today.AddDays(1));
+            var noBirthDate = new { unruled.EmployeeID, unruled.FirstName, unruled.LastName, DOB = (DateTime?)null, unruled.Gender, unruled.ADPFileNo };
+            Assert.True((bool)Api.Post("api/LaborLaws/ValidatePunchIn?userid=1&deptid=3", noBirthDate).Ok()["IsValid"]);
+            Punch(unruled.EmployeeID, "IN", DateTime.Today);
+            Assert.True((bool)Api.Post("api/LaborLaws/ValidatePunchOut", noBirthDate).Ok()["IsValid"]);
+
             var none = Api.Post("api/LaborLaws/ValidatePunchOut", null);
             Assert.Contains("Employee Details should not be null.", none.Is(HttpStatusCode.BadRequest).Text);
         }
