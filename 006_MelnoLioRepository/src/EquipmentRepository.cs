@@ -476,13 +476,6 @@ namespace MelnoLio.Repository
                 }
 
                 var employee = _context.Employees.FirstOrDefault(x => x.ADPFileNo == employeeBadgeItem.ADPFileNo);
-                var equipmentTransactions = _context.EquipmentTransactions.Where(et => et.ADPFileNo == employee.ADPFileNo && et.IsReturned == false).ToList();
-                // Every open transaction this employee already has gets its CheckoutDate reset to
-                // now, not only the ones created below.
-                equipmentTransactions.ForEach((EquipmentTransaction transaction) =>
-                {
-                    transaction.CheckoutDate = DateTime.Now;
-                });
 
                 // Each listed item gets its own transaction with Qty 1. The employee becomes
                 // LastBorrower whatever the item's current IsCheckedOut state.
@@ -663,9 +656,9 @@ namespace MelnoLio.Repository
             if (lstequipmentids.Count == 0)
                 return new List<IEquipment>();
 
-            // Items currently checked out are excluded, and IsActive is not tested. CategoryName
-            // and LastBorrowerName are left unset in this list.
-            var lstRepositoryEquipment = _context.Equipments.Where(e => lstequipmentids.Contains(e.EquipmentId) && e.IsCheckedOut == false).ToList();
+            // Items currently checked out and deleted items are excluded. CategoryName and
+            // LastBorrowerName are left unset in this list.
+            var lstRepositoryEquipment = _context.Equipments.Where(e => lstequipmentids.Contains(e.EquipmentId) && e.IsCheckedOut == false && e.IsActive == true).ToList();
 
             foreach (var equipment in lstRepositoryEquipment)
             {

@@ -100,7 +100,11 @@ namespace MelnoLio.Tests
         public void CheckoutOpensOneTransactionPerItemForTheBadgesEmployee()
         {
             int radio = Add(1), shirt = Add(2);
-            Lend("B1005", radio, shirt);
+            Lend("B1005", radio);
+            var lentAt = (DateTime)Open("B1005", radio)["LastCheckoutTime"];
+            Lend("B1005", shirt);
+            // An earlier loan keeps the date it was made.
+            Assert.Equal(lentAt, (DateTime)Open("B1005", radio)["LastCheckoutTime"]);
             var rows = new[] { Open("B1005", radio), Open("B1005", shirt) };
             Assert.All(rows, r => Assert.Equal(1005, (int)r["LastBorrower"]));
             Assert.NotEqual((int)rows[0]["EquipmentTransactionId"], (int)rows[1]["EquipmentTransactionId"]);
@@ -127,6 +131,9 @@ namespace MelnoLio.Tests
             Assert.False((bool)Item(radio)["IsCheckedOut"]);
             Assert.Null(Row("api/Equipment/CheckedOut", radio));
             Assert.NotNull(Row("api/Equipment/PreviouslyCheckedoutByEmployee/B1004", radio));
+            // A deleted item is not offered again.
+            Assert.True((bool)Api.Get("api/Equipment/DeleteEquipment/" + radio).Ok());
+            Assert.Null(Row("api/Equipment/PreviouslyCheckedoutByEmployee/B1004", radio));
         }
 
         [Fact]
