@@ -33,11 +33,10 @@ namespace MelnoLio {
         }
 
         /// <summary>
-        /// This calls the same repository method as SaveIssue. The two names lead to identical
-        /// behaviour.
+        /// Always files a new issue, whatever PunchIssueId is sent; SaveIssue is the update.
         /// </summary>
         public bool AddPunchIssue(IPunchIssue punchIssue, List<ScheduleEntry> scheduleEntries, int userId, string selectedWeekStart) {
-            return this._repository.SaveIssue(punchIssue, scheduleEntries, userId, selectedWeekStart);
+            return this._repository.AddPunchIssue(punchIssue, scheduleEntries, userId, selectedWeekStart);
         }
 
         public bool SaveIssue(IPunchIssue punchIssue, List<ScheduleEntry> scheduleEntries, int userId, string weekStart) {

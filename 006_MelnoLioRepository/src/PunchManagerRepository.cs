@@ -57,12 +57,12 @@ namespace MelnoLio.Repository
                     throw new ArgumentNullException(nameof(punchManager), "Punch Manager should not be null.");
                 }
 
-                // The department is looked up as of the current time, not the punch time.
+                // The department is looked up as of the punch time.
                 LaborLawsRepository laborLawsRepository = new LaborLawsRepository(_context, EmailService);
                 int departmentId = laborLawsRepository.GetCurrentDepartmentOfEmployee(new MelnoLio.Abstraction.Employee.Employee
                 {
                     EmployeeID = punchManager.EmployeeID
-                }, DateTime.Now);
+                }, punchManager.PunchDateTime);
 
                 var punch = new Punch
                 {

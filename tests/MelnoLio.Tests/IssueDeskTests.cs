@@ -109,6 +109,9 @@ namespace MelnoLio.Tests
                 new object[] { (int)issue["EmployeeId"], (string)issue["EmployeeFullName"], (int)issue["ADPFileNo"], (string)issue["EmployeeHomeDepartment"],
                     (string)issue["IssuesNotes"], (int)issue["IssueCategoryId"], (int)issue["IssueReasonId"], (bool)issue["IsResolved"] });
             Assert.Equal(JTokenType.Null, issue["ResolvedBy"].Type);
+            // Adding files a new issue whatever id is sent; the one named stays as it was.
+            Assert.NotEqual(id, Add(Issue(3, true, "another", id), 3));
+            Assert.Equal("added", (string)Api.Get($"api/Issue/{id}").Ok()["IssuesNotes"]);
             Api.Post("api/Issue/Save", Issue(3, true, "added", id)).Ok();
         }
 

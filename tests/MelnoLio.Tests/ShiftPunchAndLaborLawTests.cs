@@ -56,13 +56,13 @@ namespace MelnoLio.Tests
             }
         }
 
-        private static void Schedule(int employeeId, DateTime start, DateTime end)
+        private static void Schedule(int employeeId, DateTime start, DateTime end, int shiftId = 5)
         {
             using (var db = new HRMSEntities())
             {
                 db.ProposedScheduleEntries.Add(new ProposedScheduleEntry
                 {
-                    ShiftID = 5, UserID = 1, EmployeeID = employeeId, StartDate = start, EndDate = end, IsApproved = true, CreateDate = DateTime.Now
+                    ShiftID = shiftId, UserID = 1, EmployeeID = employeeId, StartDate = start, EndDate = end, IsApproved = true, CreateDate = DateTime.Now
                 });
                 db.SaveChanges();
             }
@@ -244,6 +244,13 @@ namespace MelnoLio.Tests
             Assert.True((bool)Api.Delete($"api/PunchManager/{id}").Ok());
             Assert.False((bool)Api.Delete($"api/PunchManager/{id}").Ok());
             Assert.Equal(JTokenType.Null, Api.Get($"api/PunchManager/GetPunchManagerByID/{id}").Ok().Type);
+
+            // A past punch goes to the department of the shift it falls in (Grounds), not of today.
+            var past = DateTime.Today.AddDays(-3).AddHours(11);
+            Schedule(e.EmployeeID, past, past.AddHours(8), 3);
+            Punch(e.EmployeeID, "IN", past);
+            using (var db = new HRMSEntities())
+                Assert.Equal(2, db.Punches.Single(p => p.EmployeeID == e.EmployeeID && p.PunchDateTime == past).DepartmentId);
         }
 
         [Fact]
