@@ -65,9 +65,9 @@ namespace MelnoLio.Repository
                     foreach (ScheduleTemplate st in templates)
                     {
                         // Template ranges are compared by month and day only, so
-                        // the year stored on StartDate and EndDate is ignored. Both dates must
-                        // have values or .Value throws.
-                        if (IsWithinMonthDayRange(dtStart, st.StartDate.Value, st.EndDate.Value))
+                        // the year stored on StartDate and EndDate is ignored. A template
+                        // without both dates covers no week.
+                        if (st.StartDate.HasValue && st.EndDate.HasValue && IsWithinMonthDayRange(dtStart, st.StartDate.Value, st.EndDate.Value))
                         {
                             var lstShift = (from e in _context.Shifts
                                             join p in _context.ShiftTimings

@@ -862,9 +862,8 @@ namespace MelnoLio.Repository
             // The week is [startDate, startDate + 7 days). The end date is exclusive.
             DateTime endDate = startDate.AddDays(7);
 
-            // The second date in this label is the exclusive end, one day past the last day of the
-            // week.
-            string newScheduleWeek = startDate.ToString("M/d/yyyy", CultureInfo.InvariantCulture) + " - " + endDate.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
+            // The label runs from the first to the last day of the week.
+            string newScheduleWeek = startDate.ToString("M/d/yyyy", CultureInfo.InvariantCulture) + " - " + endDate.AddDays(-1).ToString("M/d/yyyy", CultureInfo.InvariantCulture);
             string newScheduleLog = " (" + newShiftName + ", " + startDate.ToString("M/d/yyyy", CultureInfo.InvariantCulture) + ")";
 
             // Start and end are read as total minutes since midnight so the overlap test below can
@@ -895,9 +894,9 @@ namespace MelnoLio.Repository
                                 var stemplate = _context.ScheduleTemplates.FirstOrDefault(x => x.TemplateId == sh.TemplateId && x.IsActive == true);
                                 // An entry counts toward the week only while its shift and
                                 // template are active and the template's EndDate is on or after
-                                // the entry's start day. EndDate must be set on active templates,
-                                // because .Value throws InvalidOperationException when it is null.
-                                if (stemplate != null && stemplate.EndDate.Value.Date >= sch.StartDate.Date)
+                                // the entry's start day; a template without an EndDate counts
+                                // nothing.
+                                if (stemplate != null && stemplate.EndDate.HasValue && stemplate.EndDate.Value.Date >= sch.StartDate.Date)
                                 {
                                     TimeSpan t;
                                     var shiftt = _context.ShiftTimings.Find(sh.ShiftTimingId);

@@ -321,9 +321,9 @@ namespace MelnoLio.Repository
 
         public List<int> GetDistinctYearsByDepartment(int departmentId)
         {
-            var returnValue = _context.ScheduleTemplates.Where(x => x.DepartmentId == departmentId).Select(x => x.StartDate.Value.Year).Distinct().ToList();
+            var returnValue = _context.ScheduleTemplates.Where(x => x.DepartmentId == departmentId && x.StartDate.HasValue).Select(x => x.StartDate.Value.Year).Distinct().ToList();
 
-            var returnValue1 = _context.ScheduleTemplates.Where(x => x.DepartmentId == departmentId).Select(x => x.EndDate.Value.Year).Distinct().ToList();
+            var returnValue1 = _context.ScheduleTemplates.Where(x => x.DepartmentId == departmentId && x.EndDate.HasValue).Select(x => x.EndDate.Value.Year).Distinct().ToList();
 
             // Start and end years are both offered, so a template crossing a year boundary yields
             // both. Duplicates are removed next.
@@ -1332,9 +1332,8 @@ namespace MelnoLio.Repository
                 // The employee is found by ADPFileNo, taking the first match.
                 var employee = _context.Employees.Where(e => e.ADPFileNo == Chkinout.ADPFileNo).FirstOrDefault();
                 // A premature check-in falls before its shift starts, so no entry covers that
-                // time. For that subject any entry of the employee qualifies, and the earliest is
-                // used.
-                var shift = _context.ProposedScheduleEntries.Where(p => p.EmployeeID == employee.EmployeeID && ((p.StartDate <= Chkinout.CheckinTime && p.EndDate > Chkinout.CheckinTime) || Chkinout.Emailsubject == "HR Premature Check-In")).OrderBy(ps => ps.StartDate).FirstOrDefault();
+                // time. For that subject the first entry that starts after the check-in is used.
+                var shift = _context.ProposedScheduleEntries.Where(p => p.EmployeeID == employee.EmployeeID && ((p.StartDate <= Chkinout.CheckinTime && p.EndDate > Chkinout.CheckinTime) || (Chkinout.Emailsubject == "HR Premature Check-In" && p.StartDate > Chkinout.CheckinTime))).OrderBy(ps => ps.StartDate).FirstOrDefault();
 
                 var empChkinOutReasonnoteObj = new Abstraction.Shift.EmpCheckInOutReasonnote
                 {
@@ -1386,7 +1385,7 @@ namespace MelnoLio.Repository
 
                 if (employee != null && employee.EmployeeID == EmployeeId)
                 {
-                    var shift = _context.ProposedScheduleEntries.Where(p => p.EmployeeID == employee.EmployeeID && ((p.StartDate <= Chkinout.CheckinTime && p.EndDate > Chkinout.CheckinTime) || Chkinout.Emailsubject == "HR Premature Check-In")).OrderBy(ps => ps.StartDate).FirstOrDefault();
+                    var shift = _context.ProposedScheduleEntries.Where(p => p.EmployeeID == employee.EmployeeID && ((p.StartDate <= Chkinout.CheckinTime && p.EndDate > Chkinout.CheckinTime) || (Chkinout.Emailsubject == "HR Premature Check-In" && p.StartDate > Chkinout.CheckinTime))).OrderBy(ps => ps.StartDate).FirstOrDefault();
 
                     var empChkinOutReasonnoteObj = new Abstraction.Shift.EmpCheckInOutReasonnote
                     {

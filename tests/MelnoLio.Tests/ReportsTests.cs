@@ -46,6 +46,7 @@ INSERT INTO dbo.employeedepartment (employeeid, departmentid) VALUES (18001, 180
 INSERT INTO dbo.employeebadge (badgeid, adpfileno) VALUES ('B1800101', 1800101), ('B1800102', 1800102);
 INSERT INTO dbo.scheduletemplate (templateid, templatename, departmentid, startdate, enddate, createdon, updatedon, isactive)
  VALUES (18001, 'Rpt template', 18001, date_trunc('year', {0}), date_trunc('year', {0}) + interval '1 year - 1 day', localtimestamp, localtimestamp, true);
+INSERT INTO dbo.scheduletemplate (templateid, templatename, departmentid, createdon, updatedon, isactive) VALUES (18002, 'Rpt undated', 18001, localtimestamp, localtimestamp, true);
 INSERT INTO dbo.shift (shiftid, shiftname, templateid, shifttimingid, daysofweek, rating, displayorder, childassociationcount, createdon, updatedon, isactive) VALUES
  (18001, 'Rpt open', 18001, 1, 'Fri,Sun,Mon', '1', 1, 0, localtimestamp, localtimestamp, true), (18002, 'Rpt mid', 18001, 2, 'Sat', '1', 2, 0, localtimestamp, localtimestamp, true);
 INSERT INTO dbo.proposedscheduleentry (proposedscheduleentryid, shiftid, userid, employeeid, startdate, enddate, isapproved, createdate) VALUES

@@ -106,9 +106,17 @@ namespace MelnoLio.Tests
             Assign(AM, day, 1, 3);
             for (int i = 1; i < 4; i++)
                 Assign(AM, day.AddDays(i), 3);
+            // An entry on a template without dates counts no hours.
+            using (var db = new HRMSEntities())
+            {
+                db.ProposedScheduleEntries.Add(new ProposedScheduleEntry { UserID = 1, EmployeeID = 3, StartDate = day.AddDays(5).AddHours(7), EndDate = day.AddDays(5).AddHours(15), CreateDate = DateTime.Now,
+                    Shift = new Shift { ShiftName = name + " undated", ShiftTimingId = 1, DisplayOrder = 1, IsActive = true,
+                        ScheduleTemplate = new ScheduleTemplate { TemplateName = name + " undated", DepartmentId = Department, IsActive = true } } });
+                db.SaveChanges();
+            }
             var found = Api.Post("api/scheduleproposal/VerifyScheduleForEmployees", Slot(MID, day, 1, 3, 0)).Ok().Select(h => (string)h["Description"]).ToList();
             Assert.Contains(found, d => d.StartsWith("Overlapping schedules found, Ana Berg") && d.Contains($"(Grounds/{name}/{name} 1 [07:00 AM - 03:00 PM])"));
-            Assert.Contains($"Employee - Cara Dunn has exceeded his or her administratively set max hours week limit by 4 for week {W(day)} - {W(day.AddDays(7))}.", found);
+            Assert.Contains($"Employee - Cara Dunn has exceeded his or her administratively set max hours week limit by 4 for week {W(day)} - {W(day.AddDays(6))}.", found);
             // Dan Egan is 15: the younger minors' rule allows AM and MID shifts, not PM.
             var minor = Api.Post("api/scheduleproposal/VerifyScheduleForEmployees", Slot(PM, day, 4)).Ok().Select(h => (string)h["Description"]).ToList();
             Assert.Contains(minor, d => d.StartsWith("Employee - Dan Egan is not allowed to work in the Shift") && d.EndsWith("with Shift Specification PM."));

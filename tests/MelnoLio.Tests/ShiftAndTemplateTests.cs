@@ -82,6 +82,8 @@ namespace MelnoLio.Tests
         {
             int d = Dept();
             Template(d, new DateTime(Y - 3, 2, 1), new DateTime(Y - 3, 3, 1));
+            // A template without dates adds no year.
+            Api.Post("api/ScheduleTemplate", new { TemplateName = "Undated", DepartmentId = d, IsActive = true }).Ok();
             Assert.Equal(new[] { Y - 3, Y, Y + 1 }, Api.Get($"api/Shift/Years/{d}").Ok().Select(x => (int)x));
             var years = Api.Get("api/ScheduleTemplate/Years").Ok().Select(x => (int)x).ToList();
             Assert.Empty(new[] { Y - 3, Y, Y + 1 }.Except(years));

@@ -177,13 +177,19 @@ namespace MelnoLio.Tests
         {
             var early = Hire(15);
             var late = Hire(30);
+            Schedule(early.EmployeeID, DateTime.Today.AddDays(-7).AddHours(8), DateTime.Today.AddDays(-7).AddHours(11));
             Schedule(early.EmployeeID, DateTime.Today.AddDays(1).AddSeconds(-1), DateTime.Today.AddDays(1).AddHours(4));
             Schedule(late.EmployeeID, DateTime.Today, DateTime.Today.AddDays(1));
             StartShift(early);
             StartShift(late);
 
             var notes = Api.Get($"api/Shift/GetCheckInOutReasonnote?departmentId=3&selectedWeek={Day(DateTime.Today)}&isWeek=false").Ok();
-            Assert.Equal("HR Premature Check-In", (string)notes.Single(n => (int)n["ADPFileNo"] == early.ADPFileNo)["Emailsubject"]);
+            var premature = notes.Single(n => (int)n["ADPFileNo"] == early.ADPFileNo);
+            Assert.Equal("HR Premature Check-In", (string)premature["Emailsubject"]);
+            // A premature check-in shows the first shift that starts after it.
+            var next = DateTime.Today.AddDays(1).AddSeconds(-1).ToString("hh:mm tt") + " - " + DateTime.Today.AddDays(1).AddHours(4).ToString("hh:mm tt");
+            Assert.Equal(next, (string)premature["ShiftTimes"]);
+            Assert.Equal(next, (string)Api.Get($"api/Shift/EmployeeGetCheckInOutReasonnote?startDate={Day(DateTime.Today)}&endDate={Day(DateTime.Today)}&EmployeeId={early.EmployeeID}").Ok().Single()["ShiftTimes"]);
             var note = notes.Single(n => (int)n["ADPFileNo"] == late.ADPFileNo);
             Assert.Equal("12:00 AM - 12:00 AM", (string)note["ShiftTimes"]);
             Assert.Single(Api.Get($"api/Shift/EmployeeGetCheckInOutReasonnote?startDate={Day(DateTime.Today)}&endDate={Day(DateTime.Today)}&EmployeeId={late.EmployeeID}").Ok());
