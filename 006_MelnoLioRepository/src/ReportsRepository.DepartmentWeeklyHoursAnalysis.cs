@@ -59,9 +59,11 @@ namespace MelnoLio.Repository
                 // not cover the week still gets a row with zero scheduled hours.
                 if (templates != null && templates.Count != 0)
                 {
-                    // Reset for each department so that scheduled hours do not carry over from the
-                    // previous one.
+                    // Reset for each department so that scheduled hours and the employee do not
+                    // carry over from the previous one.
                     schedhours = 0;
+                    iEmp = 0;
+                    strEmpName = "";
                     foreach (ScheduleTemplate st in templates)
                     {
                         // Template ranges are compared by month and day only, so
@@ -151,10 +153,8 @@ namespace MelnoLio.Repository
                                         }
                                     }
                                 }
-                                // These are assigned inside the department loop and never reset,
-                                // so a row reports the last employee with punches. If no employee
-                                // in that department punched, the row keeps the previous
-                                // department's employee, or 0 and an empty name for the first one.
+                                // A row reports the last employee with punches. If no employee
+                                // in that department punched, the row has 0 and an empty name.
                                 iEmp = emp.EmployeeID;
                                 strEmpName = emp.FirstName + " " + emp.LastName;
                             }

@@ -152,7 +152,7 @@ namespace MelnoLio.Repository
 					{
 						// Once a date has been counted, further punches on that date are skipped;
 						// the first punch on any other date ends the streak.
-						if (!lstpunches.Contains(startDate.Date.ToString()))
+						if (!lstpunches.Contains(item.Date.ToString()))
 						{
 							if (item.Date == startDate.Date)
 							{
@@ -199,7 +199,7 @@ namespace MelnoLio.Repository
 					// date is skipped once that day is already counted.
 					foreach (var item in lstvacationsstartsdatetime)
 					{
-						if (!lstconsecutivevacations.Contains(nextDate.Date.ToString()))
+						if (!lstconsecutivevacations.Contains(item.Value.Date.ToString()))
 						{
 							if (item.Value.Date == nextDate.Date)
 							{

@@ -216,9 +216,9 @@ namespace MelnoLio.Repository
                 shifts.ForEach(delegate(ScheduleEntry shift)
                 {
                     List<Punch> punches = new List<Punch>();
-                    // The in punch must match the shift start exactly. The out punch is the first
-                    // "out" after it, even if that falls past the shift end.
-                    Punch inPunch = _punches.Where(p => p.PunchDateTime < shift.EndTime && p.PunchDateTime == shift.StartTime && string.Equals(p.PunchDirection, "in", StringComparison.CurrentCultureIgnoreCase)).OrderByDescending(p => p.PunchDateTime).FirstOrDefault();
+                    // The in punch is the latest "in" on the shift's day before the shift ends. The
+                    // out punch is the first "out" after it, even if that falls past the shift end.
+                    Punch inPunch = _punches.Where(p => p.PunchDateTime < shift.EndTime && p.PunchDateTime.Date == shift.StartTime.Date && string.Equals(p.PunchDirection, "in", StringComparison.CurrentCultureIgnoreCase)).OrderByDescending(p => p.PunchDateTime).FirstOrDefault();
                     if (inPunch != null)
                     {
                         Punch outPunch = _punches.Where(p => p.PunchDateTime > inPunch.PunchDateTime && string.Equals(p.PunchDirection, "out", StringComparison.CurrentCultureIgnoreCase)).OrderBy(p => p.PunchDateTime).FirstOrDefault();

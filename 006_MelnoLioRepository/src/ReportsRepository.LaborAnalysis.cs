@@ -402,11 +402,10 @@ namespace MelnoLio.Repository
                                            && DbFunctions.TruncateTime(p.PunchDateTime) <=
                                            DbFunctions.AddDays(workDay, 1)
                                            && DbFunctions.TruncateTime(p.PunchDateTime) == DbFunctions.TruncateTime(workDay))
-                               .ToList();
-            // One punch from the following day is added when it is an OUT punch, so a shift
-            // crossing midnight has its clock-out counted on the day it started. The query has no
-            // ordering, so which punch is taken is not fixed when there are several.
-            var lastPunch = _context.Punches
+                               .OrderBy(p => p.PunchDateTime).ToList();
+            // The following day's first punch is added when it is an OUT punch, so a shift
+            // crossing midnight has its clock-out counted on the day it started.
+            var lastPunch = _context.Punches.OrderBy(p => p.PunchDateTime)
                 .FirstOrDefault(p => p.EmployeeID == employee.EmployeeID
                             && DbFunctions.TruncateTime(p.PunchDateTime) >=
                             DbFunctions.TruncateTime(workDay)

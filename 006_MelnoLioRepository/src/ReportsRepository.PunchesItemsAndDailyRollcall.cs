@@ -189,7 +189,7 @@ namespace MelnoLio.Repository
                         if (age < 16)
                             rollCall.Employeename = String.Format("** {0} ", rollCall.Employeename);
                         else if (age < 18)
-                            rollCall.Employeename = String.Format("* {0}", rollCall.Employeename);
+                            rollCall.Employeename = String.Format("* {0} ", rollCall.Employeename);
 
 
                         var startDt = item.ActualStart.Value.AddMinutes(-15);
@@ -232,9 +232,10 @@ namespace MelnoLio.Repository
                             }
                         }
                         rollCall.Departmentname = item.Department.DepartmentName;
+                        rollCall.DepartmentId = _departmentId;
                         rollCall.ShiftEntryType = Enum.GetName(typeof(ScheduleEntryType), item.ScheduleDeviationTypeId);
 
-                        if (item.ScheduleDeviationTypeId == (int)ScheduleEntryType.NewChange)
+                        if (item.ScheduleDeviationTypeId == (int)ScheduleEntryType.Deletion)
                         {
                             rollCall.ShiftTimes = "Entry deleted";
                         }

@@ -87,10 +87,9 @@ namespace MelnoLio.Repository
                         et = et.AddDays(1);
                     TimeSpan ts = et - st;
                     DaysOfWeek.schedhours = ts.TotalHours;
-                    // Employee rows are keyed by full name and shift specification, so two
-                    // employees sharing a name and specification are merged into one row, and one
+                    // Employee rows are keyed by employee id and shift specification, so one
                     // employee with two specifications gets two rows.
-                    var available_tempDepartmentList = DepartmentList.Find(x => x.ShiftName.Equals(employee.Name) && x.ShiftSpecificationName.Equals(employee.ShiftSpecificationName));
+                    var available_tempDepartmentList = DepartmentList.Find(x => x.ID == employee.EmployeeID && x.ShiftSpecificationName.Equals(employee.ShiftSpecificationName));
 
                     if (available_tempDepartmentList != null)
                     {

@@ -55,8 +55,8 @@ INSERT INTO dbo.proposedscheduleentry (proposedscheduleentryid, shiftid, userid,
  (18003, 18001, 1, 18001, {0} + interval '79 hours', {0} + interval '87 hours', true, localtimestamp),
  (18004, 18001, 1, 18003, {0} + interval '55 hours', {0} + interval '63 hours', false, localtimestamp);
 INSERT INTO dbo.punch (employeeid, punchdirection, punchdatetime, departmentid, username) VALUES
- (18001, 'IN', {0} + interval '7 hours', 18001, 'admin'), (18001, 'OUT', {0} + interval '15 hours 10 minutes', 18001, 'admin'),
- (18002, 'IN', {0} + interval '35 hours', 18001, 'admin'), (18002, 'OUT', {0} + interval '41 hours', 18001, 'admin'),
+ (18001, 'OUT', {0} + interval '15 hours 10 minutes', 18001, 'admin'), (18001, 'IN', {0} + interval '7 hours', 18001, 'admin'),
+ (18002, 'IN', {0} + interval '34 hours 58 minutes', 18001, 'admin'), (18002, 'OUT', {0} + interval '41 hours', 18001, 'admin'),
  (18003, 'IN', {0} + interval '55 hours', 18001, 'admin');
 INSERT INTO dbo.vacation (employeeid, startdate, enddate, notes, userid, createdon, isactive) VALUES (18003, {0} + interval '4 days', {0} + interval '5 days', 'Rpt trip', 1, localtimestamp, true),
  (18003, {0} + interval '1 day', {0} + interval '1 day', 'Rpt gone', 1, localtimestamp, false),
@@ -69,6 +69,28 @@ INSERT INTO dbo.temptblbaseremunerations (id, amountvalue, payperiodcodevalue) V
 INSERT INTO dbo.temptblworkassignments (id, primaryindicator, payrollfilenumber, standardhoursunitquantity, temptblworker_id, baseremuneration_id)
  VALUES (18001, true, '1800101', 40, 'W1800101', 18001), (18002, true, '1800102', 40, 'W1800102', 18002);
 INSERT INTO dbo.temptblhomeorganizationalunits (namecodevalue, typecodevalue, temptblworkassignment_id) VALUES ('R18001', 'Department', 18001), ('R18001', 'Department', 18002);
+INSERT INTO dbo.department (departmentid, departmentname, adpcode, createdon, updatedon, isactive) VALUES (18002, 'Rpt Dept 2', 'R18002', localtimestamp, localtimestamp, true);
+INSERT INTO dbo.employee (employeeid, firstname, lastname, rating, ssn, dob, dateofhire, maxhoursperweek, gender, adpfileno, adpstatus, isactive, iscollegestudent, homedepartment, createdon, updatedon) VALUES
+ (18004, 'Una', 'Dale', '1', '4', current_date - interval '30 years', current_date, 40, 'F', 1800104, 'A', true, false, 'R18002', localtimestamp, localtimestamp),
+ (18005, 'Una', 'Dale', '1', '5', current_date - interval '40 years', current_date, 40, 'F', 1800105, 'A', true, false, 'R18002', localtimestamp, localtimestamp),
+ (18006, 'Oli', 'Fern', '1', '6', current_date - interval '17 years 30 days', current_date, 28, 'M', 1800106, 'A', true, false, 'R18002', localtimestamp, localtimestamp);
+INSERT INTO dbo.employeedepartment (employeeid, departmentid) VALUES (18004, 18002), (18005, 18002), (18006, 18002);
+INSERT INTO dbo.scheduletemplate (templateid, templatename, departmentid, startdate, enddate, createdon, updatedon, isactive)
+ VALUES (18003, 'Rpt now', 18002, current_date - 30, current_date + 30, localtimestamp, localtimestamp, true);
+INSERT INTO dbo.shift (shiftid, shiftname, templateid, shifttimingid, daysofweek, rating, displayorder, childassociationcount, createdon, updatedon, isactive)
+ VALUES (18003, 'Rpt now', 18003, 1, 'Mon,Tue,Wed,Thu,Fri,Sat,Sun', '1', 1, 0, localtimestamp, localtimestamp, true);
+INSERT INTO dbo.proposedscheduleentry (proposedscheduleentryid, shiftid, userid, employeeid, startdate, enddate, isapproved, createdate) VALUES
+ (18005, 18003, 1, 18004, current_date + 1 + interval '7 hours', current_date + 1 + interval '15 hours', true, localtimestamp),
+ (18006, 18003, 1, 18004, current_date + 1 + interval '16 hours', current_date + 1 + interval '20 hours', true, localtimestamp),
+ (18007, 18003, 1, 18004, current_date + 2 + interval '7 hours', current_date + 2 + interval '15 hours', true, localtimestamp),
+ (18008, 18003, 1, 18005, current_date + 1 + interval '7 hours', current_date + 1 + interval '15 hours', true, localtimestamp),
+ (18009, 18003, 1, 18006, current_date + 3 + interval '7 hours', current_date + 3 + interval '15 hours', true, localtimestamp);
+INSERT INTO dbo.punch (employeeid, punchdirection, punchdatetime, departmentid, username) VALUES
+ (18004, 'IN', current_date - 2 + interval '8 hours', 18002, 'admin'), (18004, 'IN', current_date - 1 + interval '8 hours', 18002, 'admin'),
+ (18004, 'IN', current_date + interval '8 hours', 18002, 'admin'), (18004, 'IN', current_date + interval '12 hours 30 minutes', 18002, 'admin');
+INSERT INTO dbo.punchissue (punchissueid, employeeid, notificationtypeid, createdon, isresolved, shifttypeid) VALUES (18001, 18006, 9, localtimestamp, true, 1), (18002, 18004, 9, localtimestamp, true, 1);
+INSERT INTO dbo.scheduledeviation (punchissueid, departmentid, actualstart, actualend, scheduledeviationtypeid) VALUES
+ (18001, 18002, current_date + 3 + interval '9 hours', current_date + 3 + interval '12 hours', 1), (18002, 18002, current_date + 3 + interval '7 hours', current_date + 3 + interval '15 hours', 3);
 INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginventory, isfinite, ischeckedout, recorder, createdon, isactive)
  VALUES (18001, 1, 'Rpt radio', 1, false, false, 9, localtimestamp, true), (18002, 2, 'Rpt shirt', 10, true, false, 9, localtimestamp, true);", w);
             // Ivy's Monday shift moved through the issue desk; Ivy's photo; equipment out and one shirt back.
@@ -114,6 +136,8 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
             Assert.Equal(8.0, (double)Row(rows[0]["DaysOfWeekEmployees"], "DayName", "Monday")["schedhours"]);
             Assert.Equal("Ivy Adams", (string)Row(Row(rows, "ShiftName", "Rpt open")["DaysOfWeekEmployees"], "DayName", "Friday")["DayValue"]);
             Assert.Equal("Saturday", (string)Row(rows, "ShiftName", "Rpt mid")["DaysOfWeekEmployees"].Single()["DayName"]);
+            // Two employees of the same name keep a row each.
+            Assert.Equal(2, Get($"shiftsbydepartment/?departmentId=18002&selectedDate={DateTime.Today:s}&employeeDetail=true&inActive=false").Count(x => (string)x["ShiftName"] == "Una Dale"));
 
             var all = Row(Get($"shiftsbyalldepartment/?selectedDate={At(0)}&employeeDetail=true&inActive=false&DeptartmentId={Dept}"), "DepartmentID", Dept);
             Assert.Equal("Rpt Dept", (string)all["DepartmentName"]);
@@ -142,6 +166,8 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
             Assert.Equal(new object[] { "Ivy Adams", 42.5, "OT", 2.5 }, new object[] { (string)ot["EmployeeName"], (double)ot["HoursToDate"], (string)ot["TimeLeftToOverTime"], (double)ot["OverTimeHours"] });
             var dept = Row(Get($"DepartmentWeeklyHoursAnalysis?selectedWeek={Wk}"), "DepartmentID", Dept);
             Assert.Equal(new object[] { 24.0, 42.5, 18.5, "Ivy Adams" }, new object[] { (double)dept["totalSchedHours"], (double)dept["workedMinutes"], (double)dept["discrep"], (string)dept["EmployeeName"] });
+            // The next department, where nobody punched, names nobody.
+            Assert.Equal("", (string)Row(Get($"DepartmentWeeklyHoursAnalysis?selectedWeek={Wk}"), "DepartmentID", 18002)["EmployeeName"]);
         }
 
         [Fact]
@@ -151,9 +177,9 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
             var days = dept["DailyHours"];
             Assert.Equal(7, days.Count());
             Assert.Equal("Friday", (string)days[0]["Day"]);
-            Assert.Equal(new[] { 7.67m, 5.5m, 0m, 0m }, days.Take(4).Select(x => (decimal)x["REGHours"]));
+            Assert.Equal(new[] { 7.67m, 5.53m, 0m, 0m }, days.Take(4).Select(x => (decimal)x["REGHours"]));
             Assert.Equal(new[] { 8m, 8m, 0m, 8m }, days.Take(4).Select(x => (decimal)x["APPRVDHours"]));
-            Assert.Equal(new[] { 13.17m, 24m, -10.83m }, new[] { (decimal)dept["REGTotal"], (decimal)dept["APPRVDTotal"], (decimal)dept["DIFFTotal"] });
+            Assert.Equal(new[] { 13.2m, 24m, -10.8m }, new[] { (decimal)dept["REGTotal"], (decimal)dept["APPRVDTotal"], (decimal)dept["DIFFTotal"] });
         }
 
         [Fact]
@@ -174,6 +200,9 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
             Assert.Equal(new[] { Ivy, Max, Zoe }, call.Select(x => (int)x["EmployeeID"]));
             Assert.Equal(new[] { "Off", "Off", "Vacation - Rpt trip", "Vacation - Rpt trip" }, new[] { "Friday", "Satuarday", "Tuesday", "Wednesday" }.Select(d => (string)call[2][d + "shift"]));
             Assert.Equal(0.0, (double)call[2]["totalWeekHours"]);
+            // Days in a row: IN today (twice) and the two days before, then approved entries tomorrow (twice) and the day after.
+            var now = Get($"GetCallAvailability?departmentId=18002&selectedWeek={DateTime.Today.ToString("M/d/yyyy", CultureInfo.InvariantCulture)}");
+            Assert.Equal("5", (string)Row(now, "EmployeeID", 18004)["TotalConsicutiveDays"]);
         }
 
         [Fact]
@@ -181,7 +210,7 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
         {
             var alloc = Get($"GetEmployeeLaborAllocationbyDepartment?weekStart={Wk}").Where(x => (string)x["DepartmentName"] == "Rpt Dept").ToList();
             Assert.Equal(new[] { "Adams Ivy", "Brook Max" }, alloc.Select(x => (string)x["EmployeeName"]));
-            Assert.Equal(new[] { 7.67, 5.5 }, alloc.Select(x => Math.Round((double)x["HourTotal"], 2)));
+            Assert.Equal(new[] { 7.67, 5.53 }, alloc.Select(x => Math.Round((double)x["HourTotal"], 2)));
             Assert.Equal(new[] { 153.33, 500 }, alloc.Select(x => Math.Round((double)x["WageTotal"], 2)));
             Assert.All(alloc, x => Assert.True((bool)x["IsHomeDepartment"]));
             var items = Get($"GetLaborAnalysisReportItems?departmentId={Dept}&selectedWeek={Wk}");
@@ -233,7 +262,7 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
         public void RollCallShowsPunchesAndKeepsASubmission()
         {
             var max = Get($"DailyRollcall?departmentId={Dept}&reportDateTime={At(1, 18)}").Single();
-            Assert.Equal(new object[] { "** Max Brook ", false, On(1, 11), On(1, 17), "Scheduled" },
+            Assert.Equal(new object[] { "** Max Brook ", false, On(1, 10 + 58 / 60.0), On(1, 17), "Scheduled" },
                 new object[] { (string)max["Employeename"], (bool)max["IsCheckedIn"], (DateTime)max["CheckInTime"], (DateTime)max["CheckOutTime"], (string)max["ShiftEntryType"] });
             var roll = Get($"DailyRollcall?departmentId={Dept}&reportDateTime={At(0, 12)}");
             var ivy = roll.Single();
@@ -245,6 +274,14 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
             Assert.Equal(new object[] { "Ivy Adams", true, On(0, 10) }, new object[] { (string)kept["Employeename"], (bool)kept["IsSubmit"], (DateTime)kept["BreakOutTime"] });
             Assert.Equal(W, (DateTime)Get($"GetRollcallsubmissondates?departmentId={Dept}").Single()["SubmittedDate"]);
             Assert.Contains(Get("GetRollcallsubmissondates?departmentId=0"), x => (DateTime)x["SubmittedDate"] == W);
+
+            // Deviation rows: a deletion reads so, a 17-year-old's marker is that of the scheduled rows, and they are kept with the department.
+            var day = DateTime.Today.AddDays(3);
+            var changes = Get($"DailyRollcall?departmentId=18002&reportDateTime={day.AddHours(12):s}");
+            Assert.Equal("Entry deleted", (string)Row(changes, "Employeename", "Una Dale")["ShiftTimes"]);
+            Assert.Equal(2, changes.Count(x => (string)x["Employeename"] == "* Oli Fern "));
+            Assert.True((bool)Api.Post($"api/reports/SaveDailyRollcallsubmission?userId=1&Workingweek={day:s}&departmentId=18002&Issubmitted=true", changes).Ok());
+            Assert.Equal(2, Get($"DailyRollcallsubmisson?departmentId=18002&reportDateTime={day.AddHours(12):s}").Count(x => (string)x["Employeename"] == "* Oli Fern "));
         }
 
         [Fact]
