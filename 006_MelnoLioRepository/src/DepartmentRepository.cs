@@ -66,15 +66,15 @@ namespace MelnoLio.Repository
                 // IsPrimaryDirector puts false before true. When a user appears as both a plain
                 // and a primary director, the plain entry is removed and the primary one kept.
                 // Example: user 7 as (false) and (true) leaves only user 7 (true). The caller's
-                // Directors list is changed in place.
-                var DirectorList = department.Directors
+                // Directors list is changed in place. Without a list, no director is mapped.
+                var DirectorList = (department.Directors ?? new List<MelnoLio.Abstraction.Department.DepartmentDirectorMapping>())
                                       .OrderBy(x => x.IsPrimaryDirector)
                                       .GroupBy(x => x.UserId)
                                       .Where(y => y.Count() > 1)
                                       .Select(z => z.FirstOrDefault()).ToList();
                 foreach (var director in DirectorList)
                 { department.Directors.Remove(director); }
-                foreach (var directorDetail in department.Directors)
+                foreach (var directorDetail in department.Directors ?? new List<MelnoLio.Abstraction.Department.DepartmentDirectorMapping>())
                 {
                     DepartmentDirectorMapping directors = new DepartmentDirectorMapping()
                     {

@@ -277,9 +277,9 @@ namespace MelnoLio.Repository
                     return result;
 
                 string adpFileNo = e.ADPFileNo.ToString();
-                TemptblWorkAssignment word = _context.TemptblWorkAssignments
+                TemptblWorkAssignment word = _context.TemptblWorkAssignments.AsNoTracking()
                                                     .Where(a => a.payrollFileNumber == adpFileNo)
-                                                    .FirstOrDefault();
+                                                    .FirstOrDefault() ?? new TemptblWorkAssignment();
 
                 // Ordering by shift start time means the first entry still unfinished at the punch
                 // is the earliest shift running or ahead today.
@@ -394,10 +394,8 @@ namespace MelnoLio.Repository
                 // check labor laws
                 var laborLawMaster = objCommon.GetLaborRulesForEmployee(e);
 
-                // word was loaded through _context and is tracked, so this default of 40 is a
-                // change to a tracked entity. The next SaveChanges on the context writes it to the
-                // database, for example the one in SubmitPunchIssue or the one after adding a
-                // reason note.
+                // word is read untracked, and is empty without a work assignment row, so this
+                // default of 40 stays in memory and is never written to the payroll row.
                 word.standardHoursUnitQuantity = (word.standardHoursUnitQuantity != 0) ? word.standardHoursUnitQuantity : 40;
                 var collegeMaxHour = e.IsCollegeStudent == true ? DefaultFieldValues.MaxWorkingHoursForAmbassador : DefaultFieldValues.MaxWorkingHours;
                 // College students take MaxWorkingHoursForAmbassador and others take
@@ -658,8 +656,9 @@ namespace MelnoLio.Repository
                     }
                     else if (punch.PunchDateTime > earliestShiftTime.AddMinutes(Convert.ToInt32(ThresholdCheckInLate)))
                     {
-                        result.PunchResult = LaborNotificationType.PunchInTooLate;
-                        result.IsValid = false;
+                        // Without a late threshold, adults pass as at check-out; others are late.
+                        result.PunchResult = Convert.ToInt32(ageid) == 1 ? LaborNotificationType.OK : LaborNotificationType.PunchInTooLate;
+                        result.IsValid = Convert.ToInt32(ageid) == 1;
                     }
                 }
                 // Any return above this line leaves ScheduledTime unset.
@@ -698,9 +697,9 @@ namespace MelnoLio.Repository
                     return result;
 
                 string adpFileNo = e.ADPFileNo.ToString();
-                TemptblWorkAssignment word = _context.TemptblWorkAssignments
+                TemptblWorkAssignment word = _context.TemptblWorkAssignments.AsNoTracking()
                                                     .Where(a => a.payrollFileNumber == adpFileNo)
-                                                    .FirstOrDefault();
+                                                    .FirstOrDefault() ?? new TemptblWorkAssignment();
 
                 // Only the latest IN at or before this punch counts. With none, the punch is
                 // invalid while PunchResult stays OK, and nothing is recorded.

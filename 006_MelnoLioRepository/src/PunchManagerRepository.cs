@@ -298,6 +298,12 @@ namespace MelnoLio.Repository
                     .OrderByDescending(p => p.ADate)
                     .ThenByDescending(p => p.ATime)
                     .FirstOrDefault();
+            // The minutes already booked (on OUT rows) in the last row's pay period count on.
+            if (lastSchedulePunch != null)
+            {
+                DateTime periodStart = lastSchedulePunch.ADate.Value.AddDays(-(((int)lastSchedulePunch.ADate.Value.DayOfWeek - (int)CommonSettings.PayPeriodStart + 7) % 7));
+                sh1Total = _context.SchedulePunches.Where(p => p.ADPFileNo == emp.ADPFileNo && p.PType == "OP" && p.ADate >= periodStart).Sum(p => p.ShHrs) ?? 0;
+            }
 
             var allPunches = _context.Punches.Where(p => p.EmployeeID == emp.EmployeeID).AsQueryable();
 
@@ -385,9 +391,8 @@ namespace MelnoLio.Repository
                         // written to the earlier row by the SaveChanges below.
                         previousSchedulePunch.ShHrs = result;
                         sh1Total = sh1Total + result;
-                        // 2400 minutes is 40 hours. sh1Total starts at zero on each call and
-                        // resets only when a new shift begins, so it sums only rows handled in
-                        // this loop.
+                        // 2400 minutes is 40 hours. sh1Total starts from the minutes of the pay
+                        // period booked before this call and resets when a new period begins.
                         if (sh1Total > 2400)
                         {
                             // Earlier rows already reached 40 hours, so the whole shift is

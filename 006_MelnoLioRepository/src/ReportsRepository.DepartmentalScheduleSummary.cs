@@ -102,12 +102,13 @@ namespace MelnoLio.Repository
 					// off, and its hours column reads XX with an empty colour.
 					if (totalHours == 0)
 					{
-						// A vacation matches every day from its StartDate through its EndDate.
+						// A vacation matches every day from its StartDate through its EndDate. Commas
+						// in its notes show as semicolons, since a comma ends the day's value.
 						List<Vacation> vex = vacations.Where(v => v.StartDate.Date <= runningDate && v.EndDate >= runningDate).ToList();
 						List<Blackout> blx = blackouts.Where(b => b.UnAvilableDate >= runningDate && b.UnAvilableDate <= runningDate).ToList();
 						if (vex.Count > 0)
 						{
-							shifttiming1 = shifttiming1 + string.Format("Vacation - {0}", vex[0].Notes) + ',';
+							shifttiming1 = shifttiming1 + string.Format("Vacation - {0}", vex[0].Notes?.Replace(',', ';')) + ',';
 						}
 						else if (blx.Count > 0)
 						{

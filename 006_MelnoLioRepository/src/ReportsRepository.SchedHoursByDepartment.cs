@@ -91,14 +91,12 @@ namespace MelnoLio.Repository
                     };
 
                     // Employees whose total is zero or less are left out, so an employee with no
-                    // approved entry is never listed.
+                    // approved entry is never listed. Each employee's total starts again at zero.
                     if (schedHourstoDisplay > 0)
                     {
                         lst.Add(employeesHourRec);
-                        // Resetting only after a record is added is safe, because a total that
-                        // stays at zero has nothing to carry into the next employee.
-                        schedHourstoDisplay = 0;
                     }
+                    schedHourstoDisplay = 0;
 
                 }
             }

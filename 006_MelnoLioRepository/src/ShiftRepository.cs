@@ -922,8 +922,9 @@ namespace MelnoLio.Repository
 
             var badge = GetBadge(badgeNumber);
             // The second test repeats the match in C#, where string comparison is ordinal and
-            // case-sensitive. The database match may follow a case-insensitive collation.
-            if (badge == null || badge.BadgeID != badgeNumber)
+            // case-sensitive. The database match may follow a case-insensitive collation. The
+            // badge has to be the employee's own.
+            if (badge == null || badge.BadgeID != badgeNumber || badge.ADPFileNo != employee.ADPFileNo)
             {
                 Abstraction.Shift.ShiftMessages shiftMessages = new Abstraction.Shift.ShiftMessages();
                 shiftMessages.Type = 4;

@@ -66,6 +66,8 @@ namespace MelnoLio.Tests
             Assert.True((bool)read["Directors"].Single(x => (int)x["UserId"] == d1)["IsPrimaryDirector"]);
             Assert.Contains(id, Ids(Api.Get("api/Department").Ok(), "DepartmentId"));
             Assert.Equal(id, (int)Api.Get($"api/department/code/{added["ADPCode"]}").Ok()["DepartmentId"]);
+            // Without a directors list the department is added with none.
+            Assert.Empty(Api.Get($"api/Department/{Api.Post("api/Department", new { DepartmentName = Unique("Dept "), ADPCode = Unique("C") }).Ok()["DepartmentId"]}").Ok()["Directors"]);
 
             // A user's departments are those the user belongs to and those the user directs.
             var member = (int)NewDepartment(null)["DepartmentId"];

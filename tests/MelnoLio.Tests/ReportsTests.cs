@@ -58,7 +58,7 @@ INSERT INTO dbo.punch (employeeid, punchdirection, punchdatetime, departmentid, 
  (18001, 'OUT', {0} + interval '15 hours 10 minutes', 18001, 'admin'), (18001, 'IN', {0} + interval '7 hours', 18001, 'admin'),
  (18002, 'IN', {0} + interval '34 hours 58 minutes', 18001, 'admin'), (18002, 'OUT', {0} + interval '41 hours', 18001, 'admin'),
  (18003, 'IN', {0} + interval '55 hours', 18001, 'admin');
-INSERT INTO dbo.vacation (employeeid, startdate, enddate, notes, userid, createdon, isactive) VALUES (18003, {0} + interval '4 days', {0} + interval '5 days', 'Rpt trip', 1, localtimestamp, true),
+INSERT INTO dbo.vacation (employeeid, startdate, enddate, notes, userid, createdon, isactive) VALUES (18003, {0} + interval '4 days', {0} + interval '5 days', 'Rpt trip, by car', 1, localtimestamp, true),
  (18003, {0} + interval '1 day', {0} + interval '1 day', 'Rpt gone', 1, localtimestamp, false),
  (18003, current_date + 10, current_date + 10, 'Rpt gone', 1, localtimestamp, false);
 INSERT INTO dbo.schedulepunch (adpfileno, shid, punchorder, ptype, shhrs, sdate, edate, dept1, total1, total2) VALUES (1800101, 1, 2, 'OP', 2550, {0}, {0}, 'R18001', 2400, 150);
@@ -84,7 +84,9 @@ INSERT INTO dbo.proposedscheduleentry (proposedscheduleentryid, shiftid, userid,
  (18006, 18003, 1, 18004, current_date + 1 + interval '16 hours', current_date + 1 + interval '20 hours', true, localtimestamp),
  (18007, 18003, 1, 18004, current_date + 2 + interval '7 hours', current_date + 2 + interval '15 hours', true, localtimestamp),
  (18008, 18003, 1, 18005, current_date + 1 + interval '7 hours', current_date + 1 + interval '15 hours', true, localtimestamp),
- (18009, 18003, 1, 18006, current_date + 3 + interval '7 hours', current_date + 3 + interval '15 hours', true, localtimestamp);
+ (18009, 18003, 1, 18006, current_date + 3 + interval '7 hours', current_date + 3 + interval '15 hours', true, localtimestamp),
+ (18010, 18003, 1, 18005, current_date + 40 + interval '9 hours 10 minutes', current_date + 40 + interval '9 hours 5 minutes', true, localtimestamp),
+ (18011, 18003, 1, 18006, current_date + 41 + interval '7 hours', current_date + 41 + interval '15 hours', true, localtimestamp);
 INSERT INTO dbo.punch (employeeid, punchdirection, punchdatetime, departmentid, username) VALUES
  (18004, 'IN', current_date - 2 + interval '8 hours', 18002, 'admin'), (18004, 'IN', current_date - 1 + interval '8 hours', 18002, 'admin'),
  (18004, 'IN', current_date + interval '8 hours', 18002, 'admin'), (18004, 'IN', current_date + interval '12 hours 30 minutes', 18002, 'admin');
@@ -159,6 +161,8 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
         {
             var sched = Get($"EmployeesSchedHoursBYDepartment?departmentId={Dept}&selectedWeek={Wk}");
             Assert.Equal(new[] { 16.0, 8.0 }, sched.Select(x => (double)x["Schedulehours"]));
+            // A shift that ends before it starts counts below zero, and nothing of it passes to the next employee.
+            Assert.Equal(new[] { 8.0 }, Get($"EmployeesSchedHoursBYDepartment?departmentId=18002&selectedWeek={DateTime.Today.AddDays(40).ToString("M/d/yyyy", CultureInfo.InvariantCulture)}").Select(x => (double)x["Schedulehours"]));
             var ivy = Row(Get($"EmployeesWeeklyHoursAnalysis?departmentId={Dept}&selectedWeek={Wk}"), "EmployeeID", Ivy);
             Assert.Equal(15.0, (double)ivy["schedHours"]);
             Assert.Equal(7.67, (double)ivy["WorkedHours"], 2);
@@ -198,7 +202,7 @@ INSERT INTO dbo.equipment (equipmentid, categoryid, equipmentname, startinginven
 
             var call = Get($"GetCallAvailability?departmentId={Dept}&selectedWeek={Wk}");
             Assert.Equal(new[] { Ivy, Max, Zoe }, call.Select(x => (int)x["EmployeeID"]));
-            Assert.Equal(new[] { "Off", "Off", "Vacation - Rpt trip", "Vacation - Rpt trip" }, new[] { "Friday", "Satuarday", "Tuesday", "Wednesday" }.Select(d => (string)call[2][d + "shift"]));
+            Assert.Equal(new[] { "Off", "Off", "Vacation - Rpt trip; by car", "Vacation - Rpt trip; by car" }, new[] { "Friday", "Satuarday", "Tuesday", "Wednesday" }.Select(d => (string)call[2][d + "shift"]));
             Assert.Equal(0.0, (double)call[2]["totalWeekHours"]);
             // Days in a row: IN today (twice) and the two days before, then approved entries tomorrow (twice) and the day after.
             var now = Get($"GetCallAvailability?departmentId=18002&selectedWeek={DateTime.Today.ToString("M/d/yyyy", CultureInfo.InvariantCulture)}");

@@ -29,6 +29,12 @@ namespace MelnoLio.Tests
                         MIDThresholdCheckInEarly = 1, MIDThresholdCheckInLate = 1, MIDThresholdCheckOutEarly = 1,
                         MIDThresholdCheckOutLate = 1, IsActive = true, CreatedOn = DateTime.Now
                     });
+                // Gender "Y": an adult rule without a late check-in threshold.
+                db.LaborLawsMasters.Add(new LaborLawsMaster
+                {
+                    AgeMasterId = 1, Gender = "Y", WeeklyWorkingLimitHours = 40, MIDThresholdCheckInEarly = 1, MIDThresholdCheckInLate = 0,
+                    MIDThresholdCheckOutEarly = 1, MIDThresholdCheckOutLate = 1, IsActive = true, CreatedOn = DateTime.Now
+                });
                 db.SaveChanges();
             }
         }
@@ -100,12 +106,19 @@ namespace MelnoLio.Tests
             Assert.Equal("Retail", (string)summary["DepartmentWorked"]);
 
             Assert.Equal(new[] { "Invalid employee ID." }, Texts(Verify(e, "T0", DateTime.Now.AddMinutes(1))));
+            // Another employee's badge doesn't check this one out.
+            Assert.Equal(new[] { "Invalid employee ID." }, Texts(Verify(e, "T" + Hire(30).ADPFileNo, DateTime.Now.AddMinutes(1))));
             Assert.Empty(Verify(e, "T" + e.ADPFileNo, DateTime.Now.AddMinutes(1)));
             Assert.Equal("The current employee is already checked out.", Texts(EndShift(e))[0]);
             // Adults late in or early out are let through with a notification.
             Assert.Equal(new[] { "Early check out", "Late check in" }, Reasons(e));
             using (var db = new HRMSEntities())
                 Assert.Equal(new[] { "NS", "OP" }, db.SchedulePunches.Where(p => p.ADPFileNo == e.ADPFileNo).OrderBy(p => p.PunchOrder).Select(p => p.PType));
+
+            // Without a late check-in threshold an adult late in is checked in.
+            var unbound = Hire(30, null, "Y");
+            Schedule(unbound.EmployeeID, DateTime.Today, DateTime.Today.AddDays(1));
+            Assert.Empty(StartShift(unbound));
         }
 
         [Theory]
@@ -251,6 +264,21 @@ namespace MelnoLio.Tests
             Assert.False((bool)Api.Delete($"api/PunchManager/{id}").Ok());
             Assert.Equal(JTokenType.Null, Api.Get($"api/PunchManager/GetPunchManagerByID/{id}").Ok().Type);
 
+            // Punched one at a time, the fifth shift of 8.5 hours in a pay period passes 40 hours.
+            var full = Hire(30);
+            var periodStart = DateTime.Today.AddDays(-14);
+            while (periodStart.DayOfWeek != MelnoLio.Repository.Common.CommonSettings.PayPeriodStart) periodStart = periodStart.AddDays(-1);
+            for (int d = 0; d < 5; d++)
+            {
+                Punch(full.EmployeeID, "IN", periodStart.AddDays(d).AddHours(8));
+                Punch(full.EmployeeID, "OUT", periodStart.AddDays(d).AddHours(17));
+            }
+            using (var db = new HRMSEntities())
+            {
+                var last = db.SchedulePunches.Where(p => p.ADPFileNo == full.ADPFileNo).OrderByDescending(p => p.ADate).ThenByDescending(p => p.ATime).First();
+                Assert.Equal(new object[] { "REG", 360, "Overtime", 150 }, new object[] { last.Categ1, last.Total1, last.Categ2, last.Total2 });
+            }
+
             // A past punch goes to the department of the shift it falls in (Grounds), not of today.
             var past = DateTime.Today.AddDays(-3).AddHours(11);
             Schedule(e.EmployeeID, past, past.AddHours(8), 3);
@@ -299,6 +327,24 @@ namespace MelnoLio.Tests
             Assert.True((bool)Api.Post("api/LaborLaws/ValidatePunchIn?userid=1&deptid=3", noBirthDate).Ok()["IsValid"]);
             Punch(unruled.EmployeeID, "IN", DateTime.Today);
             Assert.True((bool)Api.Post("api/LaborLaws/ValidatePunchOut", noBirthDate).Ok()["IsValid"]);
+
+            // Hourly without a work assignment row, or with no standard hours, a late adult is checked in; the row is left as it was.
+            var unassigned = Hire(30);
+            var zeroHours = Hire(30);
+            string unassignedNo = unassigned.ADPFileNo.ToString(), zeroNo = zeroHours.ADPFileNo.ToString();
+            using (var db = new HRMSEntities())
+            {
+                db.TemptblWorkAssignments.Remove(db.TemptblWorkAssignments.Single(a => a.payrollFileNumber == unassignedNo));
+                db.TemptblWorkAssignments.Single(a => a.payrollFileNumber == zeroNo).standardHoursUnitQuantity = 0;
+                db.SaveChanges();
+            }
+            foreach (var e in new[] { unassigned, zeroHours })
+            {
+                Schedule(e.EmployeeID, DateTime.Today, DateTime.Today.AddDays(1));
+                Assert.Empty(StartShift(e));
+            }
+            using (var db = new HRMSEntities())
+                Assert.Equal(0, db.TemptblWorkAssignments.Single(a => a.payrollFileNumber == zeroNo).standardHoursUnitQuantity);
 
             var none = Api.Post("api/LaborLaws/ValidatePunchOut", null);
             Assert.Contains("Employee Details should not be null.", none.Is(HttpStatusCode.BadRequest).Text);
