@@ -301,7 +301,8 @@ namespace MelnoLio.Repository
             // The minutes already booked (on OUT rows) in the last row's pay period count on.
             if (lastSchedulePunch != null)
             {
-                DateTime periodStart = lastSchedulePunch.ADate.Value.AddDays(-(((int)lastSchedulePunch.ADate.Value.DayOfWeek - (int)CommonSettings.PayPeriodStart + 7) % 7));
+                DateTime periodStart = lastSchedulePunch.ADate.Value;
+                while (periodStart.DayOfWeek != CommonSettings.PayPeriodStart) periodStart = periodStart.AddDays(-1);
                 sh1Total = _context.SchedulePunches.Where(p => p.ADPFileNo == emp.ADPFileNo && p.PType == "OP" && p.ADate >= periodStart).Sum(p => p.ShHrs) ?? 0;
             }
 
